@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The JsonArray attribute makes the service's version list deserialize directly into this list.
+/// </summary>
+[Serializable]
+[JsonObject(MemberSerialization.OptIn)]
+[JsonArray]
+public class AlvarioVersionInfo : List<AlvarioMetaInfo>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ElleLin
+{
+	public class InfoPopup : MonoBehaviour 
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ElleLin
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class ShadowEditorDeactivator : MonoBehaviour
+    {
+    }
+}
