@@ -226,7 +226,7 @@ namespace ServerStandIn
                     profileImageURL = account.PictureUrl,
                     socialContext = account.SocialContext,
                     profileLink = account.ProfileLink,
-                    lastLogin = account.LastLogin.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")
+                    lastLogin = account.LastLogin.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture)
                 }
             });
         }

@@ -71,7 +71,7 @@ namespace ServerStandIn
             var others = _games.OfType<JObject>().Where(g => Exchange.Str(g, "gameId") != game).ToList();
             var html = new StringBuilder();
             html.Append("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>").Append(german ? "Weitere Spiele" : "More games").Append("</title>\n");
-            html.Append("<script>\nfunction setInstalledApps(list) { list.split(',').forEach(function (p) { var e = document.getElementById(p); if (e) e.className = 'installed'; }); }\n");
+            html.Append("<script>\nfunction setInstalledApps(list) { list.split(',').forEach(function (p) { var e = document.querySelector('[data-package=\"' + p + '\"]'); if (e) e.className = 'installed'; }); }\n");
             html.Append("function onInstallRegistered(id) { var e = document.getElementById('game-' + id); if (e) e.className = 'registered'; }\n</script></head>\n<body>\n");
             html.Append("<h1>").Append(german ? "Weitere Spiele" : "More games").Append("</h1>\n");
             html.Append("<a href=\"uniwebview://PageChanged?page=Games\">").Append(german ? "Spiele" : "Games").Append("</a>\n");
@@ -81,7 +81,7 @@ namespace ServerStandIn
             {
                 string id = Exchange.Str(g, "gameId"), package = Exchange.Str(g, "packageName"), url = Uri.EscapeDataString(Exchange.Str(g, "url") ?? string.Empty);
                 bool registered = _installs.Contains(userId + "|" + id);
-                html.Append("<li id=\"game-").Append(id).Append("\"").Append(registered ? " class=\"registered\"" : string.Empty).Append(">")
+                html.Append("<li id=\"game-").Append(id).Append("\" data-package=\"").Append(package).Append("\"").Append(registered ? " class=\"registered\"" : string.Empty).Append(">")
                     .Append(WebUtility.HtmlEncode(Exchange.Str(g, "name")));
                 if (reward > 0 && !registered) html.Append(german ? " (Belohnung: " : " (reward: ").Append(reward).Append(")");
                 html.Append("\n <a href=\"uniwebview://InstallApp?targetGameId=").Append(id).Append("&packageName=").Append(package).Append("&url=").Append(url).Append("\">")

@@ -32,7 +32,7 @@ namespace ServerStandIn
                 case "remove":
                     return Remove(doc, path, out removed);
                 case "replace":
-                    return Add(Remove(doc, path, out removed), path, Value(op));
+                    return Replace(doc, path, Value(op));
                 case "move":
                     return Add(Remove(doc, From(op), out removed), path, removed);
                 case "copy":
@@ -107,6 +107,14 @@ namespace ServerStandIn
             else if (array != null && last == "-") array.Add(value);
             else if (array != null && int.TryParse(last, out index) && index >= 0 && index <= array.Count) array.Insert(index, value);
             else throw new FormatException("cannot add at " + path);
+            return doc;
+        }
+
+        private static JToken Replace(JToken doc, string path, JToken value)
+        {
+            var target = Get(doc, path);
+            if (path.Length == 0) return value;
+            target.Replace(value);
             return doc;
         }
 

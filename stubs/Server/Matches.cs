@@ -79,7 +79,7 @@ namespace ServerStandIn
                 match = new Match { _id = Guid.NewGuid().ToString("N").Substring(0, 24) };
                 _matches.Add(match);
             }
-            match.timestamp = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            match.timestamp = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
             match.winner = winner;
             match.opponentId = opponentId;
             match.challengerId = challengerId;

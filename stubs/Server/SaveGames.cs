@@ -12,6 +12,8 @@ namespace ServerStandIn
         {
             public string Id;
             public JToken Data;
+            /// <summary>The saveGame text exactly as the last POST /savegame sent it; null after a patch.</summary>
+            public string Raw;
         }
 
         private readonly Accounts _accounts;
@@ -78,6 +80,7 @@ namespace ServerStandIn
             if (_saves.TryGetValue(Slot(account.Id, key), out save)) modified = !JToken.DeepEquals(save.Data, data);
             else _saves[Slot(account.Id, key)] = save = new Save { Id = Guid.NewGuid().ToString("N").Substring(0, 24) };
             save.Data = data;
+            save.Raw = RawMember(x.Body, "saveGame");
             x.Json(new { success = true, modifiedCount = modified ? 1 : 0, key = key });
         }
 
@@ -94,7 +97,7 @@ namespace ServerStandIn
         {
             string key = x.Arg("key");
             var save = Find(x, account, key);
-            if (save != null) x.Json(new { success = true, id = save.Id, saveGame = save.Data, key = key });
+            if (save != null) x.Json(new { success = true, id = save.Id, saveGame = save.Raw != null ? new JRaw(save.Raw) : save.Data, key = key });
         }
 
         private void Delete(Exchange x, Account account)
@@ -144,8 +147,56 @@ namespace ServerStandIn
             {
                 if (save == null) _saves[Slot(account.Id, key)] = save = new Save { Id = Guid.NewGuid().ToString("N").Substring(0, 24) };
                 save.Data = data;
+                save.Raw = null;
             }
             x.Json(new { success = true, updatedValues = operations.Count });
+        }
+
+        /// <summary>The text of a member of the top-level JSON object, as written; null when it has none.</summary>
+        private static string RawMember(string json, string name)
+        {
+            int i = json.IndexOf('{') + 1;
+            while (i > 0 && i < json.Length)
+            {
+                int keyStart = json.IndexOf('"', i);
+                if (keyStart < 0) return null;
+                int keyEnd = SkipValue(json, keyStart);
+                string key = JToken.Parse(json.Substring(keyStart, keyEnd - keyStart)).ToString();
+                int start = json.IndexOf(':', keyEnd) + 1;
+                int end = SkipValue(json, start);
+                if (key == name) return json.Substring(start, end - start).Trim();
+                i = json.IndexOf(',', end) + 1;
+            }
+            return null;
+        }
+
+        /// <summary>The index just past the JSON value that starts at or after i.</summary>
+        private static int SkipValue(string json, int i)
+        {
+            int depth = 0;
+            bool inString = false;
+            for (; i < json.Length; i++)
+            {
+                char c = json[i];
+                if (inString)
+                {
+                    if (c == '\\') i++;
+                    else if (c == '"')
+                    {
+                        inString = false;
+                        if (depth == 0) return i + 1;
+                    }
+                }
+                else if (c == '"') inString = true;
+                else if (c == '{' || c == '[') depth++;
+                else if (c == '}' || c == ']')
+                {
+                    if (depth == 0) return i;
+                    if (--depth == 0) return i + 1;
+                }
+                else if (c == ',' && depth == 0) return i;
+            }
+            return i;
         }
 
         /// <summary>Values of the save read by name (a dotted name reads a nested value); names the save lacks are left out.</summary>

@@ -65,6 +65,18 @@ namespace ServerStandIn
         public void Start()
         {
             if (_listener != null) return;
+            if (_accounts == null) MakeServices();
+            if (Port == 0) Port = FreePort();
+            _listener = new HttpListener();
+            _listener.Prefixes.Add(BaseUrl + "/");
+            _listener.Start();
+            _thread = new Thread(Listen) { IsBackground = true, Name = "ServerStandIn" };
+            _thread.Start(_listener);
+        }
+
+        /// <summary>The services and their state, made at the first Start; a later Start after Stop keeps them.</summary>
+        private void MakeServices()
+        {
             _accounts = new Accounts(this);
             _saveGames = new SaveGames(_accounts);
             _ranking = new Ranking(_accounts, LeagueSize);
@@ -77,13 +89,6 @@ namespace ServerStandIn
             _news = new News(DataFile.Read(NewsFile, "news.json"));
             _coupons = new Coupons(DataFile.Read(CouponsFile, "coupons.json"));
             _crossPromotion = new CrossPromotion(DataFile.Read(CrossPromotionFile, "crosspromo.json"));
-
-            if (Port == 0) Port = FreePort();
-            _listener = new HttpListener();
-            _listener.Prefixes.Add(BaseUrl + "/");
-            _listener.Start();
-            _thread = new Thread(Listen) { IsBackground = true, Name = "ServerStandIn" };
-            _thread.Start(_listener);
         }
 
         public void Stop()
