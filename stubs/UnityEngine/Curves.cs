@@ -1,0 +1,312 @@
+// Engine stand-in (UnityEngine): AnimationCurve (Hermite between keys), Keyframe, Gradient and its keys.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        [JsonProperty("time")] [SerializeField] private float m_Time;
+        [JsonProperty("value")] [SerializeField] private float m_Value;
+        [JsonProperty("inTangent")] [SerializeField] private float m_InTangent;
+        [JsonProperty("outTangent")] [SerializeField] private float m_OutTangent;
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
+        {
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            m_Time = time;
+            m_Value = value;
+            m_InTangent = inTangent;
+            m_OutTangent = outTangent;
+        }
+
+        public float time { get { return m_Time; } set { m_Time = value; } }
+        public float value { get { return m_Value; } set { m_Value = value; } }
+        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
+        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+    }
+
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        Default = 0,
+        ClampForever = 8,
+        Clamp = 1
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        [JsonProperty("keys")] [SerializeField] private Keyframe[] m_Curve;
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            m_Curve = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Sort();
+        }
+
+        public AnimationCurve()
+        {
+            m_Curve = new Keyframe[0];
+        }
+
+        public WrapMode preWrapMode { get; set; }
+
+        public WrapMode postWrapMode { get; set; }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])(m_Curve ?? new Keyframe[0]).Clone(); }
+            set
+            {
+                m_Curve = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                Sort();
+            }
+        }
+
+        public int length
+        {
+            get { return m_Curve == null ? 0 : m_Curve.Length; }
+        }
+
+        public Keyframe this[int index]
+        {
+            get { return m_Curve[index]; }
+        }
+
+        private void Sort()
+        {
+            Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
+        }
+
+        public int AddKey(float time, float value)
+        {
+            return AddKey(new Keyframe(time, value));
+        }
+
+        public int AddKey(Keyframe key)
+        {
+            var list = new List<Keyframe>(m_Curve ?? new Keyframe[0]);
+            foreach (Keyframe k in list)
+            {
+                if (k.time == key.time)
+                {
+                    return -1;
+                }
+            }
+            list.Add(key);
+            m_Curve = list.ToArray();
+            Sort();
+            return Array.FindIndex(m_Curve, k => k.time == key.time);
+        }
+
+        public void RemoveKey(int index)
+        {
+            var list = new List<Keyframe>(m_Curve);
+            list.RemoveAt(index);
+            m_Curve = list.ToArray();
+        }
+
+        public int MoveKey(int index, Keyframe key)
+        {
+            RemoveKey(index);
+            return AddKey(key);
+        }
+
+        public float Evaluate(float time)
+        {
+            Keyframe[] k = m_Curve;
+            if (k == null || k.Length == 0)
+            {
+                return 0f;
+            }
+            if (k.Length == 1 || time <= k[0].time)
+            {
+                return k[0].value;
+            }
+            if (time >= k[k.Length - 1].time)
+            {
+                return k[k.Length - 1].value;
+            }
+            int i = 0;
+            while (i < k.Length - 2 && time > k[i + 1].time)
+            {
+                i++;
+            }
+            Keyframe a = k[i];
+            Keyframe b = k[i + 1];
+            float dt = b.time - a.time;
+            if (dt <= 0f)
+            {
+                return b.value;
+            }
+            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent))
+            {
+                return a.value;
+            }
+            float t = (time - a.time) / dt;
+            float t2 = t * t;
+            float t3 = t2 * t;
+            float h00 = 2f * t3 - 3f * t2 + 1f;
+            float h10 = t3 - 2f * t2 + t;
+            float h01 = -2f * t3 + 3f * t2;
+            float h11 = t3 - t2;
+            return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd)
+            {
+                return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            }
+            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd)
+            {
+                return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            }
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
+        {
+            return Linear(timeStart, value, timeEnd, value);
+        }
+    }
+
+    public enum GradientMode
+    {
+        Blend = 0,
+        Fixed = 1
+    }
+
+    [Serializable]
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+
+        public GradientColorKey(Color col, float time)
+        {
+            color = col;
+            this.time = time;
+        }
+    }
+
+    [Serializable]
+    public struct GradientAlphaKey
+    {
+        public float alpha;
+        public float time;
+
+        public GradientAlphaKey(float alpha, float time)
+        {
+            this.alpha = alpha;
+            this.time = time;
+        }
+    }
+
+    [Serializable]
+    public class Gradient
+    {
+        [JsonProperty("colorKeys")] [SerializeField] private GradientColorKey[] m_ColorKeys =
+        {
+            new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f)
+        };
+
+        [JsonProperty("alphaKeys")] [SerializeField] private GradientAlphaKey[] m_AlphaKeys =
+        {
+            new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f)
+        };
+
+        [JsonProperty("mode")] [SerializeField] private GradientMode m_Mode;
+
+        public GradientColorKey[] colorKeys
+        {
+            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
+            set { m_ColorKeys = Sorted(value); }
+        }
+
+        public GradientAlphaKey[] alphaKeys
+        {
+            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
+            set { m_AlphaKeys = Sorted(value); }
+        }
+
+        public GradientMode mode
+        {
+            get { return m_Mode; }
+            set { m_Mode = value; }
+        }
+
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+        {
+            this.colorKeys = colorKeys;
+            this.alphaKeys = alphaKeys;
+        }
+
+        private static GradientColorKey[] Sorted(GradientColorKey[] keys)
+        {
+            var k = keys == null ? new GradientColorKey[0] : (GradientColorKey[])keys.Clone();
+            Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
+            return k;
+        }
+
+        private static GradientAlphaKey[] Sorted(GradientAlphaKey[] keys)
+        {
+            var k = keys == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])keys.Clone();
+            Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
+            return k;
+        }
+
+        public Color Evaluate(float time)
+        {
+            Color c = Color.white;
+            if (m_ColorKeys.Length > 0)
+            {
+                c = Pick(m_ColorKeys.Length, i => m_ColorKeys[i].time, time, (i, j, t) => Color.LerpUnclamped(m_ColorKeys[i].color, m_ColorKeys[j].color, t));
+            }
+            float a = 1f;
+            if (m_AlphaKeys.Length > 0)
+            {
+                a = Pick(m_AlphaKeys.Length, i => m_AlphaKeys[i].time, time, (i, j, t) => Mathf.LerpUnclamped(m_AlphaKeys[i].alpha, m_AlphaKeys[j].alpha, t));
+            }
+            c.a = a;
+            return c;
+        }
+
+        private T Pick<T>(int count, Func<int, float> timeOf, float time, Func<int, int, float, T> blend)
+        {
+            if (time <= timeOf(0))
+            {
+                return blend(0, 0, 0f);
+            }
+            for (int i = 0; i < count - 1; i++)
+            {
+                float t0 = timeOf(i);
+                float t1 = timeOf(i + 1);
+                if (time <= t1)
+                {
+                    if (m_Mode == GradientMode.Fixed)
+                    {
+                        return blend(i + 1, i + 1, 0f);
+                    }
+                    return blend(i, i + 1, t1 > t0 ? (time - t0) / (t1 - t0) : 1f);
+                }
+            }
+            return blend(count - 1, count - 1, 0f);
+        }
+    }
+}
