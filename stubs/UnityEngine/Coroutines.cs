@@ -315,6 +315,7 @@ namespace UnityEngine
                     if (co._stack.Count == 0)
                     {
                         Finish(co);
+                        ResumeWaitersOf(co);
                         return;
                     }
                     continue;
@@ -385,6 +386,17 @@ namespace UnityEngine
                 }
                 co._wait = Wait.NextFrame;
                 return;
+            }
+        }
+
+        private static void ResumeWaitersOf(Coroutine done)
+        {
+            foreach (Coroutine w in _running.ToArray())
+            {
+                if (!w._done && w._wait == Wait.Coroutine && w._waitObject == done && OwnerAlive(w))
+                {
+                    Step(w);
+                }
             }
         }
 
