@@ -55,7 +55,9 @@ namespace UnityEngine
             root = rootHolder;
             foreach (KeyValuePair<Component, Component> p in pairs)
             {
+                UnitySerialization.BeforeSerialize(p.Key);
                 CopyFields(p.Key, p.Value, p.Key.GetType(), map, 0);
+                UnitySerialization.AfterDeserialize(p.Value);
             }
             root.name = sourceGo.name + "(Clone)";
             root._isAsset = false;
@@ -152,7 +154,9 @@ namespace UnityEngine
             Type type = original.GetType();
             Object copy = (Object)Create(type);
             map[original] = copy;
+            UnitySerialization.BeforeSerialize(original);
             CopyFields(original, copy, type, map, 0);
+            UnitySerialization.AfterDeserialize(copy);
             return copy;
         }
 
@@ -321,7 +325,9 @@ namespace UnityEngine
                 return v;
             }
             object result = Create(t);
+            UnitySerialization.BeforeSerialize(v);
             CopyFields(v, result, t, map, depth + 1);
+            UnitySerialization.AfterDeserialize(result);
             return result;
         }
 

@@ -205,6 +205,7 @@ namespace UnityEngine
                 }
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
+            UnitySerialization.FillNulls(c, 0);
             AttachComponent(c);
             Engine.ComponentAdded(c);
             return c;

@@ -53,6 +53,7 @@ namespace UnityEngine
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            UnitySerialization.FillNulls(so, 0);
             Engine.ScriptableObjectCreated(so);
             return so;
         }

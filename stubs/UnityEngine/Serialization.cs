@@ -58,6 +58,83 @@ namespace UnityEngine
             return t.IsSerializable;
         }
 
+        /// <summary>
+        /// Unity's serializer never leaves a serialized string, array, list or serializable class null:
+        /// fills such fields (of the game's types) with empty values, then calls OnAfterDeserialize where implemented.
+        /// </summary>
+        public static void FillNulls(object obj, int depth)
+        {
+            if (obj == null || depth > 7)
+            {
+                return;
+            }
+            foreach (FieldInfo f in SerializedFields(obj.GetType()))
+            {
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(obj) != null)
+                {
+                    continue;
+                }
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string))
+                {
+                    value = "";
+                }
+                else if (t.IsArray)
+                {
+                    value = Array.CreateInstance(t.GetElementType(), 0);
+                }
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    value = Activator.CreateInstance(t);
+                }
+                else if (t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t))
+                {
+                    value = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                        ? Activator.CreateInstance(t, true)
+                        : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
+                    FillNulls(value, depth + 1);
+                    AfterDeserialize(value);
+                }
+                if (value != null)
+                {
+                    f.SetValue(obj, value);
+                }
+            }
+        }
+
+        public static void BeforeSerialize(object obj)
+        {
+            var r = obj as ISerializationCallbackReceiver;
+            if (r != null)
+            {
+                try
+                {
+                    r.OnBeforeSerialize();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        public static void AfterDeserialize(object obj)
+        {
+            var r = obj as ISerializationCallbackReceiver;
+            if (r != null)
+            {
+                try
+                {
+                    r.OnAfterDeserialize();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
         public static JsonSerializerSettings Settings
         {
             get
@@ -106,6 +183,7 @@ namespace UnityEngine
         public static JObject ToJObject(object obj, JsonSerializer serializer)
         {
             var jo = new JObject();
+            BeforeSerialize(obj);
             foreach (FieldInfo f in SerializedFields(obj.GetType()))
             {
                 object v = f.GetValue(obj);
@@ -125,6 +203,8 @@ namespace UnityEngine
                 }
                 f.SetValue(target, token.Type == JTokenType.Null ? null : token.ToObject(f.FieldType, serializer));
             }
+            FillNulls(target, 0);
+            AfterDeserialize(target);
         }
 
         private static string NameOf(FieldInfo f)
@@ -160,6 +240,15 @@ namespace UnityEngine
                 if (c.DefaultCreator == null && !objectType.IsAbstract && !objectType.IsInterface)
                 {
                     c.DefaultCreator = () => System.Runtime.Serialization.FormatterServices.GetUninitializedObject(objectType);
+                }
+                if (!objectType.IsValueType && objectType.Assembly != typeof(Object).Assembly)
+                {
+                    c.OnSerializingCallbacks.Add((o, context) => BeforeSerialize(o));
+                    c.OnDeserializedCallbacks.Add((o, context) =>
+                    {
+                        FillNulls(o, 0);
+                        AfterDeserialize(o);
+                    });
                 }
                 return c;
             }
