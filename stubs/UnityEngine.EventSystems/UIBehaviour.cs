@@ -1,0 +1,11 @@
+// UI stand-in (UnityEngine.EventSystems): UIBehaviour, the base of the UI components.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// UI stand-in (UnityEngine.UI): RawImage.
+namespace UnityEngine.UI
+{
+    public class RawImage : MaskableGraphic
+    {
+    }
+}
