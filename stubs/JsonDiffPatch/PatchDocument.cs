@@ -10,7 +10,7 @@ namespace JsonDiffPatch
     {
         private readonly List<Operation> _operations;
 
-        public PatchDocument(IEnumerable<Operation> operations = null)
+        internal PatchDocument(IEnumerable<Operation> operations = null)
         {
             _operations = operations == null ? new List<Operation>() : operations.ToList();
         }
@@ -33,7 +33,7 @@ namespace JsonDiffPatch
                 }
                 if (operation.Op == "add" || operation.Op == "replace" || operation.Op == "test")
                 {
-                    item["value"] = operation.Value ?? JValue.CreateNull();
+                    item["value"] = operation.Value;
                 }
                 array.Add(item);
             }
@@ -41,14 +41,15 @@ namespace JsonDiffPatch
         }
     }
 
-    public class Operation
+    /// <summary>One RFC 6902 operation; Value is a JSON null token, never null, for add, replace and test.</summary>
+    internal sealed class Operation
     {
         public Operation(string op, string path, string from, JToken value)
         {
             Op = op;
             Path = path;
             From = from;
-            Value = value;
+            Value = value ?? (op == "add" || op == "replace" || op == "test" ? JValue.CreateNull() : null);
         }
 
         public string Op { get; private set; }
