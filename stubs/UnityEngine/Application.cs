@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         private static string _persistentDataPath;
         private static string _dataPath;
+        private static string _createdPath;
 
         /// <summary>Where the game keeps its files (settable; default: PERSISTENT_DATA_PATH or a folder under the temp directory).</summary>
         public static string persistentDataPath
@@ -19,7 +20,11 @@ namespace UnityEngine
                     _persistentDataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
                         ?? Path.Combine(Path.GetTempPath(), "engine-standin", "persistent");
                 }
-                Directory.CreateDirectory(_persistentDataPath);
+                if (_createdPath != _persistentDataPath)
+                {
+                    Directory.CreateDirectory(_persistentDataPath);
+                    _createdPath = _persistentDataPath;
+                }
                 return _persistentDataPath;
             }
             set { _persistentDataPath = value; }
