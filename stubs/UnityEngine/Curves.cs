@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 namespace UnityEngine
 {
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Keyframe
     {
         [JsonProperty("time")] [SerializeField] private float m_Time;

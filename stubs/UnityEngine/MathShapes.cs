@@ -4,6 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Color : IEquatable<Color>
     {
         public float r;
@@ -126,6 +127,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Color32 : IEquatable<Color32>
     {
         public byte r;
@@ -168,6 +170,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Rect : IEquatable<Rect>
     {
         [Newtonsoft.Json.JsonProperty("x")] [SerializeField] private float m_XMin;
@@ -311,6 +314,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct LayerMask
     {
         [SerializeField] private int m_Mask;

@@ -4,6 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector2 : IEquatable<Vector2>
     {
         public float x;
@@ -111,6 +112,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector3 : IEquatable<Vector3>
     {
         public float x;
@@ -273,6 +275,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector4 : IEquatable<Vector4>
     {
         public float x;
@@ -334,6 +337,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector2Int : IEquatable<Vector2Int>
     {
         public int x;
@@ -361,6 +365,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector3Int : IEquatable<Vector3Int>
     {
         public int x;
