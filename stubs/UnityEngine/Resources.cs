@@ -114,6 +114,7 @@ namespace UnityEngine
     /// a TextAsset from RootPath/path with any extension; a Sprite, Texture, AudioClip, Material ... is a blank
     /// placeholder named after the path, given only when a file of any extension is at RootPath/path;
     /// a GameObject (prefab) or a component on one is what the host registered with Register.
+    /// A JSON asset may name its type in "$type" (full or short name) when the requested type is a base type.
     /// In JSON a field holding an asset is written {"$ref": "Path/Of/Asset"}.
     /// </summary>
     public static class Resources
@@ -186,6 +187,13 @@ namespace UnityEngine
             if (_cache.TryGetValue(key, out cached) && !cached._destroyed)
             {
                 return cached;
+            }
+            foreach (KeyValuePair<string, Object> c in _cache)
+            {
+                if (c.Key.StartsWith(p + "|", StringComparison.Ordinal) && !c.Value._destroyed && type.IsInstanceOfType(c.Value) && !(c.Value is TextAsset && type == typeof(Object)))
+                {
+                    return c.Value;
+                }
             }
             Object loaded = LoadFromDisk(p, type);
             if ((object)loaded != null)
@@ -410,7 +418,37 @@ namespace UnityEngine
                     return t;
                 }
             }
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (Type t in ScriptableObjectTypes(a))
+                {
+                    if (t.Name == name)
+                    {
+                        return t;
+                    }
+                }
+            }
             return null;
+        }
+
+        private static IEnumerable<Type> ScriptableObjectTypes(System.Reflection.Assembly a)
+        {
+            Type[] types;
+            try
+            {
+                types = a.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                types = e.Types;
+            }
+            foreach (Type t in types)
+            {
+                if (t != null && typeof(ScriptableObject).IsAssignableFrom(t))
+                {
+                    yield return t;
+                }
+            }
         }
     }
 }
