@@ -271,6 +271,13 @@ namespace UnityEngine.EventSystems
                     list.AddRange(scene.GetRootGameObjects());
                 }
             }
+            foreach (GameObject go in Engine.LiveGameObjects())
+            {
+                if (go.transform.parent == null && go.scene.name == "DontDestroyOnLoad")
+                {
+                    list.Add(go);
+                }
+            }
             return list;
         }
     }
