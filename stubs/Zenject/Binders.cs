@@ -20,11 +20,6 @@ namespace Zenject
         {
             Binding.NonLazy = true;
         }
-
-        public void Lazy()
-        {
-            Binding.NonLazy = false;
-        }
     }
 
     public class ConditionCopyNonLazyBinder : NonLazyBinder
@@ -36,12 +31,6 @@ namespace Zenject
         public NonLazyBinder When(BindingCondition condition)
         {
             Binding.Condition = condition;
-            return this;
-        }
-
-        public NonLazyBinder WhenInjectedInto<T>()
-        {
-            Binding.Condition = context => context.ObjectType != null && typeof(T).IsAssignableFrom(context.ObjectType);
             return this;
         }
     }
@@ -179,12 +168,6 @@ namespace Zenject
         public ScopeConcreteIdArgConditionCopyNonLazyBinder FromInstance(TContract instance)
         {
             SetInstance(instance);
-            return this;
-        }
-
-        public ScopeConcreteIdArgConditionCopyNonLazyBinder FromMethod(Func<InjectContext, TContract> method)
-        {
-            Binding.Create = (concreteType, context, onCreated) => method(context);
             return this;
         }
     }

@@ -160,11 +160,6 @@ namespace Zenject
             return Resolve(new InjectContext(this, contractType));
         }
 
-        public TContract ResolveId<TContract>(object identifier)
-        {
-            return (TContract)Resolve(new InjectContext(this, typeof(TContract), identifier));
-        }
-
         public TContract TryResolve<TContract>() where TContract : class
         {
             return (TContract)TryResolve(typeof(TContract));
@@ -175,28 +170,7 @@ namespace Zenject
             return Resolve(new InjectContext(this, contractType, null, true));
         }
 
-        public List<TContract> ResolveAll<TContract>()
-        {
-            return ResolveAll(typeof(TContract)).Cast<TContract>().ToList();
-        }
-
-        public IList ResolveAll(Type contractType)
-        {
-            var context = new InjectContext(this, contractType, null, true);
-            return CollectAll(context).Select(binding => Provide(binding, context)).ToList();
-        }
-
-        public bool HasBinding<TContract>()
-        {
-            return HasBinding(typeof(TContract));
-        }
-
-        public bool HasBinding(Type contractType)
-        {
-            return FindMatches(new InjectContext(this, contractType)).Count > 0;
-        }
-
-        public object Resolve(InjectContext context)
+        internal object Resolve(InjectContext context)
         {
             object value;
             if (TryResolve(context, out value))
@@ -244,8 +218,6 @@ namespace Zenject
                 var elementContext = new InjectContext(this, elementType, context.Identifier, context.Optional)
                 {
                     ObjectType = context.ObjectType,
-                    ObjectInstance = context.ObjectInstance,
-                    MemberName = context.MemberName,
                     ParentContext = context.ParentContext
                 };
                 var all = CollectAll(elementContext);
@@ -426,7 +398,7 @@ namespace Zenject
                 var values = new object[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
                 {
-                    values[i] = ResolveParameter(parameters[i], arguments, concreteType, null, parentContext);
+                    values[i] = ResolveParameter(parameters[i], arguments, concreteType, parentContext);
                 }
                 instance = InjectTypeInfo.Invoke(() => info.Constructor.Invoke(values));
             }
@@ -636,7 +608,7 @@ namespace Zenject
             {
                 object value;
                 var attribute = InjectTypeInfo.AttributeOf(field);
-                if (TryResolveMember(field.FieldType, field.Name, attribute, false, arguments, type, instance, parentContext, out value))
+                if (TryResolveMember(field.FieldType, attribute, false, arguments, type, parentContext, out value))
                 {
                     field.SetValue(instance, value);
                 }
@@ -645,7 +617,7 @@ namespace Zenject
             {
                 object value;
                 var attribute = InjectTypeInfo.AttributeOf(property);
-                if (TryResolveMember(property.PropertyType, property.Name, attribute, false, arguments, type, instance, parentContext, out value))
+                if (TryResolveMember(property.PropertyType, attribute, false, arguments, type, parentContext, out value))
                 {
                     property.GetSetMethod(true).Invoke(instance, new[] { value });
                 }
@@ -656,19 +628,19 @@ namespace Zenject
                 var values = new object[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
                 {
-                    values[i] = ResolveParameter(parameters[i], arguments, type, instance, parentContext);
+                    values[i] = ResolveParameter(parameters[i], arguments, type, parentContext);
                 }
                 InjectTypeInfo.Invoke(() => method.Invoke(instance, values));
             }
         }
 
         private object ResolveParameter(System.Reflection.ParameterInfo parameter, List<TypeValuePair> arguments,
-            Type objectType, object objectInstance, InjectContext parentContext)
+            Type objectType, InjectContext parentContext)
         {
             object value;
             var attribute = InjectTypeInfo.AttributeOf(parameter);
-            if (TryResolveMember(parameter.ParameterType, parameter.Name, attribute, parameter.HasDefaultValue,
-                arguments, objectType, objectInstance, parentContext, out value))
+            if (TryResolveMember(parameter.ParameterType, attribute, parameter.HasDefaultValue,
+                arguments, objectType, parentContext, out value))
             {
                 return value;
             }
@@ -680,8 +652,8 @@ namespace Zenject
         }
 
         /// <summary>An extra argument of a fitting type first (used up), else the container.</summary>
-        private bool TryResolveMember(Type memberType, string memberName, InjectAttributeBase attribute, bool hasDefault,
-            List<TypeValuePair> arguments, Type objectType, object objectInstance, InjectContext parentContext, out object value)
+        private bool TryResolveMember(Type memberType, InjectAttributeBase attribute, bool hasDefault,
+            List<TypeValuePair> arguments, Type objectType, InjectContext parentContext, out object value)
         {
             for (int i = 0; i < arguments.Count; i++)
             {
@@ -696,8 +668,6 @@ namespace Zenject
             var context = new InjectContext(this, memberType, attribute == null ? null : attribute.Id, optional)
             {
                 ObjectType = objectType,
-                ObjectInstance = objectInstance,
-                MemberName = memberName,
                 ParentContext = parentContext
             };
             if (TryResolve(context, out value))

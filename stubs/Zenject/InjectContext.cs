@@ -23,8 +23,6 @@ namespace Zenject
         public bool Optional { get; set; }
         /// <summary>The type being built that asked for MemberType (null at the root).</summary>
         public Type ObjectType { get; set; }
-        public object ObjectInstance { get; set; }
-        public string MemberName { get; set; }
         public InjectContext ParentContext { get; set; }
 
         internal string ObjectGraph()

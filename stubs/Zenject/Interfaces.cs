@@ -47,8 +47,5 @@ namespace Zenject
 
     public interface IMemoryPool
     {
-        int NumTotal { get; }
-        int NumActive { get; }
-        int NumInactive { get; }
     }
 }

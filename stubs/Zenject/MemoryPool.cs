@@ -13,7 +13,6 @@ namespace Zenject
     {
         private readonly Stack<TContract> _inactiveItems = new Stack<TContract>();
         private Func<object> _createItem;
-        private int _activeCount;
 
         void IMemoryPoolSetup.Setup(Func<object> createItem, int initialSize)
         {
@@ -24,28 +23,12 @@ namespace Zenject
             }
         }
 
-        public int NumTotal
-        {
-            get { return _inactiveItems.Count + _activeCount; }
-        }
-
-        public int NumActive
-        {
-            get { return _activeCount; }
-        }
-
-        public int NumInactive
-        {
-            get { return _inactiveItems.Count; }
-        }
-
         public void Despawn(TContract item)
         {
             if (_inactiveItems.Contains(item))
             {
                 throw new ZenjectException("Tried to return an item to pool '" + TypeNames.Of(GetType()) + "' twice");
             }
-            _activeCount--;
             _inactiveItems.Push(item);
             OnDespawned(item);
         }
@@ -53,7 +36,6 @@ namespace Zenject
         internal TContract GetInternal()
         {
             var item = _inactiveItems.Count > 0 ? _inactiveItems.Pop() : CreateItem();
-            _activeCount++;
             OnSpawned(item);
             return item;
         }

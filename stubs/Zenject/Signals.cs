@@ -12,11 +12,6 @@ namespace Zenject
     {
         private readonly List<Action> _listeners = new List<Action>();
 
-        public int NumListeners
-        {
-            get { return _listeners.Count; }
-        }
-
         public void Listen(Action listener)
         {
             _listeners.Add(listener);
@@ -51,11 +46,6 @@ namespace Zenject
     public abstract class Signal<TDerived, TParam1> : SignalBase where TDerived : Signal<TDerived, TParam1>
     {
         private readonly List<Action<TParam1>> _listeners = new List<Action<TParam1>>();
-
-        public int NumListeners
-        {
-            get { return _listeners.Count; }
-        }
 
         public void Listen(Action<TParam1> listener)
         {
