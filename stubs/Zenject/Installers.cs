@@ -17,10 +17,6 @@ namespace Zenject
 
     public abstract class Installer<TDerived> : Installer where TDerived : Installer<TDerived>
     {
-        public static void Install(DiContainer container)
-        {
-            container.Instantiate<TDerived>().InstallBindings();
-        }
     }
 
     public class MonoInstallerBase : MonoBehaviour, IInstaller

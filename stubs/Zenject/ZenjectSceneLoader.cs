@@ -24,11 +24,5 @@ namespace Zenject
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             return SceneManager.LoadSceneAsync(sceneName, loadMode);
         }
-
-        public AsyncOperation LoadSceneAsync(int sceneIndex, LoadSceneMode loadMode = LoadSceneMode.Single, Action<DiContainer> extraBindings = null)
-        {
-            SceneContext.ExtraBindingsInstallMethod = extraBindings;
-            return SceneManager.LoadSceneAsync(sceneIndex, loadMode);
-        }
     }
 }
