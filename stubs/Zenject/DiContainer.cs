@@ -278,6 +278,7 @@ namespace Zenject
         {
             var context = new InjectContext(this, typeof(TContract), null, true);
             return _bindings.Where(binding => binding.Contracts.Contains(typeof(TContract)) && binding.Identifier == null)
+                .ToList()
                 .Select(binding => (TContract)Provide(binding, context))
                 .ToList();
         }
