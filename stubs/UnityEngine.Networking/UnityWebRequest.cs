@@ -20,15 +20,6 @@ namespace UnityEngine.Networking
         WebResult _result;
         bool _disposed;
 
-        public UnityWebRequest()
-        {
-        }
-
-        public UnityWebRequest(string url)
-        {
-            this.url = url;
-        }
-
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
