@@ -45,7 +45,7 @@ namespace UnityEngine.Networking
             {
                 if (_texture == null && data.Length > 0)
                 {
-                    var texture = new Texture2D(2, 2, TextureFormat.RGBA32, false);
+                    var texture = new Texture2D(2, 2);
                     if (texture.LoadImage(data))
                         _texture = texture;
                 }
