@@ -1,0 +1,54 @@
+using System;
+using System.Diagnostics;
+
+/// <summary>
+/// The game's clock. It takes the time from its time source once (here the machine's clock) and
+/// counts on from there, so every reader sees the same steadily running time.
+/// </summary>
+public class TimeSyncService
+{
+    private static TimeSyncService _instance;
+
+    private readonly Stopwatch _sinceSync = new Stopwatch();
+
+    public static TimeSyncService Instance
+    {
+        get
+        {
+            // Created on first use, because data objects read the clock in their constructors and
+            // field initializers.
+            if (_instance == null)
+            {
+                _instance = new TimeSyncService();
+            }
+            return _instance;
+        }
+    }
+
+    /// <summary>
+    /// The time the source gave at the last sync.
+    /// </summary>
+    public DateTime ServerTime { get; private set; }
+
+    public DateTime Now
+    {
+        get { return ServerTime + _sinceSync.Elapsed; }
+    }
+
+    public DateTime Today
+    {
+        get { return Now.Date; }
+    }
+
+    private TimeSyncService()
+    {
+        sync();
+    }
+
+    private void sync()
+    {
+        ServerTime = DateTime.Now;
+        _sinceSync.Reset();
+        _sinceSync.Start();
+    }
+}
