@@ -1,13 +1,16 @@
 using UnityEngine;
 
-public class UpdateSocialDataRequest
+namespace BackendService
 {
-    /// <summary>
-    /// Links a social profile id to the currently signed-in account.
-    /// </summary>
-    public string socialContext;
-    public string socialProfileId;
-    public string profileURL;
-    public string pictureURL;
-    public string token;
+    public class UpdateSocialDataRequest
+    {
+        /// <summary>
+        /// Links a social profile id to the currently signed-in account.
+        /// </summary>
+        public string socialContext;
+        public string socialProfileId;
+        public string profileURL;
+        public string pictureURL;
+        public string token;
+    }
 }

@@ -29,8 +29,8 @@ namespace BackendService
             // The forAdmin flag is passed through to the request handler for this endpoint.
             requestHandler.ExecuteGetCall<GetChatInfoResponse>(
                     path: "/chatInfo",
-                    queryParams: string.Empty,
-                    forAdmin: true,
+                    pathParams: string.Empty,
+                    authendicatedCall: true,
                     callback: callback,
                     errorCallback: errorCallback
                 );  
@@ -43,8 +43,8 @@ namespace BackendService
         {
             requestHandler.ExecuteGetCall<GetChatInfosResponse>(
                     path: "/chatInfo/locales",
-                    queryParams: "?locale=" + locale,
-                    forAdmin: false,
+                    pathParams: "?locale=" + locale,
+                    authendicatedCall: false,
                     callback: callback,
                     errorCallback: errorCallback
                 );  
@@ -58,9 +58,9 @@ namespace BackendService
 
             requestHandler.ExecuteDeleteCall<DeleteChatInfoResponse>(
                         path: "/chatInfo",
-                        queryParams: string.Empty,
-                        bodyString: jsonUserProfile,
-                        forAdmin: true,
+                        pathParams: string.Empty,
+                        dataJsonStr: jsonUserProfile,
+                        authendicatedCall: true,
                         callback: callback,
                         errorCallback: errorCallback
             );
@@ -72,9 +72,9 @@ namespace BackendService
 
             requestHandler.ExecutePostCall<GetChatInfoResponse>(
                         path: "/chatInfo",
-                        queryParams: string.Empty,
-                        bodyString: jsonUserProfile,
-                        forAdmin: true,
+                        pathParams: string.Empty,
+                        dataJsonStr: jsonUserProfile,
+                        authendicatedCall: true,
                         callback: callback,
                         errorCallback: errorCallback
             );

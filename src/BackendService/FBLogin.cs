@@ -182,7 +182,7 @@ namespace BackendService
                 // logged out while the Graph call was running.
                 string token = AccessToken.CurrentAccessToken.TokenString.ToString();
 
-                User fbUser = new User(id: null, timestamp: null, socialContext: socialContent, socialProfileID : userId, name: name, firstName: firstName, lastName:lastName, email:email, gender: gender, locale: locale, birtday: birthday, profilePicUrl: profilePicUrl, token: token);
+                User fbUser = new User(userId: null, pin: null, socialContext: socialContent, socialProfileId : userId, userName: name, firstName: firstName, lastName:lastName, email:email, gender: gender, locale: locale, pictureURL: profilePicUrl, profileLink: null, token: token);
                 cb.Invoke(fbUser);
             }
             else{

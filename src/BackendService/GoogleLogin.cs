@@ -123,7 +123,7 @@ namespace BackendService
                 string tokenId = task.Result.IdToken;
 
                 // Positional arguments, so the order must match the User constructor exactly.
-                User googleUser = new User(null, null, socialContent, userId, name, givenName, familyName, eMail, locale, gender, profilePicUrl, token, tokenId);
+                User googleUser = new User(null, null, socialContent, userId, name, givenName, familyName, eMail, gender, locale, profilePicUrl, token, tokenId);
                 cb.Invoke(googleUser);
 
             }
