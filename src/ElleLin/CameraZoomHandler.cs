@@ -193,7 +193,7 @@ namespace ElleLin
         {
             // The x component of the zoom distances is not used, so the path stays in the local
             // y/z plane.
-            var zoomDistances = _orientationStateChecker.CurrentOrientation == CameraOrientationState.Landscape ? _settings.ZoomDistancesLandscape : _settings.ZoomDistancesPortait;
+            var zoomDistances = _orientationStateChecker.CurrentOrientation == Orientation.Landscape ? _settings.ZoomDistancesLandscape : _settings.ZoomDistancesPortait;
             var pos = _zoomAnchorOffset
                 + Vector3.up * zoomDistances.y * GetContinuousCurveValue(_settings.ZoomCurveY, percent)
                 + Vector3.forward * -zoomDistances.z * GetContinuousCurveValue(_settings.ZoomCurveZ, percent);

@@ -225,7 +225,7 @@ namespace ElleLin
             // Towns whose template has no boss town type are left untouched.
             TownTemplate townTemplate = _townTemplateRepository.GetTemplateOfLocation(_loadedScenesData.CurrentTown.LocationID);
 
-            if (townTemplate.BossTownType == BossTownTypes.None)
+            if (townTemplate.BossTownType == BossTownType.None)
             {
                 return;
             }

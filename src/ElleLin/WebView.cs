@@ -77,7 +77,7 @@ namespace ElleLin
         {
             // Side insets apply only in landscape. With the defaults, landscape gets top 120, left
             // 120, right 120 and bottom 0, while portrait gets top 120 only.
-            var sideInset = orientationStateChecker.CurrentOrientation == DeviceOrientation.Landscape
+            var sideInset = orientationStateChecker.CurrentOrientation == Orientation.Landscape
                 ? landscapeSideOffset
                 : 0;
             
