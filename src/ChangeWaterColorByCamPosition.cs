@@ -1,5 +1,4 @@
 using ElleLin;
-using ElleLin.Karawane;
 using UnityEngine;
 using Zenject;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Teldator.Extensions;
 using UnityEngine;
 
 namespace ElleLin

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Teldator.Config;
-using ElleLin.Config;
 using TMPro;
 using UnityEngine;
 using Zenject;

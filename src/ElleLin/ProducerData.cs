@@ -1,7 +1,6 @@
 namespace ElleLin
 {
     using FullSerializer;
-    using ElleLin.DataManagement;
     using CalraNex;
     using System;
     using System.Collections.Generic;

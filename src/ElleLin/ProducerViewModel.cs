@@ -1,7 +1,5 @@
 using System;
 using Teldator.Config;
-using Teldator.Utils;
-using ElleLin.Utils;
 using UnityEngine;
 using Zenject;
 

@@ -1,7 +1,6 @@
 namespace ElleLin {
 
     using FullSerializer;
-    using ElleLin.DataManagement;
     using ElleLin.RegionData_v1;
     using CalraNex;
     using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Play.AlvarioSdk.AppUI;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Zenject;

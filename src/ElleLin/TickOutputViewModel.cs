@@ -1,5 +1,4 @@
 using System;
-using ElleLin.Utils;
 using TMPro;
 using UnityEngine;
 using Zenject;

@@ -5,7 +5,6 @@ namespace ElleLin
     using FullSerializer;
     using System;
     using CalraNex;
-    using ElleLin.DataManagement;
     using ElleLin.TownData_v1;
 
     /// <summary>

@@ -1,8 +1,6 @@
-using Teldator.Localisation;
 using UnityEngine;
 using UnityEngine.UI;
 using Teldator.Config;
-using Teldator.AnimatorHelperUtility;
 using Zenject;
 
 namespace ElleLin

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Teldator.Localisation;
 using Teldator.Config;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Teldator.AnimatorHelperUtility;
 using UnityEngine;
 using Zenject;
 

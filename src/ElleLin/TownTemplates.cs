@@ -1,4 +1,3 @@
-using CalraNex.Towns;
 using UnityEngine;
 
 namespace ElleLin
