@@ -18,7 +18,7 @@ namespace ElleLin
 		protected abstract void doInAnimation();
 		protected abstract void doOutAnimation();
 		protected abstract Action getBackAction();
-		public abstract string GetIdentifier();
+		public virtual string GetIdentifier() => GetType().Name;
 
 		
 		[Inject]
