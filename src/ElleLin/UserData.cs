@@ -31,7 +31,7 @@ namespace ElleLin
         [SerializeField]
         public BluePrintsData BluePrints { get; set; }
         [SerializeField]
-        public SoundService.SoundSettings SoundSettings { get; set; }
+        public SoundSettings SoundSettings { get; set; }
         [SerializeField]
         public AccountData Account { get; set; }
         [SerializeField]
@@ -49,7 +49,7 @@ namespace ElleLin
             VideoAdsPermited = false;
             StarterPackPurchased = false;
             BluePrints = new BluePrintsData();
-            SoundSettings = new SoundService.SoundSettings();
+            SoundSettings = new SoundSettings();
             Account = new AccountData();
             Achievements = new AchievementsData();
             GameStarts = new GameStarts();
