@@ -1,15 +1,15 @@
 using System;
-using System.Diagnostics;
+using UnityEngine;
 
 /// <summary>
 /// The game's clock. It takes the time from its time source once (here the machine's clock) and
-/// counts on from there, so every reader sees the same steadily running time.
+/// counts on with Time.realtimeSinceStartup, so every reader sees the same steadily running time.
 /// </summary>
 public class TimeSyncService
 {
     private static TimeSyncService _instance;
 
-    private readonly Stopwatch _sinceSync = new Stopwatch();
+    private float _realtimeAtSync;
 
     public static TimeSyncService Instance
     {
@@ -32,7 +32,16 @@ public class TimeSyncService
 
     public DateTime Now
     {
-        get { return ServerTime + _sinceSync.Elapsed; }
+        get
+        {
+            // A realtime clock that starts again from zero (a restarted engine) syncs anew, so the
+            // game's time never runs backwards.
+            if (Time.realtimeSinceStartup < _realtimeAtSync)
+            {
+                sync();
+            }
+            return ServerTime.AddSeconds(Time.realtimeSinceStartup - _realtimeAtSync);
+        }
     }
 
     public DateTime Today
@@ -48,7 +57,6 @@ public class TimeSyncService
     private void sync()
     {
         ServerTime = DateTime.Now;
-        _sinceSync.Reset();
-        _sinceSync.Start();
+        _realtimeAtSync = Time.realtimeSinceStartup;
     }
 }
