@@ -34,8 +34,8 @@ public class TimeSyncService
     {
         get
         {
-            // A realtime clock that starts again from zero (a restarted engine) syncs anew, so the
-            // game's time never runs backwards.
+            // A realtime clock that starts again from zero (a restarted engine) takes the time
+            // from the source anew.
             if (Time.realtimeSinceStartup < _realtimeAtSync)
             {
                 sync();
