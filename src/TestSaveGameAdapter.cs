@@ -191,6 +191,6 @@ public class TestSaveGameAdapter : MonoBehaviour {
         LoginRequest lr1 = new LoginRequest { pin = 123, socialContext = "de", data = new LoginRequest.Data { socialProfileId = "abc", token = "abc" } };
         LoginRequest lr2 = new LoginRequest { pin = 1234, socialContext = "de", data = new LoginRequest.Data { socialProfileId = "abc", token = null } };
 
-        statusTxt.text = string.Concat (DiffUtil.GetPatchJson (lr1, lr2, serializer));
+        statusTxt.text = string.Concat<PatchObject> (DiffUtil.GetPatchJson (lr1, lr2, serializer));
     }
 }

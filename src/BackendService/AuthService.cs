@@ -25,7 +25,7 @@ namespace BackendService
 
         public bool IsBrirefenTokenAvailable()
         {
-            return JWTUtil.IsBrirefenTokenAvailable();
+            return JWTUtil.IsUsterTokenAvailable();
         }
 
         public string GetUserToken()

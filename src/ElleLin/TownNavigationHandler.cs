@@ -35,8 +35,8 @@ namespace ElleLin
             operations.Add(
                 new SceneLoadingOperation(
                     GeneralSceneName.TownView.ToString(),
-                    isBase: false,
-                    containerAction: subContainer => subContainer.BindInstance<TownData>(townData).AsSingle()));
+                    baseScene: false,
+                    contextAction: subContainer => subContainer.BindInstance<TownData>(townData).AsSingle()));
             // The layout scene name comes from the template's layout type.
             operations.Add(new SceneLoadingOperation(townTemplate.LayoutTemplate.Type.ToString()));
             // The state and events below are updated when the list is built, before any scene

@@ -148,7 +148,7 @@ namespace ElleLin.UI.Account
         {
             // Each click builds a new popup. Its callback replaces the view's state with the
             // unblocked one.
-            AccountChangeUserPopup.ConstructionData popupData = new AccountChangeUserPopup.ConstructionData(() => MoveToUnblocked(context));
+            AccountChangeUserPopup.ConstructionData popupData = new AccountChangeUserPopup.ConstructionData(() => MoveToUnblocked(context), null);
             AccountChangeUserPopup popup = _popupFactory.Create(popupData);
             popup.Show();
         }
