@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Zenject;
 
 namespace ElleLin
 {
@@ -13,6 +14,12 @@ namespace ElleLin
         private HardCurrencyService currencyService;
         private DataSaveHandler dataSaver;
         private PremiumTimeService premiumService;
+
+        [Inject]
+        private void Construct(DataSaveHandler dataSaver)
+        {
+            this.dataSaver = dataSaver;
+        }
 
         /// <summary>
         /// Applies each known key of a coupon package through its event, then saves with the flag

@@ -73,7 +73,7 @@ namespace ElleLin.Backend
             string key,
             T oldLocalData,
             T currentlocalData,
-            Action<SaveGameResponse> callback = null,
+            Action<UpdateSaveGameResponse> callback = null,
             Action<BackendService.RequestHandler.RequestError>
                 errorCallback = null)
         {
@@ -83,7 +83,7 @@ namespace ElleLin.Backend
                 _serializer);
 
             // Wraps the optional callbacks so a null callback is skipped instead of invoked.
-            var _callback = new Action<SaveGameResponse>(response =>
+            var _callback = new Action<UpdateSaveGameResponse>(response =>
             {
                 if (callback != null)
                 {
@@ -100,7 +100,7 @@ namespace ElleLin.Backend
                     }
                 });
 
-            SaveGame(
+            Service.UpdateValues(
                 key,
                 patchJsons,
                 _callback,
