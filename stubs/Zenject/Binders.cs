@@ -41,24 +41,10 @@ namespace Zenject
         {
         }
 
-        public ConditionCopyNonLazyBinder WithArguments<TParam1>(TParam1 param1)
-        {
-            Binding.Arguments.Add(new TypeValuePair(typeof(TParam1), param1));
-            return this;
-        }
-
         public ConditionCopyNonLazyBinder WithArguments<TParam1, TParam2>(TParam1 param1, TParam2 param2)
         {
             Binding.Arguments.Add(new TypeValuePair(typeof(TParam1), param1));
             Binding.Arguments.Add(new TypeValuePair(typeof(TParam2), param2));
-            return this;
-        }
-
-        public ConditionCopyNonLazyBinder WithArguments<TParam1, TParam2, TParam3>(TParam1 param1, TParam2 param2, TParam3 param3)
-        {
-            Binding.Arguments.Add(new TypeValuePair(typeof(TParam1), param1));
-            Binding.Arguments.Add(new TypeValuePair(typeof(TParam2), param2));
-            Binding.Arguments.Add(new TypeValuePair(typeof(TParam3), param3));
             return this;
         }
     }
@@ -100,12 +86,6 @@ namespace Zenject
             Binding.Parent = parent;
             return this;
         }
-
-        public TransformScopeConcreteIdArgConditionCopyNonLazyBinder WithGameObjectName(string gameObjectName)
-        {
-            Binding.GameObjectName = gameObjectName;
-            return this;
-        }
     }
 
     public class FromBinder : ScopeConcreteIdArgConditionCopyNonLazyBinder
@@ -132,7 +112,7 @@ namespace Zenject
         public TransformScopeConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOnNewGameObject()
         {
             Binding.Create = (concreteType, context, onCreated) => Binding.Container.InstantiateComponentOnNewGameObjectInternal(
-                concreteType, Binding.GameObjectName, Binding.Parent, new List<TypeValuePair>(Binding.Arguments), context);
+                concreteType, null, Binding.Parent, new List<TypeValuePair>(Binding.Arguments), context);
             return new TransformScopeConcreteIdArgConditionCopyNonLazyBinder(Binding);
         }
 
@@ -141,7 +121,7 @@ namespace Zenject
             Binding.Create = (concreteType, context, onCreated) =>
             {
                 Component main;
-                Binding.Container.InstantiatePrefabInternal(prefab, Binding.Parent, Binding.GameObjectName, concreteType,
+                Binding.Container.InstantiatePrefabInternal(prefab, Binding.Parent, concreteType,
                     new List<TypeValuePair>(Binding.Arguments), context, out main);
                 return main;
             };
@@ -286,7 +266,7 @@ namespace Zenject
                 if (subContainer == null)
                 {
                     Component main;
-                    var copy = binding.Container.InstantiatePrefabInternal(prefab, binding.Parent, binding.GameObjectName,
+                    var copy = binding.Container.InstantiatePrefabInternal(prefab, binding.Parent,
                         null, new List<TypeValuePair>(), context, out main);
                     var gameObjectContext = copy.GetComponent<GameObjectContext>();
                     if (gameObjectContext == null)

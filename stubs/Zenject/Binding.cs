@@ -53,7 +53,6 @@ namespace Zenject
         public BindingCondition Condition { get; set; }
         public List<TypeValuePair> Arguments = new List<TypeValuePair>();
         public Transform Parent { get; set; }
-        public string GameObjectName { get; set; }
         public InstanceCreator Create { get; set; }
 
         /// <summary>For BindFactory and BindMemoryPool: how one item is made from the Create arguments.</summary>

@@ -333,7 +333,7 @@ namespace Zenject
         public GameObject InstantiatePrefab(UnityEngine.Object prefab, Transform parentTransform)
         {
             Component main;
-            return InstantiatePrefabInternal(prefab, parentTransform, null, null, new List<TypeValuePair>(), null, out main);
+            return InstantiatePrefabInternal(prefab, parentTransform, null, new List<TypeValuePair>(), null, out main);
         }
 
         public TContract InstantiatePrefabForComponent<TContract>(UnityEngine.Object prefab, IEnumerable<object> extraArgs = null)
@@ -349,7 +349,7 @@ namespace Zenject
         public Component InstantiatePrefabForComponent(Type componentType, UnityEngine.Object prefab, Transform parentTransform, IEnumerable<object> extraArgs = null)
         {
             Component main;
-            InstantiatePrefabInternal(prefab, parentTransform, null, componentType, ToArguments(extraArgs), null, out main);
+            InstantiatePrefabInternal(prefab, parentTransform, componentType, ToArguments(extraArgs), null, out main);
             return main;
         }
 
@@ -438,7 +438,7 @@ namespace Zenject
         /// extra arguments), then makes the copy active if the prefab was, so that Awake comes after
         /// injection.
         /// </summary>
-        internal GameObject InstantiatePrefabInternal(UnityEngine.Object prefab, Transform parent, string gameObjectName,
+        internal GameObject InstantiatePrefabInternal(UnityEngine.Object prefab, Transform parent,
             Type mainType, List<TypeValuePair> arguments, InjectContext parentContext, out Component main)
         {
             var prefabObject = prefab as GameObject;
@@ -472,10 +472,6 @@ namespace Zenject
                 {
                     prefabObject.SetActive(true);
                 }
-            }
-            if (gameObjectName != null)
-            {
-                copy.name = gameObjectName;
             }
             main = null;
             if (mainType != null)

@@ -31,19 +31,10 @@ namespace Zenject
             binding.CreateItem = arguments =>
             {
                 Component main;
-                binding.Container.InstantiatePrefabInternal(prefab, binding.Parent, binding.GameObjectName, contractType,
+                binding.Container.InstantiatePrefabInternal(prefab, binding.Parent, contractType,
                     arguments, null, out main);
                 return main;
             };
-            return new TransformScopeConcreteIdArgConditionCopyNonLazyBinder(binding);
-        }
-
-        public TransformScopeConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOnNewGameObject()
-        {
-            var binding = Binding;
-            var contractType = ContractType;
-            binding.CreateItem = arguments => binding.Container.InstantiateComponentOnNewGameObjectInternal(
-                contractType, binding.GameObjectName, binding.Parent, arguments, null);
             return new TransformScopeConcreteIdArgConditionCopyNonLazyBinder(binding);
         }
 
@@ -69,19 +60,6 @@ namespace Zenject
     {
         internal FactoryBinder(Binding binding) : base(binding, typeof(TContract))
         {
-        }
-
-        public FactoryBinder<TContract> WithId(object identifier)
-        {
-            Binding.Identifier = identifier;
-            return this;
-        }
-
-        public ConditionCopyNonLazyBinder FromFactory<TSubFactory>() where TSubFactory : IFactory<TContract>
-        {
-            var subFactory = SubFactory<TSubFactory>();
-            Binding.CreateItem = arguments => subFactory().Create();
-            return this;
         }
     }
 
@@ -111,12 +89,6 @@ namespace Zenject
         {
         }
 
-        public FactoryBinder<TParam1, TParam2, TContract> WithId(object identifier)
-        {
-            Binding.Identifier = identifier;
-            return this;
-        }
-
         public ConditionCopyNonLazyBinder FromFactory<TSubFactory>() where TSubFactory : IFactory<TParam1, TParam2, TContract>
         {
             var subFactory = SubFactory<TSubFactory>();
@@ -129,12 +101,6 @@ namespace Zenject
     {
         internal MemoryPoolBinder(Binding binding) : base(binding, typeof(TContract))
         {
-        }
-
-        public MemoryPoolBinder<TContract> WithId(object identifier)
-        {
-            Binding.Identifier = identifier;
-            return this;
         }
 
         /// <summary>Items made when the pool is made, waiting inactive for Spawn.</summary>
