@@ -95,6 +95,8 @@ namespace UnityEngine.Networking
                         using (var stream = request.GetRequestStream())
                             stream.Write(body, 0, body.Length);
                     }
+                    else if (method != "GET" && method != "HEAD")
+                        request.ContentLength = 0;
 
                     HttpWebResponse response;
                     try
