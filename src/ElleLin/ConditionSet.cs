@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ElleLin
+{
+    /// <summary>
+    /// Fulfilled while every condition of the set is fulfilled (an empty set counts as fulfilled).
+    /// The serialized members are the assets; BaseHandler hands the live copies over through
+    /// SetSet, and only those are followed.
+    /// </summary>
+    [CreateAssetMenu(fileName = "ConditionSet", menuName = "King's Glory/Conditions/ConditionSet")]
+    public class ConditionSet : Condition
+    {
+        [SerializeField]
+        private List<Condition> _set = new List<Condition>();
+
+        public IEnumerable<Condition> Set
+        {
+            get
+            {
+                return _set;
+            }
+        }
+
+        public void SetSet(List<Condition> liveConditions)
+        {
+            unsubscribe();
+            _set = liveConditions;
+
+            foreach (var condition in _set)
+            {
+                condition.OnConditionFulfilledChange += updateConditionFulfilled;
+            }
+
+            updateConditionFulfilled();
+        }
+
+        protected virtual void OnDestroy()
+        {
+            unsubscribe();
+        }
+
+        private void updateConditionFulfilled()
+        {
+            bool fulfilled = true;
+
+            foreach (var condition in _set)
+            {
+                if (!condition.ConditionFulfilled)
+                {
+                    fulfilled = false;
+                    break;
+                }
+            }
+
+            ConditionFulfilled = fulfilled;
+        }
+
+        private void unsubscribe()
+        {
+            foreach (var condition in _set)
+            {
+                if (condition != null)
+                {
+                    condition.OnConditionFulfilledChange -= updateConditionFulfilled;
+                }
+            }
+        }
+    }
+}
