@@ -140,7 +140,7 @@ namespace ElleLin
                 .To<KeyInputHandler>().AsSingle().NonLazy();
 
             // Particle System related stuff
-            Container.Bind<UIParticleService>().AsSingle();
+            Container.Bind<UIParticleService>().AsSingle().NonLazy();
             Container.Bind<UIParticleAnimationCreationService>().AsSingle();
             Container.Bind<UIParticleAnimationDataCreationService>().AsSingle();
             Container.Bind<UIParticleAnimationsDataRepository>().AsSingle();
