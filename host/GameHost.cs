@@ -1,0 +1,157 @@
+// Host (Unity's part): settings, the server stand-in, the scenes, the frame loop and the player's commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using ServerStandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// Does what Unity does for the game and no more: starts the server stand-in on a free loopback
+    /// port and maps the game's .example hosts to it, sets the engine's settings, registers the
+    /// ProjectContext prefab, the prefabs and the scenes, opens scene 0 and runs frames.
+    /// Program.Main and the tests drive it through Start, Command and Stop.
+    /// </summary>
+    public class GameHost : IDisposable
+    {
+        public const float FrameTime = 1f / 30f;
+        public const string Version = "1.0.0";
+
+        private readonly string _dataFolder;
+        private readonly string _assetsFolder;
+        private readonly bool _ownServer;
+
+        public GameHost(string dataFolder, StandInServer server = null, string assetsFolder = null)
+        {
+            _dataFolder = Path.GetFullPath(dataFolder);
+            _assetsFolder = Path.GetFullPath(assetsFolder ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"));
+            _ownServer = server == null;
+            Server = server ?? new StandInServer(0, Path.Combine(_assetsFolder, "Config", "config.json"), Path.Combine(_assetsFolder, "Translations"));
+        }
+
+        public StandInServer Server { get; private set; }
+
+        /// <summary>Server, settings, assets and scenes; then scene 0 runs until the first town or region is shown (at most maxSeconds of game time).</summary>
+        public void Start(float maxSeconds = 60f)
+        {
+            Server.Start();
+            WebHostMap.Set("*.example=127.0.0.1:" + Server.Port);
+            Directory.CreateDirectory(_dataFolder);
+            Application.persistentDataPath = _dataFolder;
+            Application.dataPath = _assetsFolder;
+            Application.version = Version;
+            Screen.width = 1080;
+            Screen.height = 1920;
+            Resources.RootPath = Path.Combine(_assetsFolder, "Resources");
+            Assembly.Load("Game");
+
+            SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
+            SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
+            SceneManager.LoadScene(0);
+            Frames(maxSeconds, () => IsLoaded("TownView") || IsLoaded("RegionView"));
+        }
+
+        /// <summary>Runs one command line; returns what it shows.</summary>
+        public string Command(string line)
+        {
+            string[] words = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                return "";
+            }
+            string argument = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "print":
+                    return Print();
+                case "tap":
+                    GameObject target = UiHost.Find(argument);
+                    if (target == null)
+                    {
+                        return "no object at " + argument;
+                    }
+                    bool clicked = UiHost.Click(target);
+                    Frames(FrameTime, null);
+                    return clicked ? "tapped " + argument : "nothing to tap at " + argument;
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(argument, true, out key))
+                    {
+                        return "no key " + argument;
+                    }
+                    Input.PressKey(key);
+                    Frames(FrameTime, null);
+                    return "pressed " + key;
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        return "wait takes seconds, e.g. wait 5";
+                    }
+                    Frames(seconds, null);
+                    return "waited " + seconds.ToString(CultureInfo.InvariantCulture) + "s";
+                case "pause":
+                    Engine.SetPaused(true);
+                    return "paused";
+                case "resume":
+                    Engine.SetPaused(false);
+                    Frames(FrameTime, null);
+                    return "resumed";
+                case "quit":
+                    Engine.Quit();
+                    Frames(1f, null);
+                    return "quit";
+                default:
+                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit";
+            }
+        }
+
+        /// <summary>The screen: the active texts, buttons and images by path.</summary>
+        public string Print()
+        {
+            return UiHost.Describe();
+        }
+
+        /// <summary>Frames of game time; real time is given to the web answers between them.</summary>
+        public void Frames(float seconds, Func<bool> until)
+        {
+            float done = 0f;
+            while (done < seconds - 0.00001f)
+            {
+                if (until != null && until())
+                {
+                    return;
+                }
+                Engine.Frame(FrameTime);
+                done += FrameTime;
+                Thread.Sleep(1);
+            }
+        }
+
+        private static bool IsLoaded(string sceneName)
+        {
+            return SceneManager.GetSceneByName(sceneName).isLoaded;
+        }
+
+        /// <summary>Clears the engine; stops the server if this host started it.</summary>
+        public void Stop()
+        {
+            Engine.Reset();
+            if (_ownServer)
+            {
+                Server.Stop();
+            }
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+    }
+}
