@@ -203,14 +203,6 @@ namespace UnityEngine
             _gameObjects.Add(go);
         }
 
-        internal static void RootRemoved(GameObject go)
-        {
-        }
-
-        internal static void RootAdded(GameObject go)
-        {
-        }
-
         internal static int RootIndex(GameObject go)
         {
             int i = 0;

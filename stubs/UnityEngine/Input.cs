@@ -241,6 +241,8 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            _down.Clear();
+            _up.Clear();
         }
 
         internal static void ResetAll()

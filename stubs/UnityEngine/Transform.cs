@@ -106,17 +106,12 @@ namespace UnityEngine
             {
                 _parent._children.Remove(this);
             }
-            else
-            {
-                Engine.RootRemoved(go);
-            }
             if ((object)parent == null)
             {
                 GameObject oldRoot = (object)_parent == null ? go : _parent.root._gameObject;
                 go._scene = oldRoot._scene;
                 go._isAsset = oldRoot._isAsset;
                 _parent = null;
-                Engine.RootAdded(go);
             }
             else
             {
