@@ -315,6 +315,10 @@ namespace UnityEngine
                 }
                 return dict;
             }
+            if (t.Assembly == typeof(object).Assembly || t.Assembly == typeof(HashSet<>).Assembly || t.Assembly == typeof(Uri).Assembly)
+            {
+                return CopyFrameworkValue(v, t);
+            }
             bool copyable = IsStubType(t) || t.IsSerializable;
             if (!copyable)
             {
@@ -329,6 +333,24 @@ namespace UnityEngine
             CopyFields(v, result, t, map, depth + 1);
             UnitySerialization.AfterDeserialize(result);
             return result;
+        }
+
+        /// A framework collection gets a shallow copy through its copying constructor; other framework values are shared.
+        private static object CopyFrameworkValue(object v, Type t)
+        {
+            if (t.IsValueType || !(v is IEnumerable))
+            {
+                return v;
+            }
+            foreach (ConstructorInfo c in t.GetConstructors())
+            {
+                ParameterInfo[] ps = c.GetParameters();
+                if (ps.Length == 1 && ps[0].ParameterType != typeof(int) && ps[0].ParameterType.IsAssignableFrom(t))
+                {
+                    return c.Invoke(new[] { v });
+                }
+            }
+            return v;
         }
 
         private static bool HasReferenceFields(Type t)
