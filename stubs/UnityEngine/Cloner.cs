@@ -60,7 +60,7 @@ namespace UnityEngine
                 UnitySerialization.AfterDeserialize(p.Value);
             }
             root.name = sourceGo.name + "(Clone)";
-            root._isAsset = false;
+            root._isAsset = Engine.BuildingAsset && (object)parent == null;
             root._scene = null;
             Transform rt = root._transform;
             Transform st = sourceGo._transform;
@@ -69,7 +69,7 @@ namespace UnityEngine
                 rt._parent = parent;
                 parent._children.Add(rt);
             }
-            else
+            else if (!root._isAsset)
             {
                 root._scene = UnityEngine.SceneManagement.SceneManager.TargetSceneForNewObjects();
             }

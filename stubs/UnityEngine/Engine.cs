@@ -185,6 +185,11 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- registry
 
+        internal static bool BuildingAsset
+        {
+            get { return _assetDepth > 0; }
+        }
+
         internal static int NextCreationIndex()
         {
             return ++_creationCounter;
