@@ -21,6 +21,8 @@ namespace ElleLin
         BossTownNotification,
         BossTownRewardNotification,
         LevelUpNotification,
-        TutorialNotification
+        TutorialNotification,
+        VideoAdBonusNotification,
+        EventfulDaysNotification
     }
 }
