@@ -185,6 +185,11 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- registry
 
+        internal static bool BuildingAsset
+        {
+            get { return _assetDepth > 0; }
+        }
+
         internal static int NextCreationIndex()
         {
             return ++_creationCounter;
@@ -201,14 +206,6 @@ namespace UnityEngine
                 go._scene = SceneManager.TargetSceneForNewObjects();
             }
             _gameObjects.Add(go);
-        }
-
-        internal static void RootRemoved(GameObject go)
-        {
-        }
-
-        internal static void RootAdded(GameObject go)
-        {
         }
 
         internal static int RootIndex(GameObject go)
