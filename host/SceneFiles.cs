@@ -15,10 +15,10 @@ namespace Host
     /// A scene file (Assets/Scenes/NAME.json) is {"buildIndex": n, "roots": [object, ...]}; a prefab file
     /// (Assets/Prefabs/PATH.json) is one object, loadable as Resources path "Prefabs/PATH" (the file
     /// Prefabs/ProjectContext.json also as "ProjectContext"). An object is
-    /// {"name", "active", "components": [{"type", "values": {field: value}}], "bind": [type, ...], "children": [...]}:
+    /// {"name", "active", "components": [{"type", "values": {field: value}} or type], "bind": [type, ...], "bindInterfaces": [type, ...], "children": [...]}:
     /// "values" are the inspector values (read as Unity's serializer reads them; {"$ref": "Path"} names an
     /// asset or prefab, {"$ref": "Scene/Root/Child"} an object of the scene being built); "bind" adds a
-    /// ZenjectBinding for the object's components of those types; a Context with no "_monoInstallers"
+    /// ZenjectBinding for the object's components of those types ("bindInterfaces": as themselves and their interfaces); a Context with no "_monoInstallers"
     /// value runs the installers on its own object. A serialized field of a UI or engine component type
     /// (Text, Image, Button ...) or GameObject that is left empty gets a child named after the field
     /// with that component: blank art, empty text.
@@ -94,8 +94,9 @@ namespace Host
                 go.transform.SetParent(parent, false);
             }
             Resources.Register(refPath, go);
-            foreach (JObject c in (JArray)spec["components"] ?? new JArray())
+            foreach (JToken entry in (JArray)spec["components"] ?? new JArray())
             {
+                JObject c = entry as JObject ?? new JObject { ["type"] = entry };
                 Type type = FindType((string)c["type"]);
                 if (type == null)
                 {
@@ -114,6 +115,13 @@ namespace Host
             {
                 var binding = go.AddComponent<ZenjectBinding>();
                 binding.Components = bind.Select(t => FindType((string)t)).Where(t => t != null).Select(t => go.GetComponent(t)).ToArray();
+            }
+            JArray bindInterfaces = (JArray)spec["bindInterfaces"];
+            if (bindInterfaces != null)
+            {
+                var binding = go.AddComponent<ZenjectBinding>();
+                binding.BindType = ZenjectBinding.BindTypes.AllInterfacesAndSelf;
+                binding.Components = bindInterfaces.Select(t => FindType((string)t)).Where(t => t != null).Select(t => go.GetComponent(t)).ToArray();
             }
             if (spec["active"] != null && !(bool)spec["active"])
             {
@@ -209,7 +217,8 @@ namespace Host
             }
             if (found == null)
             {
-                found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+                string shortName = name.Substring(name.LastIndexOf('.') + 1);
+                found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).FirstOrDefault(t => t.Name == shortName && typeof(Component).IsAssignableFrom(t));
             }
             _types[name] = found;
             return found;

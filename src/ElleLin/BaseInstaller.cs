@@ -24,6 +24,16 @@ namespace ElleLin
         public UIParticleAnimationCreationService.Settings _uIParticleAnimationCreationSettings = null;
         [SerializeField]
         public BlockableRepository.Settings _blockableRepositorySettings = null;
+        [SerializeField]
+        CheatService.Settings _cheatServiceSettings = null;
+        [SerializeField]
+        RegionTownsService.Settings _regionTownsServiceSettings = null;
+        [SerializeField]
+        ApplicationSettings _applicationSettings = null;
+        [SerializeField]
+        BossTownTemplates _bossTownTemplates = null;
+        [SerializeField]
+        DailyBonusCardTemplate _dailyBonusCardTemplate = null;
 
         /// <summary>
         /// Zenject resolves bindings lazily by default; only those marked NonLazy are built at
@@ -109,6 +119,7 @@ namespace ElleLin
             Container.Bind<HardCurrencyService>().AsSingle();
             Container.Bind<CurrencyExchangeService>().AsSingle();
             Container.Bind<RegionTownsService>().AsSingle();
+            Container.BindInstance(_regionTownsServiceSettings).AsSingle();
             Container.Bind<TownLevelService>().AsSingle().NonLazy();
             Container.Bind<MaximizeEfficiencyService>().AsSingle();
             Container.Bind<DistributeWorkersService>().AsSingle();
@@ -135,12 +146,17 @@ namespace ElleLin
             // Pulls in FormattingInstaller's bindings into this same container.
             Container.Install<FormattingInstaller>();
             Container.Bind<ApplicationService>().AsSingle().NonLazy();
+            Container.BindInstance(_applicationSettings).AsSingle();
+            Container.Bind<RestartService>().AsSingle();
+            Container.Bind(typeof(SilentSaveHandler), typeof(IInitializable), typeof(IDisposable)).To<SilentSaveHandler>().AsSingle().NonLazy();
             Container.Bind<AdTimingService>().AsSingle().NonLazy();
             Container.Bind(typeof(KeyInputHandler), typeof(ITickable))
                 .To<KeyInputHandler>().AsSingle().NonLazy();
 
             // Particle System related stuff
             Container.Bind<UIParticleService>().AsSingle().NonLazy();
+            Container.Bind<ScreenPositionsRepository>().AsSingle();
+            Container.Bind<UIActionsRepository>().AsSingle();
             Container.Bind<UIParticleAnimationCreationService>().AsSingle();
             Container.Bind<UIParticleAnimationDataCreationService>().AsSingle();
             Container.Bind<UIParticleAnimationsDataRepository>().AsSingle();
@@ -158,7 +174,9 @@ namespace ElleLin
                     .FromFactory<TutorialFactory>();
 
             Container.Bind<CheatService>().AsSingle();
+            Container.BindInstance(_cheatServiceSettings).AsSingle();
             Container.Bind<ObjectSelectionService>().AsSingle();
+            Container.DeclareSignal<ProducerObjectSelectedSignal>();
 
             
             // The collection is bound under its generic type so CustomPrefabFactory can look up
@@ -169,6 +187,11 @@ namespace ElleLin
 
             Container.BindInstance(_diamondCostsButtonSettings).AsSingle();
             Container.Bind<VIPService>().AsSingle();
+            Container.Bind<PremiumTimeService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind<ProductionBonusService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInstance(_dailyBonusCardTemplate).AsSingle();
+            Container.Bind<DailyBonusService>().AsSingle();
+            Container.Bind(typeof(DailyBonusDataRepository), typeof(ITickable)).To<DailyBonusDataRepository>().AsSingle();
 
             Container.Bind<IdentifiablePrefabCollection<View>>().FromInstance(_dependencies.ViewPrefabs).AsSingle();
             // Views are created by string id, just like the one-time animations above.
@@ -176,8 +199,12 @@ namespace ElleLin
                 .FromFactory<CustomPrefabFactory<View>>();
 
             Container.Bind<EventfulDaysItemService>().AsSingle();
+            Container.Bind<EventfulDaysService>().FromNewComponentOnNewGameObject().AsSingle();
 
             Container.Bind<TownService>().AsSingle();
+            Container.BindInstance(_bossTownTemplates).AsSingle();
+            Container.Bind<BossTownDataRepository>().AsSingle();
+            Container.Bind<BossTownService>().AsSingle();
             Container.Bind<ProducerService>().AsSingle();
 
             // BluePrints

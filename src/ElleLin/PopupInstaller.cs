@@ -208,6 +208,7 @@ namespace ElleLin
             // Bound last, but Zenject resolves dependencies lazily, so the order of bindings in
             // this method does not matter.
             Container.Bind<PopupCreationService>().AsSingle();
+            Container.Bind<PopupHandler>().AsSingle();
         }
     }
 }

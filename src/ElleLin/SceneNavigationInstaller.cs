@@ -33,6 +33,7 @@ namespace ElleLin
             Container.Bind<LoadingSceneDataRepository>().AsSingle();
             Container.Bind<NavigationService>().AsSingle();
             Container.Bind<ViewService>().AsSingle();
+            Container.BindInstance(_backActionSettings).AsSingle();
         }
     }
 }
