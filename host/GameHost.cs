@@ -1,5 +1,6 @@
 // Host (Unity's part): settings, the server stand-in, the scenes, the frame loop and the player's commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -15,7 +16,8 @@ namespace Host
     /// <summary>
     /// Does what Unity does for the game and no more: starts the server stand-in on a free loopback
     /// port and maps the game's .example hosts to it, sets the engine's settings, registers the
-    /// ProjectContext prefab, the prefabs and the scenes, opens scene 0 and runs frames.
+    /// ProjectContext prefab, the prefabs and the scenes, opens scene 0 and runs frames. "quit" closes
+    /// the app as the player does; "start" opens it again (same server and data folder).
     /// Program.Main and the tests drive it through Start, Command and Stop.
     /// </summary>
     public class GameHost : IDisposable
@@ -50,11 +52,28 @@ namespace Host
             Screen.height = 1920;
             Resources.RootPath = Path.Combine(_assetsFolder, "Resources");
             Assembly.Load("Game");
+            Open(maxSeconds);
+        }
 
+        /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
+        private void Open(float maxSeconds)
+        {
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
             Frames(maxSeconds, () => IsLoaded("TownView") || IsLoaded("RegionView"));
+            Frames(1f, null);
+        }
+
+        /// <summary>The names of the loaded scenes.</summary>
+        public string Scenes()
+        {
+            var names = new List<string>();
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                names.Add(SceneManager.GetSceneAt(i).name);
+            }
+            return string.Join(", ", names.ToArray());
         }
 
         /// <summary>Runs one command line; returns what it shows.</summary>
@@ -104,11 +123,35 @@ namespace Host
                     Frames(FrameTime, null);
                     return "resumed";
                 case "quit":
-                    Engine.Quit();
-                    Frames(1f, null);
+                    Quit();
                     return "quit";
+                case "start":
+                    Engine.Reset();
+                    Open(60f);
+                    return "started; scenes " + Scenes();
                 default:
-                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit";
+                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start";
+            }
+        }
+
+        /// <summary>
+        /// Closes the app as Unity does: OnApplicationQuit to all, then every object is destroyed
+        /// (OnDestroy); frames (and real time) follow so that what the game sends on the way out arrives.
+        /// </summary>
+        public void Quit()
+        {
+            Engine.Quit();
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                if (go.transform.parent == null)
+                {
+                    UnityEngine.Object.Destroy(go);
+                }
+            }
+            for (int i = 0; i < 30; i++)
+            {
+                Engine.Frame(FrameTime);
+                Thread.Sleep(10);
             }
         }
 

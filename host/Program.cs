@@ -31,7 +31,8 @@ namespace Host
             {
                 Console.WriteLine("host: server stand-in, data folder " + Path.GetFullPath(data));
                 host.Start();
-                Console.WriteLine("host: ready; commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit");
+                Console.WriteLine("host: scenes " + host.Scenes());
+                Console.WriteLine("host: ready; commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start");
                 string line;
                 while ((line = input.ReadLine()) != null)
                 {
@@ -41,10 +42,6 @@ namespace Host
                     }
                     Console.WriteLine("> " + line.Trim());
                     Console.WriteLine(host.Command(line));
-                    if (line.Trim() == "quit")
-                    {
-                        break;
-                    }
                 }
             }
             return 0;

@@ -34,6 +34,8 @@ namespace ElleLin
         BossTownTemplates _bossTownTemplates = null;
         [SerializeField]
         DailyBonusCardTemplate _dailyBonusCardTemplate = null;
+        [SerializeField]
+        TouchInputHandler.Settings _touchInputHandlerSettings = null;
 
         /// <summary>
         /// Zenject resolves bindings lazily by default; only those marked NonLazy are built at
@@ -177,6 +179,8 @@ namespace ElleLin
             Container.BindInstance(_cheatServiceSettings).AsSingle();
             Container.Bind<ObjectSelectionService>().AsSingle();
             Container.DeclareSignal<ProducerObjectSelectedSignal>();
+            Container.BindInstance(_touchInputHandlerSettings).AsSingle();
+            Container.Bind(typeof(InputHandler), typeof(TouchInputHandler), typeof(IInitializable), typeof(ITickable), typeof(ILateTickable)).To<TouchInputHandler>().AsSingle();
 
             
             // The collection is bound under its generic type so CustomPrefabFactory can look up
