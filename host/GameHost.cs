@@ -61,7 +61,7 @@ namespace Host
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
-            Frames(maxSeconds, () => IsLoaded("TownView") || IsLoaded("RegionView"));
+            Frames(maxSeconds, () => IsLoaded("TownView") || IsLoaded("RegionView"), true);
             Frames(1f, null);
         }
 
@@ -161,9 +161,16 @@ namespace Host
             return UiHost.Describe();
         }
 
-        /// <summary>Frames of game time; real time is given to the web answers between them.</summary>
+        /// <summary>Frames of game time, faster than real time; a little real time goes to the web answers between them.</summary>
         public void Frames(float seconds, Func<bool> until)
         {
+            Frames(seconds, until, false);
+        }
+
+        /// <summary>In real time (the start: the game's web timeouts count game time) or faster.</summary>
+        private void Frames(float seconds, Func<bool> until, bool realTime)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             float done = 0f;
             while (done < seconds - 0.00001f)
             {
@@ -173,7 +180,8 @@ namespace Host
                 }
                 Engine.Frame(FrameTime);
                 done += FrameTime;
-                Thread.Sleep(1);
+                int ahead = realTime ? (int)(done * 1000f - clock.ElapsedMilliseconds) : 1;
+                Thread.Sleep(Math.Max(ahead, 1));
             }
         }
 
