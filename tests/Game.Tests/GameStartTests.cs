@@ -8,6 +8,9 @@ using UnityEngine;
 using Xunit;
 using Zenject;
 
+// The engine stand-in is one static world: tests that use it must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     /// <summary>
