@@ -105,7 +105,7 @@ namespace Host
                         return "no key " + argument;
                     }
                     Input.PressKey(key);
-                    Frames(FrameTime, null);
+                    Frames(2 * FrameTime, null);
                     return "pressed " + key;
                 case "wait":
                     float seconds;

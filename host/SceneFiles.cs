@@ -19,8 +19,8 @@ namespace Host
     /// "values" are the inspector values (read as Unity's serializer reads them; {"$ref": "Path"} names an
     /// asset or prefab, {"$ref": "Scene/Root/Child"} an object of the scene being built); "bind" adds a
     /// ZenjectBinding for the object's components of those types ("bindInterfaces": as themselves and their interfaces); a Context with no "_monoInstallers"
-    /// value runs the installers on its own object. A serialized field of a UI or engine component type
-    /// (Text, Image, Button ...) or GameObject that is left empty gets a child named after the field
+    /// value runs the installers on its own object. A serialized field of an engine or UI component type
+    /// (Text, Image, Button, AnimatedButton ...: any component the container does not inject) or GameObject that is left empty gets a child named after the field
     /// with that component: blank art, empty text.
     /// </summary>
     public static class SceneFiles
@@ -197,7 +197,23 @@ namespace Host
             {
                 return false;
             }
-            return type.Assembly == typeof(GameObject).Assembly || typeof(UIBehaviour).IsAssignableFrom(type);
+            return type.Assembly == typeof(GameObject).Assembly || typeof(UIBehaviour).IsAssignableFrom(type) || !Injected(type);
+        }
+
+        /// <summary>True for a component the container injects (a view of the game, not a UI part such as AnimatedButton).</summary>
+        private static bool Injected(Type type)
+        {
+            for (Type t = type; t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+            {
+                foreach (MemberInfo m in t.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (Attribute.IsDefined(m, typeof(InjectAttribute)))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         public static Type FindType(string name)
