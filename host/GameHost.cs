@@ -29,12 +29,29 @@ namespace Host
         private readonly string _assetsFolder;
         private readonly bool _ownServer;
 
-        public GameHost(string dataFolder, StandInServer server = null, string assetsFolder = null)
+        private readonly int _serverPort;
+
+        /// <param name="server">The server stand-in to use; none: the host starts its own on a free port (unless serverPort names a running one).</param>
+        /// <param name="serverPort">The port of a server stand-in already running on this machine (Host.exe --serve).</param>
+        public GameHost(string dataFolder, StandInServer server = null, string assetsFolder = null, int serverPort = 0)
         {
             _dataFolder = Path.GetFullPath(dataFolder);
-            _assetsFolder = Path.GetFullPath(assetsFolder ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"));
-            _ownServer = server == null;
-            Server = server ?? new StandInServer(0, Path.Combine(_assetsFolder, "Config", "config.json"), Path.Combine(_assetsFolder, "Translations"));
+            _assetsFolder = Path.GetFullPath(assetsFolder ?? DefaultAssetsFolder);
+            _serverPort = serverPort;
+            _ownServer = server == null && serverPort == 0;
+            Server = _ownServer ? NewServer(0, _assetsFolder) : server;
+        }
+
+        /// <summary>host/Assets as the build copies it next to Host.exe.</summary>
+        public static string DefaultAssetsFolder
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"); }
+        }
+
+        /// <summary>The server stand-in with the game's config and texts from the assets.</summary>
+        public static StandInServer NewServer(int port, string assetsFolder)
+        {
+            return new StandInServer(port, Path.Combine(assetsFolder, "Config", "config.json"), Path.Combine(assetsFolder, "Translations"));
         }
 
         public StandInServer Server { get; private set; }
@@ -42,8 +59,11 @@ namespace Host
         /// <summary>Server, settings, assets and scenes; then scene 0 runs until the first town or region is shown (at most maxSeconds of game time).</summary>
         public void Start(float maxSeconds = 60f)
         {
-            Server.Start();
-            WebHostMap.Set("*.example=127.0.0.1:" + Server.Port);
+            if (Server != null)
+            {
+                Server.Start();
+            }
+            WebHostMap.Set("*.example=127.0.0.1:" + (Server != null ? Server.Port : _serverPort));
             Directory.CreateDirectory(_dataFolder);
             Application.persistentDataPath = _dataFolder;
             Application.dataPath = _assetsFolder;
