@@ -75,6 +75,17 @@ namespace Host
             Open(maxSeconds);
         }
 
+        /// <summary>Closes the app, then opens one scene by name instead of scene 0, as the editor plays the scene that is open (the backend test scene); 2 s of real time follow.</summary>
+        public void OpenScene(string sceneName)
+        {
+            Quit();
+            Engine.Reset();
+            SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
+            SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
+            SceneManager.LoadScene(sceneName);
+            Frames(2f, null, true);
+        }
+
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
@@ -146,11 +157,38 @@ namespace Host
                     Quit();
                     return "quit";
                 case "start":
+                    if (argument.Length > 0)
+                    {
+                        OpenScene(argument);
+                        return "started; scenes " + Scenes();
+                    }
                     Engine.Reset();
                     Open(60f);
                     return "started; scenes " + Scenes();
+                case "type":
+                    string[] pathAndText = argument.Split(new[] { ' ' }, 2);
+                    GameObject field = UiHost.Find(pathAndText[0]);
+                    if (field == null)
+                    {
+                        return "no object at " + pathAndText[0];
+                    }
+                    string typed = pathAndText.Length > 1 ? pathAndText[1] : "";
+                    if (field.GetComponent<UnityEngine.UI.InputField>() != null)
+                    {
+                        field.GetComponent<UnityEngine.UI.InputField>().text = typed;
+                    }
+                    else if (field.GetComponent<TMPro.TMP_InputField>() != null)
+                    {
+                        field.GetComponent<TMPro.TMP_InputField>().text = typed;
+                    }
+                    else
+                    {
+                        return "no input field at " + pathAndText[0];
+                    }
+                    Frames(FrameTime, null);
+                    return "typed into " + pathAndText[0];
                 default:
-                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start";
+                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, quit, start [SCENE]";
             }
         }
 

@@ -13,6 +13,13 @@ namespace ElleLin.Backend
   /// </summary>
   public class InitializationService : MonoBehaviour
   {
+    /// <summary>
+    /// Set in a scene that has no boot of its own (the backend test scene): there the service
+    /// starts the backend with this config when the scene starts.
+    /// </summary>
+    [SerializeField] private bool _initializeOnStart;
+    [SerializeField] private BackendConfig _backendConfig = new BackendConfig();
+
     private RequestHandler _requestHandler;
     private AuthenticationService _authenticationService;
     private RemoteSaveLoadService _remoteSaveLoadService;
@@ -23,6 +30,14 @@ namespace ElleLin.Backend
       _requestHandler = requestHandler;
       _authenticationService = authenticationService;
       _remoteSaveLoadService = remoteSaveLoadService;
+    }
+
+    private void Start()
+    {
+      if (_initializeOnStart)
+      {
+        Initialize(_backendConfig, null, null);
+      }
     }
 
     /// <summary>
