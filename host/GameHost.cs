@@ -30,6 +30,7 @@ namespace Host
         private readonly bool _ownServer;
 
         private readonly int _serverPort;
+        private bool _open;
 
         /// <param name="server">The server stand-in to use; none: the host starts its own on a free port (unless serverPort names a running one).</param>
         /// <param name="serverPort">The port of a server stand-in already running on this machine (Host.exe --serve).</param>
@@ -78,6 +79,7 @@ namespace Host
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
+            _open = true;
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
@@ -160,6 +162,7 @@ namespace Host
         /// </summary>
         public void Quit()
         {
+            _open = false;
             Engine.Quit();
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
             {
@@ -210,9 +213,13 @@ namespace Host
             return SceneManager.GetSceneByName(sceneName).isLoaded;
         }
 
-        /// <summary>Clears the engine; stops the server if this host started it.</summary>
+        /// <summary>Closes the app if it is open (its last save goes out), clears the engine; stops the server if this host started it.</summary>
         public void Stop()
         {
+            if (_open)
+            {
+                Quit();
+            }
             Engine.Reset();
             if (_ownServer)
             {
