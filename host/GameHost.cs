@@ -98,8 +98,19 @@ namespace Host
             return string.Join(", ", names.ToArray());
         }
 
-        /// <summary>Runs one command line; returns what it shows.</summary>
+        /// <summary>Runs one command line; returns what it shows. When the game asks to quit (Application.Quit), the app closes.</summary>
         public string Command(string line)
+        {
+            string shown = Run(line);
+            if (_open && Engine.QuitRequested)
+            {
+                Quit();
+                shown += "\nthe game quit";
+            }
+            return shown;
+        }
+
+        private string Run(string line)
         {
             string[] words = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#"))
@@ -197,7 +208,7 @@ namespace Host
             float done = 0f;
             while (done < seconds - 0.00001f)
             {
-                if (until != null && until())
+                if (until != null && until() || Engine.QuitRequested)
                 {
                     return;
                 }
