@@ -144,31 +144,6 @@ namespace Host
             foreach (var v in values)
             {
                 Fill(v.Key, 0);
-                AddCalls(v.Key, (JArray)v.Value["$onClick"]);
-            }
-        }
-
-        /// <summary>
-        /// A button's persistent calls, as the inspector sets them: "$onClick": [{"$ref": object path, "type": component, "method": name}]; each calls the method with no arguments.
-        /// </summary>
-        private static void AddCalls(Component component, JArray calls)
-        {
-            var button = component as UnityEngine.UI.Button;
-            if (button == null || calls == null)
-            {
-                return;
-            }
-            foreach (JObject call in calls)
-            {
-                var target = Resources.Load<GameObject>((string)call["$ref"]);
-                Component receiver = target == null ? null : target.GetComponent(FindType((string)call["type"]));
-                MethodInfo method = receiver == null ? null : receiver.GetType().GetMethod((string)call["method"], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (method == null)
-                {
-                    Debug.LogWarning("No method " + (string)call["type"] + "." + (string)call["method"] + " at " + (string)call["$ref"] + " for a button");
-                    continue;
-                }
-                button.onClick.AddListener(() => method.Invoke(receiver, null));
             }
         }
 

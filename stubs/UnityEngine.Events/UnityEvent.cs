@@ -14,6 +14,12 @@ namespace UnityEngine.Events
     {
         [NonSerialized] private List<Delegate> _calls;
 
+        /// <summary>
+        /// The calls set in the inspector (a scene or prefab file): they are serialized, so a copy
+        /// made by Instantiate keeps them, pointed at the copy's own objects.
+        /// </summary>
+        [SerializeField] private List<PersistentCall> _persistentCalls = new List<PersistentCall>();
+
         private List<Delegate> calls
         {
             get
@@ -45,6 +51,21 @@ namespace UnityEngine.Events
             return calls.ToArray();
         }
 
+        /// <summary>
+        /// The inspector's calls run first, as in Unity; only methods without arguments are called.
+        /// </summary>
+        protected void invokePersistent()
+        {
+            if (_persistentCalls == null)
+            {
+                return;
+            }
+            foreach (PersistentCall call in _persistentCalls.ToArray())
+            {
+                call.Invoke();
+            }
+        }
+
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -60,6 +81,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            invokePersistent();
             foreach (var call in snapshot())
             {
                 ((UnityAction)call)();
@@ -127,6 +149,54 @@ namespace UnityEngine.Events
             foreach (var call in snapshot())
             {
                 ((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
+            }
+        }
+    }
+
+    /// <summary>
+    /// One inspector call: the target object (a component, or a GameObject with the named
+    /// component type) and the method's name.
+    /// </summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        [SerializeField] private Object _target;
+        [SerializeField] private string _targetTypeName;
+        [SerializeField] private string _methodName;
+
+        public void Invoke()
+        {
+            Object target = _target;
+            var go = target as GameObject;
+            if ((object)go != null && !string.IsNullOrEmpty(_targetTypeName))
+            {
+                foreach (Component component in go.GetComponents<Component>())
+                {
+                    Type type = component.GetType();
+                    if (type.FullName == _targetTypeName || type.Name == _targetTypeName)
+                    {
+                        target = component;
+                        break;
+                    }
+                }
+            }
+            if (target == null || string.IsNullOrEmpty(_methodName))
+            {
+                return;
+            }
+            var method = target.GetType().GetMethod(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (method == null)
+            {
+                Debug.LogWarning("No method " + _methodName + " on " + target.GetType().Name);
+                return;
+            }
+            try
+            {
+                method.Invoke(target, null);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw e.InnerException;
             }
         }
     }
