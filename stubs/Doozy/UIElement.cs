@@ -6,10 +6,12 @@ using UnityEngine.Events;
 namespace DoozyUI
 {
     /// <summary>
-    /// Show activates the object, raises OnInAnimationsStart and, once the in-animation time has
-    /// passed, OnInAnimationsFinish. Hide raises OnOutAnimationsStart and, once the out-animation
-    /// time has passed, deactivates the object and raises OnOutAnimationsFinish. An instant action
-    /// does it all at once. A new Show or Hide cuts the running one short.
+    /// Show activates the object and enables its Canvas, raises OnInAnimationsStart and, once the
+    /// in-animation time has passed, OnInAnimationsFinish. Hide raises OnOutAnimationsStart and,
+    /// once the out-animation time has passed, disables the Canvas (the object stays active, so its
+    /// coroutines go on; nothing under a disabled Canvas is drawn or tapped) and raises
+    /// OnOutAnimationsFinish. An instant action does it all at once. A new Show or Hide cuts the
+    /// running one short.
     /// </summary>
     public class UIElement : MonoBehaviour
     {
@@ -43,6 +45,7 @@ namespace DoozyUI
         {
             stopAnimation();
             gameObject.SetActive(true);
+            Canvas.enabled = true;
             _isVisible = true;
             OnInAnimationsStart.Invoke();
             if (instantAction || !gameObject.activeInHierarchy)
@@ -60,7 +63,7 @@ namespace DoozyUI
             OnOutAnimationsStart.Invoke();
             if (instantAction || !gameObject.activeInHierarchy)
             {
-                gameObject.SetActive(false);
+                Canvas.enabled = false;
                 OnOutAnimationsFinish.Invoke();
                 return;
             }
@@ -73,7 +76,7 @@ namespace DoozyUI
             _animation = null;
             if (deactivate)
             {
-                gameObject.SetActive(false);
+                Canvas.enabled = false;
             }
             onFinish.Invoke();
         }

@@ -28,7 +28,7 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public static bool Click(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy)
+            if (go == null || !shown(go))
             {
                 return false;
             }
@@ -107,9 +107,34 @@ namespace UnityEngine.EventSystems
             return text.ToString();
         }
 
+        /// <summary>
+        /// Active, and under no disabled Canvas: a disabled Canvas draws nothing under it.
+        /// </summary>
+        private static bool shown(GameObject go)
+        {
+            if (!go.activeInHierarchy)
+            {
+                return false;
+            }
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && !canvas.enabled)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         private static void describe(GameObject go, string path, StringBuilder text)
         {
             if (!go.activeInHierarchy)
+            {
+                return;
+            }
+            Canvas canvas = go.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled)
             {
                 return;
             }
