@@ -98,6 +98,24 @@ namespace Host
                     bool clicked = UiHost.Click(target);
                     Frames(FrameTime, null);
                     return clicked ? "tapped " + argument : "nothing to tap at " + argument;
+                case "type":
+                    string[] field = argument.Split(new[] { ' ' }, 2);
+                    GameObject input = UiHost.Find(field[0]);
+                    if (input == null || input.GetComponent<UnityEngine.UI.InputField>() == null)
+                    {
+                        return "no input field at " + field[0];
+                    }
+                    input.GetComponent<UnityEngine.UI.InputField>().text = field.Length > 1 ? field[1] : "";
+                    Frames(FrameTime, null);
+                    return "typed into " + field[0];
+                case "language":
+                    SystemLanguage language;
+                    if (!Enum.TryParse(argument, true, out language))
+                    {
+                        return "no language " + argument;
+                    }
+                    Application.systemLanguage = language;
+                    return "device language " + language;
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(argument, true, out key))
@@ -130,7 +148,7 @@ namespace Host
                     Open(60f);
                     return "started; scenes " + Scenes();
                 default:
-                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start";
+                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, language NAME, quit, start";
             }
         }
 
@@ -155,10 +173,18 @@ namespace Host
             }
         }
 
-        /// <summary>The screen: the active texts, buttons and images by path.</summary>
+        /// <summary>The screen: the active texts, buttons and images by path, and the pages open in a web view.</summary>
         public string Print()
         {
-            return UiHost.Describe();
+            string screen = UiHost.Describe();
+            foreach (UniWebView page in UnityEngine.Object.FindObjectsOfType<UniWebView>())
+            {
+                if (page.Visible)
+                {
+                    screen += "web view: " + page.url + (page.PageText == null ? " (loading)" : " (" + page.PageText.Length + " characters)") + "\n";
+                }
+            }
+            return screen;
         }
 
         /// <summary>Frames of game time, faster than real time; a little real time goes to the web answers between them.</summary>

@@ -32,7 +32,7 @@ namespace Host
                 Console.WriteLine("host: server stand-in, data folder " + Path.GetFullPath(data));
                 host.Start();
                 Console.WriteLine("host: scenes " + host.Scenes());
-                Console.WriteLine("host: ready; commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start");
+                Console.WriteLine("host: ready; commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, language NAME, quit, start");
                 string line;
                 while ((line = input.ReadLine()) != null)
                 {

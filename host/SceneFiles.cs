@@ -13,8 +13,7 @@ namespace Host
 {
     /// <summary>
     /// A scene file (Assets/Scenes/NAME.json) is {"buildIndex": n, "roots": [object, ...]}; a prefab file
-    /// (Assets/Prefabs/PATH.json) is one object, loadable as Resources path "Prefabs/PATH" (the file
-    /// Prefabs/ProjectContext.json also as "ProjectContext"). An object is
+    /// (Assets/Prefabs/PATH.json) is one object, loadable as Resources path "Prefabs/PATH" and "PATH". An object is
     /// {"name", "active", "components": [{"type", "values": {field: value}} or type], "bind": [type, ...], "bindInterfaces": [type, ...], "children": [...]}:
     /// "values" are the inspector values (read as Unity's serializer reads them; {"$ref": "Path"} names an
     /// asset or prefab, {"$ref": "Scene/Root/Child"} an object of the scene being built); "bind" adds a
@@ -59,6 +58,8 @@ namespace Host
                 var values = new List<KeyValuePair<Component, JObject>>();
                 GameObject prefab = Engine.MakePrefab(() => Create(spec, null, path, values));
                 Resources.Register(path, prefab);
+                // Unity's Resources folders: the code also loads a prefab by its bare path (e.g. "CouponWindow").
+                Resources.Register(path.Substring("Prefabs/".Length), prefab);
                 if (path == "Prefabs/" + ProjectContext.ResourcePath)
                 {
                     Resources.Register(ProjectContext.ResourcePath, prefab);

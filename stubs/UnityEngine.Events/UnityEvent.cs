@@ -12,7 +12,21 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        /// <summary>
+        /// A listener set in the inspector (a scene or prefab file): the public method of that name
+        /// on the target (on a GameObject: on the first of its components that has one), called with
+        /// the event's arguments or, when it takes none, without them. It runs after the listeners
+        /// added by code and is copied with the object.
+        /// </summary>
+        [Serializable]
+        public class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+        }
+
         [NonSerialized] private List<Delegate> _calls;
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         private List<Delegate> calls
         {
@@ -49,6 +63,43 @@ namespace UnityEngine.Events
         {
             calls.Clear();
         }
+
+        protected void invokePersistent(params object[] args)
+        {
+            if (m_PersistentCalls == null)
+            {
+                return;
+            }
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                var go = call.target as GameObject;
+                var targets = new List<object>();
+                if ((object)go != null)
+                {
+                    targets.Add(go);
+                    targets.AddRange(go.GetComponents<Component>());
+                }
+                else if (call.target != null)
+                {
+                    targets.Add(call.target);
+                }
+                foreach (object target in targets)
+                {
+                    System.Reflection.MethodInfo method = target.GetType().GetMethod(call.methodName, Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType()));
+                    object[] passed = args;
+                    if (method == null)
+                    {
+                        method = target.GetType().GetMethod(call.methodName, Type.EmptyTypes);
+                        passed = new object[0];
+                    }
+                    if (method != null)
+                    {
+                        method.Invoke(target, passed);
+                        break;
+                    }
+                }
+            }
+        }
     }
 
     [Serializable]
@@ -64,6 +115,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction)call)();
             }
+            invokePersistent();
         }
     }
 
@@ -80,6 +132,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction<T0>)call)(arg0);
             }
+            invokePersistent(arg0);
         }
     }
 
