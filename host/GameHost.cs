@@ -58,6 +58,8 @@ namespace Host
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
+            // A new process: no module of the game's SDK is registered yet.
+            Alvario.Modules.Core.ModuleManager.UnregisterAllModules();
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
