@@ -20,7 +20,8 @@ namespace Host
     /// ZenjectBinding for the object's components of those types ("bindInterfaces": as themselves and their interfaces); a Context with no "_monoInstallers"
     /// value runs the installers on its own object. A serialized field of an engine or UI component type
     /// (Text, Image, Button, AnimatedButton ...: any component the container does not inject) or GameObject that is left empty gets a child named after the field
-    /// with that component: blank art, empty text.
+    /// with that component: blank art, empty text. A UnityEvent's listeners set in the inspector are
+    /// {"m_PersistentCalls": [{"target": {"$ref": ...}, "methodName": "Name"}]}.
     /// </summary>
     public static class SceneFiles
     {

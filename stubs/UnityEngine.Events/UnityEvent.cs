@@ -1,4 +1,4 @@
-// UI stand-in (UnityEngine.Events): UnityEvent and its generic forms, working listener lists.
+// UI stand-in (UnityEngine.Events): UnityEvent and its generic forms, working listener lists, and the listeners set in the inspector.
 using System;
 using System.Collections.Generic;
 
