@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): the attributes the code puts on its classes and fields, as plain attributes.
+// Engine stand-in (UnityEngine): the attributes the code puts on its classes and fields, as plain attributes (and UnityEngine.Serialization.FormerlySerializedAs).
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): Color, Color32, Rect, Ray, Plane, Bounds, LayerMask.
+// Engine stand-in (UnityEngine): Color, Color32, Rect, Ray, Plane, LayerMask.
 using System;
 
 namespace UnityEngine
