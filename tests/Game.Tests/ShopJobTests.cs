@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Alvario.Modules.Core;
+using Alvario.Modules.CrossPromotion2;
 using CalraNex;
 using ElleLin;
 using Host;
@@ -280,6 +282,33 @@ namespace Game.Tests
             SolveTutorial("WelcomeTutorial");
             _host.Command("wait 0.5");
             Assert.Null(UnityEngine.Object.FindObjectOfType<PromoPopup>());
+        }
+
+        [Fact]
+        public void TheCrossPromotionPageLoadsInTheWebViewAndItsMessagesAreHandled()
+        {
+            Start();
+            // Nothing in the game opens the page (Open and SetGameData have no caller): the module is
+            // driven here as its owner would drive it.
+            var module = new GameObject("CrossPromotion").AddComponent<CrossPromotion2Module>();
+            ModuleManager.RegisterModule(module);
+            int closed = 0;
+            module.EventClose += () => closed++;
+            module.SetGameData(4711, 128);
+            module.Open();
+            _host.Command("wait 0.5");
+
+            UniWebView page = UnityEngine.Object.FindObjectOfType<UniWebView>();
+            Assert.Contains("web view: https://m.crosspromo.example/promo/index.html?crossPromoData=", Screen());
+            Assert.Contains("Harbor Builder", page.PageText);
+            page.SimulateMessage(page.PageMessages.First(m => m.StartsWith("uniwebview://InstallApp?targetGameId=201")));
+            Assert.Equal("market://details?id=com.example.harborbuilder", Application.LastOpenedUrl);
+            Assert.Contains("com.example.harborbuilder", PlayerPrefs.GetString("CrosspromoInstalls"));
+
+            page.SimulateMessage(page.PageMessages.First(m => m.StartsWith("uniwebview://Close")));
+            _host.Command("wait 0.1");
+            Assert.Equal(1, closed);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<UniWebView>());
         }
 
         // J33
