@@ -90,6 +90,8 @@ namespace Host
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
+            // A new process: no module of the game's SDK is registered yet.
+            Alvario.Modules.Core.ModuleManager.UnregisterAllModules();
             _open = true;
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
@@ -142,6 +144,30 @@ namespace Host
                     bool clicked = UiHost.Click(target);
                     Frames(FrameTime, null);
                     return clicked ? "tapped " + argument : "nothing to tap at " + argument;
+                case "type":
+                    string[] field = argument.Split(new[] { ' ' }, 2);
+                    GameObject input = UiHost.Find(field[0]);
+                    if (input != null && input.GetComponent<TMPro.TMP_InputField>() != null)
+                    {
+                        input.GetComponent<TMPro.TMP_InputField>().text = field.Length > 1 ? field[1] : "";
+                        Frames(FrameTime, null);
+                        return "typed into " + field[0];
+                    }
+                    if (input == null || input.GetComponent<UnityEngine.UI.InputField>() == null)
+                    {
+                        return "no input field at " + field[0];
+                    }
+                    input.GetComponent<UnityEngine.UI.InputField>().text = field.Length > 1 ? field[1] : "";
+                    Frames(FrameTime, null);
+                    return "typed into " + field[0];
+                case "language":
+                    SystemLanguage language;
+                    if (!Enum.TryParse(argument, true, out language))
+                    {
+                        return "no language " + argument;
+                    }
+                    Application.systemLanguage = language;
+                    return "device language " + language;
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(argument, true, out key))
@@ -178,30 +204,8 @@ namespace Host
                     Engine.Reset();
                     Open(60f);
                     return "started; scenes " + Scenes();
-                case "type":
-                    string[] pathAndText = argument.Split(new[] { ' ' }, 2);
-                    GameObject field = UiHost.Find(pathAndText[0]);
-                    if (field == null)
-                    {
-                        return "no object at " + pathAndText[0];
-                    }
-                    string typed = pathAndText.Length > 1 ? pathAndText[1] : "";
-                    if (field.GetComponent<UnityEngine.UI.InputField>() != null)
-                    {
-                        field.GetComponent<UnityEngine.UI.InputField>().text = typed;
-                    }
-                    else if (field.GetComponent<TMPro.TMP_InputField>() != null)
-                    {
-                        field.GetComponent<TMPro.TMP_InputField>().text = typed;
-                    }
-                    else
-                    {
-                        return "no input field at " + pathAndText[0];
-                    }
-                    Frames(FrameTime, null);
-                    return "typed into " + pathAndText[0];
                 default:
-                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, quit, start [SCENE]";
+                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, language NAME, quit, start [SCENE]";
             }
         }
 
@@ -227,10 +231,18 @@ namespace Host
             }
         }
 
-        /// <summary>The screen: the active texts, buttons and images by path.</summary>
+        /// <summary>The screen: the active texts, buttons and images by path, and the pages open in a web view.</summary>
         public string Print()
         {
-            return UiHost.Describe();
+            string screen = UiHost.Describe();
+            foreach (UniWebView page in UnityEngine.Object.FindObjectsOfType<UniWebView>())
+            {
+                if (page.Visible)
+                {
+                    screen += "web view: " + page.url + (page.PageText == null ? " (loading)" : " (" + page.PageText.Length + " characters)") + "\n";
+                }
+            }
+            return screen;
         }
 
         /// <summary>Frames of game time, faster than real time; a little real time goes to the web answers between them.</summary>

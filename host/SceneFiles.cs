@@ -13,15 +13,15 @@ namespace Host
 {
     /// <summary>
     /// A scene file (Assets/Scenes/NAME.json) is {"buildIndex": n, "roots": [object, ...]}; a prefab file
-    /// (Assets/Prefabs/PATH.json) is one object, loadable as Resources path "Prefabs/PATH" (the file
-    /// Prefabs/ProjectContext.json also as "ProjectContext"). An object is
+    /// (Assets/Prefabs/PATH.json) is one object, loadable as Resources path "Prefabs/PATH" and "PATH". An object is
     /// {"name", "active", "components": [{"type", "values": {field: value}} or type], "bind": [type, ...], "bindInterfaces": [type, ...], "children": [...]}:
     /// "values" are the inspector values (read as Unity's serializer reads them; {"$ref": "Path"} names an
     /// asset or prefab, {"$ref": "Scene/Root/Child"} an object of the scene being built); "bind" adds a
     /// ZenjectBinding for the object's components of those types ("bindInterfaces": as themselves and their interfaces); a Context with no "_monoInstallers"
     /// value runs the installers on its own object. A serialized field of an engine or UI component type
     /// (Text, Image, Button, AnimatedButton ...: any component the container does not inject) or GameObject that is left empty gets a child named after the field
-    /// with that component: blank art, empty text.
+    /// with that component: blank art, empty text. A UnityEvent's listeners set in the inspector are
+    /// {"m_PersistentCalls": [{"target": {"$ref": ...}, "methodName": "Name"}]}.
     /// </summary>
     public static class SceneFiles
     {
@@ -59,6 +59,8 @@ namespace Host
                 var values = new List<KeyValuePair<Component, JObject>>();
                 GameObject prefab = Engine.MakePrefab(() => Create(spec, null, path, values));
                 Resources.Register(path, prefab);
+                // Unity's Resources folders: the code also loads a prefab by its bare path (e.g. "CouponWindow").
+                Resources.Register(path.Substring("Prefabs/".Length), prefab);
                 if (path == "Prefabs/" + ProjectContext.ResourcePath)
                 {
                     Resources.Register(ProjectContext.ResourcePath, prefab);

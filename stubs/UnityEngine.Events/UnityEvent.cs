@@ -1,4 +1,4 @@
-// UI stand-in (UnityEngine.Events): UnityEvent and its generic forms, working listener lists.
+// UI stand-in (UnityEngine.Events): UnityEvent and its generic forms, working listener lists, and the listeners set in the inspector.
 using System;
 using System.Collections.Generic;
 
@@ -12,13 +12,21 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        [NonSerialized] private List<Delegate> _calls;
-
         /// <summary>
-        /// The calls set in the inspector (a scene or prefab file): they are serialized, so a copy
-        /// made by Instantiate keeps them, pointed at the copy's own objects.
+        /// A listener set in the inspector (a scene or prefab file): the public method of that name
+        /// on the target (on a GameObject: on the first of its components that has one), called with
+        /// the event's arguments or, when it takes none, without them. It runs after the listeners
+        /// added by code and is copied with the object.
         /// </summary>
-        [SerializeField] private List<PersistentCall> _persistentCalls = new List<PersistentCall>();
+        [Serializable]
+        public class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+        }
+
+        [NonSerialized] private List<Delegate> _calls;
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         private List<Delegate> calls
         {
@@ -51,24 +59,46 @@ namespace UnityEngine.Events
             return calls.ToArray();
         }
 
-        /// <summary>
-        /// The inspector's calls run first, as in Unity; only methods without arguments are called.
-        /// </summary>
-        protected void invokePersistent()
-        {
-            if (_persistentCalls == null)
-            {
-                return;
-            }
-            foreach (PersistentCall call in _persistentCalls.ToArray())
-            {
-                call.Invoke();
-            }
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
+        }
+
+        protected void invokePersistent(params object[] args)
+        {
+            if (m_PersistentCalls == null)
+            {
+                return;
+            }
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                var go = call.target as GameObject;
+                var targets = new List<object>();
+                if ((object)go != null)
+                {
+                    targets.Add(go);
+                    targets.AddRange(go.GetComponents<Component>());
+                }
+                else if (call.target != null)
+                {
+                    targets.Add(call.target);
+                }
+                foreach (object target in targets)
+                {
+                    System.Reflection.MethodInfo method = target.GetType().GetMethod(call.methodName, Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType()));
+                    object[] passed = args;
+                    if (method == null)
+                    {
+                        method = target.GetType().GetMethod(call.methodName, Type.EmptyTypes);
+                        passed = new object[0];
+                    }
+                    if (method != null)
+                    {
+                        method.Invoke(target, passed);
+                        break;
+                    }
+                }
+            }
         }
     }
 
@@ -81,11 +111,11 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            invokePersistent();
             foreach (var call in snapshot())
             {
                 ((UnityAction)call)();
             }
+            invokePersistent();
         }
     }
 
@@ -102,6 +132,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction<T0>)call)(arg0);
             }
+            invokePersistent(arg0);
         }
     }
 
@@ -149,54 +180,6 @@ namespace UnityEngine.Events
             foreach (var call in snapshot())
             {
                 ((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
-            }
-        }
-    }
-
-    /// <summary>
-    /// One inspector call: the target object (a component, or a GameObject with the named
-    /// component type) and the method's name.
-    /// </summary>
-    [Serializable]
-    public class PersistentCall
-    {
-        [SerializeField] private Object _target;
-        [SerializeField] private string _targetTypeName;
-        [SerializeField] private string _methodName;
-
-        public void Invoke()
-        {
-            Object target = _target;
-            var go = target as GameObject;
-            if ((object)go != null && !string.IsNullOrEmpty(_targetTypeName))
-            {
-                foreach (Component component in go.GetComponents<Component>())
-                {
-                    Type type = component.GetType();
-                    if (type.FullName == _targetTypeName || type.Name == _targetTypeName)
-                    {
-                        target = component;
-                        break;
-                    }
-                }
-            }
-            if (target == null || string.IsNullOrEmpty(_methodName))
-            {
-                return;
-            }
-            var method = target.GetType().GetMethod(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (method == null)
-            {
-                Debug.LogWarning("No method " + _methodName + " on " + target.GetType().Name);
-                return;
-            }
-            try
-            {
-                method.Invoke(target, null);
-            }
-            catch (System.Reflection.TargetInvocationException e)
-            {
-                throw e.InnerException;
             }
         }
     }
