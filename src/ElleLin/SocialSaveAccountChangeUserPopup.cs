@@ -43,14 +43,14 @@ namespace ElleLin
 		{
 			base.Start();
 			OnOk += _constructionData.OnOk;
-			OnClose += _constructionData.OnClose;
+			OnCancel += _constructionData.OnClose;
 		}
 		
 		protected override void OnDestroy()
 		{
 			base.OnDestroy();
 			OnOk -= _constructionData.OnOk;
-			OnClose -= _constructionData.OnClose;
+			OnCancel -= _constructionData.OnClose;
 		}
 
 		public void CloseButtonCallback()

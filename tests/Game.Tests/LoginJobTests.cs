@@ -14,8 +14,9 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// Logging in with user id and PIN on the account screen (J37), as a player does on a second
-    /// device: the side menu, the account screen, its popups, the restart.
+    /// Logging in with user id and PIN on the account screen (J37) and through the Google Play
+    /// account (J38), as a player does on a second device: the side menu, the account screen, the
+    /// popups, the restart.
     /// </summary>
     public class LoginJobTests : IDisposable
     {
@@ -75,6 +76,80 @@ namespace Game.Tests
             RunUntil(() => _host.Print().Contains("Canvas/TownHeader/_moneyText: text \"123\""));
         }
 
+        [Fact]
+        public void GooglePlaySignInLinksTheAccountAndAnotherDeviceSwitchesToItAfterAsking()
+        {
+            Open("phone");
+            string phoneUser = PlayerPrefs.GetString(BackendUserService.USER_ID_PLAYERPREF_KEY);
+            SignInToGooglePlay();
+            RunUntil(() => CloudUser("phone") == phoneUser);
+            _host.Command("quit");
+            _host.Stop();
+
+            OpenWithTheCloudOf("tablet", "phone");
+            SignInToGooglePlay();
+            WaitFor("SocialSaveAccountChangeUserPopup(Clone)/OkButton: button");
+            _host.Command("tap SocialSaveAccountChangeUserPopup(Clone)/OkButton");
+
+            WaitFor("DeviceMismatchPopup(Clone)/OkButton: button");
+            Assert.Equal(phoneUser, ProjectContext.Instance.Container.Resolve<BackendUser>().UserId);
+            // Signed in again after the restart: the accounts agree, nothing more is asked.
+            _host.Command("wait 2");
+            Assert.DoesNotContain("SocialSaveAccountChangeUserPopup", _host.Print());
+            Assert.Equal(phoneUser, CloudUser("tablet"));
+        }
+
+        [Fact]
+        public void DecliningTheGooglePlayAccountKeepsThisOneAndLinksItInstead()
+        {
+            Open("phone");
+            SignInToGooglePlay();
+            RunUntil(() => CloudUser("phone") != null);
+            _host.Command("quit");
+            _host.Stop();
+
+            OpenWithTheCloudOf("tablet", "phone");
+            string tabletUser = PlayerPrefs.GetString(BackendUserService.USER_ID_PLAYERPREF_KEY);
+            SignInToGooglePlay();
+            WaitFor("SocialSaveAccountChangeUserPopup(Clone)/CloseButton: button");
+            _host.Command("tap SocialSaveAccountChangeUserPopup(Clone)/CloseButton");
+
+            RunUntil(() => CloudUser("tablet") == tabletUser);
+            Assert.Equal(tabletUser, ProjectContext.Instance.Container.Resolve<BackendUser>().UserId);
+            Assert.Contains("TownView", _host.Scenes());
+        }
+
+        /// <summary>What the sign-in button does: the platform's sign-in, remembered for the next start.</summary>
+        private static void SignInToGooglePlay()
+        {
+            DiContainer main = SceneContainer("Main");
+            var user = main.Resolve<SocialUser>();
+            main.Resolve<SocialService>().SignIn(user, ok => user.SignInOnStart = ok);
+        }
+
+        /// <summary>A second device of the same Google account: its saved games come from the cloud (the first device's folder).</summary>
+        private void OpenWithTheCloudOf(string device, string other)
+        {
+            Open(device);
+            _host.Command("quit");
+            _host.Stop();
+            string cloud = System.IO.Path.Combine(_root, other, "SavedGames");
+            string copy = System.IO.Path.Combine(_root, device, "SavedGames");
+            Directory.CreateDirectory(copy);
+            foreach (string file in Directory.GetFiles(cloud))
+            {
+                File.Copy(file, System.IO.Path.Combine(copy, System.IO.Path.GetFileName(file)), true);
+            }
+            Open(device);
+        }
+
+        /// <summary>The backend user id kept in the device's Google Play saved game; null when none.</summary>
+        private string CloudUser(string device)
+        {
+            string file = System.IO.Path.Combine(_root, device, "SavedGames", GooglePlaySocialBackendUserSaver.SAVE_FILE_NAME + ".bin");
+            return File.Exists(file) ? (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["UserId"] : null;
+        }
+
         private void Open(string device)
         {
             _host = new GameHost(System.IO.Path.Combine(_root, device), _server);
@@ -84,9 +159,14 @@ namespace Game.Tests
 
         private static DiContainer TownContainer()
         {
+            return SceneContainer("TownView");
+        }
+
+        private static DiContainer SceneContainer(string sceneName)
+        {
             foreach (SceneContext context in UnityEngine.Object.FindObjectsOfType<SceneContext>())
             {
-                if (context.gameObject.scene.name == "TownView")
+                if (context.gameObject.scene.name == sceneName)
                 {
                     return context.Container;
                 }
