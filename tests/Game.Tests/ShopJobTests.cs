@@ -285,7 +285,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCrossPromotionPageLoadsInTheWebViewAndItsMessagesAreHandled()
+        public void TheCrossPromotionPageLoadsItsMessagesAreHandledAndAnInstallIsRegisteredOnce()
         {
             Start();
             // Nothing in the game opens the page (Open and SetGameData have no caller): the module is
@@ -304,6 +304,21 @@ namespace Game.Tests
             page.SimulateMessage(page.PageMessages.First(m => m.StartsWith("uniwebview://InstallApp?targetGameId=201")));
             Assert.Equal("market://details?id=com.example.harborbuilder", Application.LastOpenedUrl);
             Assert.Contains("com.example.harborbuilder", PlayerPrefs.GetString("CrosspromoInstalls"));
+
+            // The player installs the other game from the store and comes back: the install is
+            // registered with the server once, and the page is told.
+            var registered = new List<int>();
+            module.EventInstallRegistered += registered.Add;
+            WhatsUpPlugin.InstalledForTests.Add("com.example.harborbuilder");
+            for (int i = 0; i < 2; i++)
+            {
+                _host.Command("pause");
+                _host.Command("resume");
+                _host.Command("wait 0.5");
+            }
+            Assert.Equal(new[] { 201 }, registered);
+            Assert.Contains("onInstallRegistered('201')", page.EvaluatedScripts);
+            Assert.DoesNotContain("com.example.harborbuilder", PlayerPrefs.GetString("CrosspromoInstalls"));
 
             page.SimulateMessage(page.PageMessages.First(m => m.StartsWith("uniwebview://Close")));
             _host.Command("wait 0.1");
@@ -421,6 +436,7 @@ namespace Game.Tests
             }
             Application.systemLanguage = SystemLanguage.English;
             StoreStandIn.AnswerPaidForTests = false;
+            WhatsUpPlugin.InstalledForTests.Clear();
             if (Directory.Exists(_dataPath))
             {
                 Directory.Delete(_dataPath, true);
