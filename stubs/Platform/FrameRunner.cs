@@ -38,7 +38,8 @@ namespace PlatformStandIn
 
         static void Ensure()
         {
-            if (_runner != null)
+            // A runner made while the engine was being reset is no longer run by it.
+            if (_runner != null && System.Linq.Enumerable.Contains(Engine.LiveGameObjects(), _runner.gameObject))
                 return;
             _later.Clear();
             foreach (var tick in _ticks)
