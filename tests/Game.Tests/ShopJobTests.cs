@@ -47,6 +47,7 @@ namespace Game.Tests
 
             Tap("SideMenu/ShopButton");
             Assert.Contains(Shop + "/Title: text \"Shop\"", Screen());
+            Assert.Contains(Shop + "/VIPPanel/_progressBar/_pointsText: text \"0/100\"", Screen());
             Tap(Shop + "/DailyBonusTabButton");
             string screen = Screen();
             Assert.Contains(DailyBonusCards + "/DailyBonusShopElement(Clone)/frontText: text \"shop.dailybonus.card\"", screen);
