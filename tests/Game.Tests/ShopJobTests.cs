@@ -270,7 +270,7 @@ namespace Game.Tests
             Start();
             Assert.Null(UnityEngine.Object.FindObjectOfType<PromoPopup>());
 
-            SolveTutorial("WelcomeTutorial");
+            SolveTutorial("BuildChruchInFirstTownPopup");
             _host.Command("wait 0.5");
             PromoPopup popup = UnityEngine.Object.FindObjectOfType<PromoPopup>();
             Assert.NotNull(popup);
@@ -280,7 +280,7 @@ namespace Game.Tests
             Assert.Equal("market://details?id=com.example.harborbuilder", Application.LastOpenedUrl);
             Assert.Null(UnityEngine.Object.FindObjectOfType<PromoPopup>());
 
-            SolveTutorial("WelcomeTutorial");
+            SolveTutorial("BuildChruchInFirstTownPopup");
             _host.Command("wait 0.5");
             Assert.Null(UnityEngine.Object.FindObjectOfType<PromoPopup>());
         }
