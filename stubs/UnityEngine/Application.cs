@@ -36,28 +36,7 @@ namespace UnityEngine
             set { _dataPath = value; }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(persistentDataPath, "cache"); }
-        }
-
         public static string version { get; set; } = "1.0.0";
-
-        public static string identifier { get; set; } = "com.example.game";
-
-        public static string productName { get; set; } = "Game";
-
-        public static string companyName { get; set; } = "Company";
-
-        public static string unityVersion
-        {
-            get { return "2019.4.0f1"; }
-        }
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
@@ -83,22 +62,8 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isFocused { get; internal set; } = true;
-
-        public static bool runInBackground { get; set; }
-
-        public static int targetFrameRate { get; set; } = -1;
-
         /// <summary>The last URL given to OpenURL (for tests).</summary>
         public static string LastOpenedUrl { get; set; }
-
-        public static event Action quitting;
-
-        public static event Action<string, string, LogType> logMessageReceived
-        {
-            add { Debug.MessageReceived += value; }
-            remove { Debug.MessageReceived -= value; }
-        }
 
         public static void OpenURL(string url)
         {
@@ -111,25 +76,9 @@ namespace UnityEngine
             Engine.QuitRequested = true;
         }
 
-        public static void Quit(int exitCode)
-        {
-            Quit();
-        }
-
-        internal static void RaiseQuitting()
-        {
-            Action q = quitting;
-            if (q != null)
-            {
-                q();
-            }
-        }
-
         internal static void ResetState()
         {
             LastOpenedUrl = null;
-            isFocused = true;
-            quitting = null;
         }
     }
 
@@ -150,28 +99,6 @@ namespace UnityEngine
         public static bool autorotateToLandscapeLeft { get; set; } = true;
 
         public static bool autorotateToLandscapeRight { get; set; } = true;
-
-        public static bool fullScreen { get; set; } = true;
-
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        public static Rect safeArea
-        {
-            get { return new Rect(0f, 0f, width, height); }
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class SystemInfo
@@ -203,42 +130,7 @@ namespace UnityEngine
 
         public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
 
-        public static string deviceModel { get; set; } = "Stand-in Phone";
-
-        public static string deviceName { get; set; } = "stand-in";
-
         public static string operatingSystem { get; set; } = "Android OS 10 / API-29";
-
-        public static OperatingSystemFamily operatingSystemFamily
-        {
-            get { return OperatingSystemFamily.Linux; }
-        }
-
-        public static int systemMemorySize { get; set; } = 4096;
-
-        public static int graphicsMemorySize { get; set; } = 1024;
-
-        public static string graphicsDeviceName { get; set; } = "Stand-in GPU";
-
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
-        }
-
-        public static string processorType { get; set; } = "ARM64";
-
-        public static bool supportsVibration
-        {
-            get { return true; }
-        }
-    }
-
-    public enum OperatingSystemFamily
-    {
-        Other = 0,
-        MacOSX = 1,
-        Windows = 2,
-        Linux = 3
     }
 
     public static class Time
@@ -256,28 +148,9 @@ namespace UnityEngine
         /// <summary>Seconds of frames run so far (the engine's own clock, not the wall clock).</summary>
         public static float realtimeSinceStartup { get; private set; }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float fixedTime { get; private set; }
-
         public static int frameCount { get; private set; }
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float fixedUnscaledDeltaTime
-        {
-            get { return fixedDeltaTime; }
-        }
-
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {
@@ -293,7 +166,6 @@ namespace UnityEngine
             unscaledTime += dt;
             realtimeSinceStartup += dt;
             time += deltaTime;
-            fixedTime = time;
         }
 
         internal static void ResetAll()
@@ -303,7 +175,6 @@ namespace UnityEngine
             unscaledTime = 0f;
             unscaledDeltaTime = 0f;
             realtimeSinceStartup = 0f;
-            fixedTime = 0f;
             frameCount = 0;
             _timeScale = 1f;
             fixedDeltaTime = 0.02f;

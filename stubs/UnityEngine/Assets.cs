@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): asset types that keep their values and draw nothing: Texture, Texture2D, Sprite, Material, Shader, Mesh, AudioClip, Font.
+// Engine stand-in (UnityEngine): asset types that keep their values and draw nothing: Texture, Texture2D, Sprite, Material, Shader, Mesh, AudioClip.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,18 +11,15 @@ namespace UnityEngine
         public virtual int width { get; set; }
 
         public virtual int height { get; set; }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-        public TextureWrapMode wrapMode { get; set; }
-
-        public int anisoLevel { get; set; } = 1;
     }
 
+    /// Pixels stay blank. LoadImage reads the size of a PNG or JPEG and keeps its bytes; EncodeToPNG/EncodeToJPG give
+    /// those bytes back when they are of that kind, else a PNG of the (blank) pixels.
     public class Texture2D : Texture
     {
+        private readonly TextureFormat _format;
         private Color32[] _pixels;
-        private TextureFormat _format;
+        private byte[] _loaded;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -39,52 +36,11 @@ namespace UnityEngine
             get { return _format; }
         }
 
-        public bool isReadable
+        private void Resize(int w, int h)
         {
-            get { return true; }
-        }
-
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                var t = new Texture2D(4, 4);
-                t.SetPixels32(Fill(16, new Color32(255, 255, 255, 255)));
-                return t;
-            }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                var t = new Texture2D(4, 4);
-                t.SetPixels32(Fill(16, new Color32(0, 0, 0, 255)));
-                return t;
-            }
-        }
-
-        private static Color32[] Fill(int n, Color32 c)
-        {
-            var a = new Color32[n];
-            for (int i = 0; i < n; i++)
-            {
-                a[i] = c;
-            }
-            return a;
-        }
-
-        public bool Resize(int width, int height)
-        {
-            base.width = Math.Max(0, width);
-            base.height = Math.Max(0, height);
-            _pixels = new Color32[base.width * base.height];
-            return true;
-        }
-
-        public bool Reinitialize(int width, int height)
-        {
-            return Resize(width, height);
+            width = Math.Max(0, w);
+            height = Math.Max(0, h);
+            _pixels = new Color32[width * height];
         }
 
         public void Apply()
@@ -95,108 +51,39 @@ namespace UnityEngine
         {
         }
 
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height)
-            {
-                return Color.clear;
-            }
-            return _pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                _pixels[y * width + x] = color;
-            }
-        }
-
-        public Color[] GetPixels()
-        {
-            var a = new Color[_pixels.Length];
-            for (int i = 0; i < a.Length; i++)
-            {
-                a[i] = _pixels[i];
-            }
-            return a;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < colors.Length && i < _pixels.Length; i++)
-            {
-                _pixels[i] = colors[i];
-            }
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])_pixels.Clone();
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            for (int i = 0; i < colors.Length && i < _pixels.Length; i++)
-            {
-                _pixels[i] = colors[i];
-            }
-        }
-
-        /// Reads the size of a PNG or JPEG; the pixels stay blank.
         public bool LoadImage(byte[] data)
-        {
-            return LoadImage(data, false);
-        }
-
-        public bool LoadImage(byte[] data, bool markNonReadable)
         {
             int w;
             int h;
             if (!ImageSize(data, out w, out h))
             {
                 Resize(8, 8);
+                _loaded = null;
                 return false;
             }
             Resize(w, h);
+            _loaded = (byte[])data.Clone();
             return true;
-        }
-
-        public void LoadRawTextureData(byte[] data)
-        {
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            var bytes = new byte[_pixels.Length * 4];
-            for (int i = 0; i < _pixels.Length; i++)
-            {
-                bytes[i * 4] = _pixels[i].r;
-                bytes[i * 4 + 1] = _pixels[i].g;
-                bytes[i * 4 + 2] = _pixels[i].b;
-                bytes[i * 4 + 3] = _pixels[i].a;
-            }
-            return bytes;
         }
 
         public byte[] EncodeToPNG()
         {
-            return Png.Encode(width, height, _pixels);
+            return IsPng(_loaded) ? (byte[])_loaded.Clone() : Png.Encode(width, height, _pixels);
         }
 
-        /// No JPEG encoder here: the bytes are the PNG encoding.
         public byte[] EncodeToJPG()
         {
-            return EncodeToPNG();
+            return IsJpeg(_loaded) ? (byte[])_loaded.Clone() : Png.Encode(width, height, _pixels);
         }
 
-        public byte[] EncodeToJPG(int quality)
+        private static bool IsPng(byte[] d)
         {
-            return EncodeToPNG();
+            return d != null && d.Length > 8 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G';
+        }
+
+        private static bool IsJpeg(byte[] d)
+        {
+            return d != null && d.Length > 2 && d[0] == 0xFF && d[1] == 0xD8;
         }
 
         private static bool ImageSize(byte[] d, out int w, out int h)
@@ -207,13 +94,13 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
+            if (IsPng(d))
             {
                 w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
                 h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
                 return w > 0 && h > 0;
             }
-            if (d[0] == 0xFF && d[1] == 0xD8)
+            if (IsJpeg(d))
             {
                 int i = 2;
                 while (i + 9 < d.Length)
@@ -345,19 +232,9 @@ namespace UnityEngine
         }
     }
 
-    public enum SpriteMeshType
-    {
-        FullRect = 0,
-        Tight = 1
-    }
-
     public sealed class Sprite : Object
     {
         private Texture2D _texture;
-        private Rect _rect;
-        private Vector2 _pivot;
-        private float _pixelsPerUnit = 100f;
-        private Vector4 _border;
 
         private Sprite()
         {
@@ -365,71 +242,17 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { _texture = texture, _rect = rect, _pivot = Vector2.Scale(pivot, rect.size), _pixelsPerUnit = pixelsPerUnit, name = (object)texture == null ? "" : texture.name };
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-        {
-            Sprite s = Create(texture, rect, pivot, pixelsPerUnit);
-            s._border = border;
-            return s;
+            return new Sprite { _texture = texture, name = (object)texture == null ? "" : texture.name };
         }
 
         public Texture2D texture
         {
             get { return _texture; }
         }
-
-        public Rect rect
-        {
-            get { return _rect; }
-        }
-
-        public Rect textureRect
-        {
-            get { return _rect; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return _pivot; }
-        }
-
-        public float pixelsPerUnit
-        {
-            get { return _pixelsPerUnit; }
-        }
-
-        public Vector4 border
-        {
-            get { return _border; }
-        }
     }
 
     public class Shader : Object
     {
-        private static readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
-
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
-        public static int PropertyToID(string name)
-        {
-            int id;
-            if (!_ids.TryGetValue(name, out id))
-            {
-                id = _ids.Count + 1;
-                _ids[name] = id;
-            }
-            return id;
-        }
     }
 
     public class Material : Object
@@ -441,72 +264,33 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            foreach (KeyValuePair<string, object> p in source._values)
-            {
-                _values[p.Key] = p.Value;
-            }
-            name = source.name;
-        }
-
         public Shader shader { get; set; }
-
-        public int renderQueue { get; set; } = 2000;
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
 
         public Texture mainTexture
         {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
+            get
+            {
+                object v;
+                return _values.TryGetValue("_MainTex", out v) ? (Texture)v : null;
+            }
+            set { _values["_MainTex"] = value; }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        private T Get<T>(string key, T fallback)
+        public float GetFloat(string name)
         {
             object v;
-            return _values.TryGetValue(key, out v) && v is T ? (T)v : fallback;
+            return _values.TryGetValue(name, out v) && v is float ? (float)v : 0f;
         }
 
-        public bool HasProperty(string name)
+        public void SetFloat(string name, float value)
         {
-            return true;
+            _values[name] = value;
         }
 
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetFloat(string name, float value) { _values[name] = value; }
-        public int GetInt(string name) { return Get(name, 0); }
-        public void SetInt(string name, int value) { _values[name] = value; }
-        public Color GetColor(string name) { return Get(name, Color.white); }
-        public void SetColor(string name, Color value) { _values[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public void SetVector(string name, Vector4 value) { _values[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-        public void SetTexture(string name, Texture value) { _values[name] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_offset", Vector2.zero); }
-        public void SetTextureOffset(string name, Vector2 value) { _values[name + "_ST_offset"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST_scale", Vector2.one); }
-        public void SetTextureScale(string name, Vector2 value) { _values[name + "_ST_scale"] = value; }
-        public void EnableKeyword(string keyword) { _values["keyword:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { _values.Remove("keyword:" + keyword); }
-        public bool IsKeywordEnabled(string keyword) { return _values.ContainsKey("keyword:" + keyword); }
+        public void SetTextureOffset(string name, Vector2 value)
+        {
+            _values[name + "_offset"] = value;
+        }
     }
 
     public sealed class Mesh : Object
@@ -517,45 +301,7 @@ namespace UnityEngine
 
         public Vector2[] uv { get; set; } = new Vector2[0];
 
-        public Vector3[] normals { get; set; } = new Vector3[0];
-
-        public Color[] colors { get; set; } = new Color[0];
-
-        public int vertexCount
-        {
-            get { return vertices.Length; }
-        }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            triangles = new int[0];
-            uv = new Vector2[0];
-            normals = new Vector3[0];
-            colors = new Color[0];
-        }
-
         public void RecalculateNormals()
-        {
-            var n = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                Vector3 a = vertices[triangles[i]];
-                Vector3 b = vertices[triangles[i + 1]];
-                Vector3 c = vertices[triangles[i + 2]];
-                Vector3 f = Vector3.Cross(b - a, c - a);
-                n[triangles[i]] += f;
-                n[triangles[i + 1]] += f;
-                n[triangles[i + 2]] += f;
-            }
-            for (int i = 0; i < n.Length; i++)
-            {
-                n[i] = n[i].normalized;
-            }
-            normals = n;
-        }
-
-        public void RecalculateBounds()
         {
         }
     }
@@ -563,35 +309,5 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; set; }
-
-        public int samples { get; set; }
-
-        public int frequency { get; set; } = 44100;
-
-        public int channels { get; set; } = 2;
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        }
-    }
-
-    public sealed class Font : Object
-    {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public int fontSize { get; set; } = 14;
-
-        public bool dynamic
-        {
-            get { return true; }
-        }
     }
 }

@@ -102,7 +102,6 @@ namespace UnityEngine
             go._activeSelf = src._activeSelf;
             go.layer = src.layer;
             go.tag = src.tag;
-            go.isStatic = src.isStatic;
             Transform st = src._transform;
             Transform t = go._transform;
             map[st] = t;

@@ -63,11 +63,6 @@ namespace UnityEngine
             return _gameObject.GetComponent(type);
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            return _gameObject.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return _gameObject.GetComponents<T>();
@@ -147,21 +142,6 @@ namespace UnityEngine
         {
             return _gameObject.GetComponentsInParent<T>(includeInactive);
         }
-
-        public void SendMessage(string methodName)
-        {
-            _gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.BroadcastMessage(methodName, parameter, options);
-        }
     }
 
     public class Behaviour : Component
@@ -193,33 +173,9 @@ namespace UnityEngine
     {
         internal bool _started;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Coroutines.Start(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            object result = Engine.InvokeByName(this, methodName, value);
-            var routine = result as IEnumerator;
-            if (routine == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return Coroutines.Start(this, routine, methodName);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -232,44 +188,14 @@ namespace UnityEngine
             Coroutines.Stop(this, routine);
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, methodName);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
     }
 }

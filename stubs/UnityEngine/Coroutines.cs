@@ -143,8 +143,6 @@ namespace UnityEngine
             get { return _isDone ? 1f : _progress; }
         }
 
-        public int priority { get; set; }
-
         public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed

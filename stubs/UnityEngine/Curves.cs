@@ -27,19 +27,9 @@ namespace UnityEngine
         }
 
         public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
-        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
-    }
-
-    public enum WrapMode
-    {
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
+        internal float Value { get { return m_Value; } }
+        internal float InTangent { get { return m_InTangent; } }
+        internal float OutTangent { get { return m_OutTangent; } }
     }
 
     [Serializable]
@@ -58,10 +48,6 @@ namespace UnityEngine
             m_Curve = new Keyframe[0];
         }
 
-        public WrapMode preWrapMode { get; set; }
-
-        public WrapMode postWrapMode { get; set; }
-
         public Keyframe[] keys
         {
             get { return (Keyframe[])(m_Curve ?? new Keyframe[0]).Clone(); }
@@ -72,53 +58,9 @@ namespace UnityEngine
             }
         }
 
-        public int length
-        {
-            get { return m_Curve == null ? 0 : m_Curve.Length; }
-        }
-
-        public Keyframe this[int index]
-        {
-            get { return m_Curve[index]; }
-        }
-
         private void Sort()
         {
             Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            var list = new List<Keyframe>(m_Curve ?? new Keyframe[0]);
-            foreach (Keyframe k in list)
-            {
-                if (k.time == key.time)
-                {
-                    return -1;
-                }
-            }
-            list.Add(key);
-            m_Curve = list.ToArray();
-            Sort();
-            return Array.FindIndex(m_Curve, k => k.time == key.time);
-        }
-
-        public void RemoveKey(int index)
-        {
-            var list = new List<Keyframe>(m_Curve);
-            list.RemoveAt(index);
-            m_Curve = list.ToArray();
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            RemoveKey(index);
-            return AddKey(key);
         }
 
         public float Evaluate(float time)
@@ -130,11 +72,11 @@ namespace UnityEngine
             }
             if (k.Length == 1 || time <= k[0].time)
             {
-                return k[0].value;
+                return k[0].Value;
             }
             if (time >= k[k.Length - 1].time)
             {
-                return k[k.Length - 1].value;
+                return k[k.Length - 1].Value;
             }
             int i = 0;
             while (i < k.Length - 2 && time > k[i + 1].time)
@@ -146,11 +88,11 @@ namespace UnityEngine
             float dt = b.time - a.time;
             if (dt <= 0f)
             {
-                return b.value;
+                return b.Value;
             }
-            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent))
+            if (float.IsInfinity(a.OutTangent) || float.IsInfinity(b.InTangent))
             {
-                return a.value;
+                return a.Value;
             }
             float t = (time - a.time) / dt;
             float t2 = t * t;
@@ -159,7 +101,7 @@ namespace UnityEngine
             float h10 = t3 - 2f * t2 + t;
             float h01 = -2f * t3 + 3f * t2;
             float h11 = t3 - t2;
-            return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
+            return h00 * a.Value + h10 * dt * a.OutTangent + h01 * b.Value + h11 * dt * b.InTangent;
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
@@ -171,26 +113,6 @@ namespace UnityEngine
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return Linear(timeStart, value, timeEnd, value);
-        }
-    }
-
-    public enum GradientMode
-    {
-        Blend = 0,
-        Fixed = 1
     }
 
     [Serializable]
@@ -232,8 +154,6 @@ namespace UnityEngine
             new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f)
         };
 
-        [JsonProperty("mode")] [SerializeField] private GradientMode m_Mode;
-
         public GradientColorKey[] colorKeys
         {
             get { return (GradientColorKey[])m_ColorKeys.Clone(); }
@@ -244,12 +164,6 @@ namespace UnityEngine
         {
             get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
             set { m_AlphaKeys = Sorted(value); }
-        }
-
-        public GradientMode mode
-        {
-            get { return m_Mode; }
-            set { m_Mode = value; }
         }
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
@@ -300,10 +214,6 @@ namespace UnityEngine
                 float t1 = timeOf(i + 1);
                 if (time <= t1)
                 {
-                    if (m_Mode == GradientMode.Fixed)
-                    {
-                        return blend(i + 1, i + 1, 0f);
-                    }
                     return blend(i, i + 1, t1 > t0 ? (time - t0) / (t1 - t0) : 1f);
                 }
             }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -19,9 +18,7 @@ namespace UnityEngine
         /// <summary>Every log line (type and text) as it is written; for the host and tests.</summary>
         public static event Action<LogType, string> logged;
 
-        internal static event Action<string, string, LogType> MessageReceived;
-
-        /// <summary>When false nothing is written to the console (the hooks still run).</summary>
+        /// <summary>When false nothing is written to the console (the hook still runs).</summary>
         public static bool WriteToConsole { get; set; } = true;
 
         public static bool isDebugBuild
@@ -29,43 +26,24 @@ namespace UnityEngine
             get { return false; }
         }
 
-        private static void Write(LogType type, string text, string stackTrace)
+        private static void Write(LogType type, string text, string detail)
         {
-            string prefix;
-            switch (type)
-            {
-                case LogType.Warning:
-                    prefix = "Warning: ";
-                    break;
-                case LogType.Error:
-                    prefix = "Error: ";
-                    break;
-                case LogType.Assert:
-                    prefix = "Assert: ";
-                    break;
-                case LogType.Exception:
-                    prefix = "Exception: ";
-                    break;
-                default:
-                    prefix = "";
-                    break;
-            }
+            string prefix = type == LogType.Warning ? "Warning: " : type == LogType.Error ? "Error: " : type == LogType.Exception ? "Exception: " : "";
             if (WriteToConsole)
             {
                 lock (_lock)
                 {
                     Console.WriteLine(prefix + text);
+                    if (detail != null)
+                    {
+                        Console.WriteLine(detail);
+                    }
                 }
             }
             Action<LogType, string> h = logged;
             if (h != null)
             {
                 h(type, text);
-            }
-            Action<string, string, LogType> r = MessageReceived;
-            if (r != null)
-            {
-                r(text, stackTrace ?? "", type);
             }
         }
 
@@ -74,18 +52,25 @@ namespace UnityEngine
             return message == null ? "Null" : message.ToString();
         }
 
-        public static void Log(object message) { Write(LogType.Log, Text(message), null); }
-        public static void Log(object message, Object context) { Write(LogType.Log, Text(message), null); }
-        public static void LogWarning(object message) { Write(LogType.Warning, Text(message), null); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, Text(message), null); }
-        public static void LogError(object message) { Write(LogType.Error, Text(message), null); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, Text(message), null); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
+        public static void Log(object message)
+        {
+            Write(LogType.Log, Text(message), null);
+        }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Write(LogType.Log, string.Format(format, args), null);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write(LogType.Warning, Text(message), null);
+        }
+
+        public static void LogError(object message)
+        {
+            Write(LogType.Error, Text(message), null);
+        }
 
         public static void LogException(Exception exception)
         {
@@ -94,45 +79,15 @@ namespace UnityEngine
 
         public static void LogException(Exception exception, Object context)
         {
-            Write(LogType.Exception, exception == null ? "Null" : exception.GetType().FullName + ": " + exception.Message, exception == null ? null : exception.StackTrace);
-            if (exception != null && WriteToConsole)
+            if (exception == null)
             {
-                lock (_lock)
-                {
-                    Console.WriteLine(exception.StackTrace);
-                }
+                Write(LogType.Exception, "Null", null);
+                return;
             }
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, "Assertion failed", null);
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, Text(message), null);
-            }
-        }
-
-        public static void Assert(bool condition, string message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, message, null);
-            }
+            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace);
         }
 
         public static void Break()
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
 
@@ -140,19 +95,7 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }
     }

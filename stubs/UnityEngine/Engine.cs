@@ -98,7 +98,6 @@ namespace UnityEngine
         public static void SetPaused(bool paused)
         {
             IsPaused = paused;
-            Application.isFocused = !paused;
             if (paused)
             {
                 Broadcast(m => m.OnApplicationFocus, new object[] { false }, false);
@@ -116,7 +115,6 @@ namespace UnityEngine
         public static void Quit()
         {
             QuitRequested = true;
-            Application.RaiseQuitting();
             Broadcast(m => m.OnApplicationQuit, null, false);
             PlayerPrefs.Save();
         }
@@ -756,17 +754,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        internal static bool SendMessageTo(Component c, string methodName, object value)
-        {
-            MethodInfo mi = FindNamed(c.GetType(), methodName, value);
-            if (mi == null)
-            {
-                return false;
-            }
-            Call(c, mi, mi.GetParameters().Length == 0 ? null : new[] { value });
-            return true;
         }
 
         internal static object InvokeByName(MonoBehaviour mb, string methodName, object value)

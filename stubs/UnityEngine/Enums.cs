@@ -251,19 +251,4 @@ namespace UnityEngine
         ETC_RGB4 = 34,
         ETC2_RGBA8 = 47,
     }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2,
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3,
-    }
 }

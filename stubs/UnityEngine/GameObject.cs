@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public string tag
         {
             get { return _tag; }
@@ -82,13 +80,6 @@ namespace UnityEngine
         public bool activeSelf
         {
             get { return _activeSelf; }
-        }
-
-        [Obsolete("use activeSelf")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
         }
 
         public bool activeInHierarchy
@@ -196,12 +187,10 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                Type needed = req.m_Type0;
+                if (needed != null && (object)GetComponent(needed) == null && !needed.IsAbstract && !needed.IsInterface)
                 {
-                    if (needed != null && (object)GetComponent(needed) == null && !needed.IsAbstract && !needed.IsInterface)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(needed);
                 }
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
@@ -254,12 +243,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return (object)component != null;
         }
 
         public T[] GetComponents<T>()
@@ -428,99 +411,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        // ---- messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool found = false;
-            foreach (Component c in _components.ToArray())
-            {
-                if (c is MonoBehaviour && Engine.SendMessageTo(c, methodName, value))
-                {
-                    found = true;
-                }
-            }
-            if (!found && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Engine.Hierarchy(this))
-            {
-                if (g.activeInHierarchy)
-                {
-                    g.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-                }
-            }
-        }
-
         // ---- find ----
 
         public static GameObject Find(string name)
         {
             return Engine.FindGameObject(name);
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.LiveGameObjects())
-            {
-                if (g.activeInHierarchy && g._tag == tag)
-                {
-                    return g;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject g in Engine.LiveGameObjects())
-            {
-                if (g.activeInHierarchy && g._tag == tag)
-                {
-                    list.Add(g);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            return go;
-        }
     }
 
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
-    }
 }

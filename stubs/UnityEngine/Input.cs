@@ -13,24 +13,11 @@ namespace UnityEngine
         Canceled = 4
     }
 
-    public enum TouchType
-    {
-        Direct = 0,
-        Indirect = 1,
-        Stylus = 2
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
-        public float pressure { get; set; }
     }
 
     public static class Input
@@ -45,20 +32,6 @@ namespace UnityEngine
         private static Touch[] _touches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
-
-        public static Vector2 mouseScrollDelta { get; set; }
-
-        public static bool touchSupported
-        {
-            get { return true; }
-        }
-
-        public static bool multiTouchEnabled { get; set; } = true;
-
-        public static bool anyKey
-        {
-            get { return _held.Count > 0; }
-        }
 
         public static bool anyKeyDown
         {
@@ -95,27 +68,6 @@ namespace UnityEngine
             return _up.Contains(key);
         }
 
-        public static bool GetKey(string name)
-        {
-            return GetKey(Parse(name));
-        }
-
-        public static bool GetKeyDown(string name)
-        {
-            return GetKeyDown(Parse(name));
-        }
-
-        public static bool GetKeyUp(string name)
-        {
-            return GetKeyUp(Parse(name));
-        }
-
-        private static KeyCode Parse(string name)
-        {
-            KeyCode k;
-            return Enum.TryParse(name, true, out k) ? k : KeyCode.None;
-        }
-
         public static bool GetMouseButton(int button)
         {
             return GetKey(KeyCode.Mouse0 + button);
@@ -135,26 +87,6 @@ namespace UnityEngine
         {
             float v;
             return _axes.TryGetValue(axisName, out v) ? v : 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
-        }
-
-        public static bool GetButton(string buttonName)
-        {
-            return GetAxis(buttonName) != 0f;
-        }
-
-        public static bool GetButtonDown(string buttonName)
-        {
-            return false;
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return false;
         }
 
         // ---- host side ----
@@ -256,7 +188,6 @@ namespace UnityEngine
             _axes.Clear();
             _touches = new Touch[0];
             mousePosition = Vector3.zero;
-            mouseScrollDelta = Vector2.zero;
         }
     }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
             set { SetObjectName(value); }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         internal virtual string GetObjectName()
         {
             return _name;
@@ -253,16 +251,4 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
 }

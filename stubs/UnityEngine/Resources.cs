@@ -62,10 +62,6 @@ namespace UnityEngine
         {
             return (T)CreateInstance(typeof(T));
         }
-
-        public void SetDirty()
-        {
-        }
     }
 
     public class TextAsset : Object
@@ -275,22 +271,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object
-        {
-            return Object.FindObjectsOfType<T>(true);
         }
 
         private static string FindFile(string p)

@@ -27,12 +27,6 @@ namespace UnityEngine.SceneManagement
         Additive = 1
     }
 
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1
-    }
-
     public struct Scene : IEquatable<Scene>
     {
         private readonly SceneData _data;
@@ -47,7 +41,7 @@ namespace UnityEngine.SceneManagement
             get { return _data; }
         }
 
-        public int handle
+        internal int handle
         {
             get { return _data == null ? 0 : _data.handle; }
         }
@@ -55,11 +49,6 @@ namespace UnityEngine.SceneManagement
         public string name
         {
             get { return _data == null ? null : _data.name; }
-        }
-
-        public string path
-        {
-            get { return _data == null ? null : "Assets/Scenes/" + _data.name + ".unity"; }
         }
 
         public int buildIndex
@@ -72,11 +61,6 @@ namespace UnityEngine.SceneManagement
             get { return _data != null && _data.isLoaded; }
         }
 
-        public int rootCount
-        {
-            get { return _data == null ? 0 : Engine.RootsOf(_data).Count; }
-        }
-
         public bool IsValid()
         {
             return _data != null;
@@ -85,12 +69,6 @@ namespace UnityEngine.SceneManagement
         public GameObject[] GetRootGameObjects()
         {
             return _data == null ? new GameObject[0] : Engine.RootsOf(_data).ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
         }
 
         public bool Equals(Scene other)
@@ -154,16 +132,9 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene> sceneUnloaded;
 
-        public static event Action<Scene, Scene> activeSceneChanged;
-
         public static int sceneCount
         {
             get { return _loaded.Count; }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return _registered.Count; }
         }
 
         // ---- queries ----
@@ -179,13 +150,7 @@ namespace UnityEngine.SceneManagement
             {
                 return false;
             }
-            Scene old = GetActiveScene();
             _active = scene.Data;
-            Action<Scene, Scene> h = activeSceneChanged;
-            if (h != null)
-            {
-                h(old, scene);
-            }
             return true;
         }
 
@@ -199,18 +164,6 @@ namespace UnityEngine.SceneManagement
             foreach (SceneData s in _loaded)
             {
                 if (s.name == name)
-                {
-                    return new Scene(s);
-                }
-            }
-            return default(Scene);
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (SceneData s in _loaded)
-            {
-                if (s.buildIndex == buildIndex)
                 {
                     return new Scene(s);
                 }
@@ -265,11 +218,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             return UnloadSceneAsync(GetSceneByName(sceneName));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-        {
-            return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
@@ -456,7 +404,6 @@ namespace UnityEngine.SceneManagement
             _building = null;
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
         }
     }
 }

@@ -39,8 +39,6 @@ namespace UnityEngine
             other._children.Clear();
         }
 
-        public bool hasChanged { get; set; }
-
         // ---- hierarchy ----
 
         public Transform parent
@@ -125,7 +123,6 @@ namespace UnityEngine
                 Vector3 ps = (object)_parent == null ? Vector3.one : _parent.lossyScale;
                 _localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
             }
-            hasChanged = true;
             bool nowActive = go.activeInHierarchy;
             if (!wasActive && nowActive)
             {
@@ -182,11 +179,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
         public bool IsChildOf(Transform parent)
         {
             for (Transform t = this; (object)t != null; t = t._parent)
@@ -236,32 +228,24 @@ namespace UnityEngine
             }
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in _children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
-
         // ---- placement ----
 
         public Vector3 localPosition
         {
             get { return _localPosition; }
-            set { _localPosition = value; hasChanged = true; }
+            set { _localPosition = value; }
         }
 
         public Quaternion localRotation
         {
             get { return _localRotation; }
-            set { _localRotation = value; hasChanged = true; }
+            set { _localRotation = value; }
         }
 
         public Vector3 localScale
         {
             get { return _localScale; }
-            set { _localScale = value; hasChanged = true; }
+            set { _localScale = value; }
         }
 
         public Vector3 localEulerAngles
@@ -280,12 +264,6 @@ namespace UnityEngine
         {
             get { return (object)_parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set { localRotation = (object)_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -311,20 +289,9 @@ namespace UnityEngine
             set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             return position + rotation * Vector3.Scale(lossyScale, p);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -334,91 +301,14 @@ namespace UnityEngine
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return rotation * Vector3.Scale(lossyScale, v);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 s = lossyScale;
-            Vector3 r = Quaternion.Inverse(rotation) * v;
-            return new Vector3(Div(r.x, s.x), Div(r.y, s.y), Div(r.z, s.z));
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
-        }
-
         public void Rotate(Vector3 eulers)
         {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle));
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         public void LookAt(Transform target)
         {
             LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -436,26 +326,12 @@ namespace UnityEngine
         }
     }
 
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public sealed class RectTransform : Transform
     {
         public enum Axis
         {
             Horizontal = 0,
             Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
         }
 
         private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
@@ -511,12 +387,6 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
-        }
-
         private Vector2 ParentSize
         {
             get
@@ -542,32 +412,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(_sizeDelta, _pivot); }
-            set
-            {
-                Vector2 offsetMax = this.offsetMax;
-                SetOffsets(value, offsetMax);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(_sizeDelta, Vector2.one - _pivot); }
-            set
-            {
-                Vector2 offsetMin = this.offsetMin;
-                SetOffsets(offsetMin, value);
-            }
-        }
-
-        private void SetOffsets(Vector2 min, Vector2 max)
-        {
-            _sizeDelta = max - min;
-            anchoredPosition = min + Vector2.Scale(_sizeDelta, _pivot);
-        }
-
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             Vector2 ps = ParentSize;
@@ -576,57 +420,12 @@ namespace UnityEngine
             sd[i] = size - ps[i] * (_anchorMax[i] - _anchorMin[i]);
             _sizeDelta = sd;
         }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 min = _anchorMin;
-            Vector2 max = _anchorMax;
-            min[axis] = anchor;
-            max[axis] = anchor;
-            _anchorMin = min;
-            _anchorMax = max;
-            Vector2 sd = _sizeDelta;
-            sd[axis] = size;
-            _sizeDelta = sd;
-            Vector2 ap = anchoredPosition;
-            ap[axis] = end ? -inset - size * (1f - _pivot[axis]) : inset + size * _pivot[axis];
-            anchoredPosition = ap;
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-            }
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
-        }
     }
 
     public static class RectTransformUtility
     {
+        /// Screen points are taken as world points (a screen-space overlay canvas).
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
             if ((object)rect == null)
             {
@@ -634,29 +433,6 @@ namespace UnityEngine
             }
             Vector3 local = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
             return rect.rect.Contains(new Vector2(local.x, local.y));
-        }
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            Vector3 local = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
-            localPoint = new Vector2(local.x, local.y);
-            return true;
-        }
-
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
-            return true;
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            if ((object)cam == null)
-            {
-                return new Vector2(worldPoint.x, worldPoint.y);
-            }
-            Vector3 s = cam.WorldToScreenPoint(worldPoint);
-            return new Vector2(s.x, s.y);
         }
     }
 }
