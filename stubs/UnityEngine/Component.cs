@@ -193,6 +193,11 @@ namespace UnityEngine
             Coroutines.StopAll(this);
         }
 
+        public void Invoke(string methodName, float time)
+        {
+            Invokes.Add(this, methodName, time, -1f);
+        }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Invokes.Add(this, methodName, time, repeatRate);

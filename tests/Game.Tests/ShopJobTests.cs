@@ -36,7 +36,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             Application.systemLanguage = SystemLanguage.English;
-            Application.logMessageReceived += onLog;
+            Debug.logged += onLog;
         }
 
         // J28
@@ -419,14 +419,14 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == "Main").Container;
         }
 
-        private void onLog(string message, string stackTrace, LogType type)
+        private void onLog(LogType type, string message)
         {
             _log.Add(message);
         }
 
         public void Dispose()
         {
-            Application.logMessageReceived -= onLog;
+            Debug.logged -= onLog;
             if (_host != null)
             {
                 _host.Stop();
