@@ -68,6 +68,49 @@ namespace Game.Tests
             Assert.Contains("_hardCurrencyText: text \"5\"", _host.Print());
         }
 
+        [Fact]
+        public void AchievementsFollowTheKingdomAndAreClaimedForDiamonds()
+        {
+            _host.Start();
+            const string Panel = "SideMenu/Screens/content/AchievementsScreen(Clone)/content/AchievementPanel(Clone)";
+
+            // One town built already completes the first level of "build towns": the badge shows it.
+            Assert.True(Badge("SideMenu/AchievementButton/Notification"));
+            Tap("SideMenu/AchievementButton/animatedButton");
+            string screen = _host.Print();
+            Assert.Contains(Panel + "/nameText: text \"achievements.title.buildTowns\"", screen);
+            Assert.Contains(Panel + "/claimButton: button interactable", screen);
+            Assert.DoesNotContain(Panel + "[2]/claimButton", screen);
+
+            Tap(Panel + "/claimButton");
+            _host.Command("wait 1");
+            screen = _host.Print();
+            Assert.Contains("_hardCurrencyText: text \"5\"", screen);
+            Assert.DoesNotContain(Panel + "/claimButton", screen);
+            Assert.False(Badge("SideMenu/AchievementButton/Notification"));
+
+            // Money earned in a town counts towards "earn money" (100 for its first level).
+            TownData town = Scene("TownView").Resolve<TownData>();
+            Main().Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Money, 150);
+            _host.Command("wait 1");
+            Assert.True(Badge("SideMenu/AchievementButton/Notification"));
+            Assert.Contains(Panel + "[2]/claimButton: button interactable", _host.Print());
+            Tap(Panel + "[2]/claimButton");
+            Assert.Contains("_hardCurrencyText: text \"10\"", _host.Print());
+
+            _host.Command("quit");
+            _host.Command("start");
+            Achievements achievements = Main().Resolve<Achievements>();
+            Assert.Equal(150, achievements.ProgressOf(Achievements.ACHIEVEMENT_EARNED_MONEY));
+            Assert.False(achievements.HasClaimableAchievements);
+            Assert.Equal(2, achievements.AmountCompleted);
+        }
+
+        private static bool Badge(string path)
+        {
+            return UnityEngine.EventSystems.UiHost.Find(path).GetComponentInChildren<Animator>(true).GetBool("Visible");
+        }
+
         private void Tap(string path)
         {
             // A button that turns off on its own click answers "nothing to tap": the click still went out.
