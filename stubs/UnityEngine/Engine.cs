@@ -126,11 +126,17 @@ namespace UnityEngine
         {
             _holdDepth = 0;
             _pending.Clear();
-            foreach (GameObject go in _gameObjects.ToArray())
+            // An OnDestroy may create objects (a save request's runner): those go too, else they outlive the reset unseen.
+            for (bool destroyed = true; destroyed; )
             {
-                if (!go._destroyed && (object)go._transform._parent == null)
+                destroyed = false;
+                foreach (GameObject go in _gameObjects.ToArray())
                 {
-                    DestroyGameObject(go);
+                    if (!go._destroyed && (object)go._transform._parent == null)
+                    {
+                        DestroyGameObject(go);
+                        destroyed = true;
+                    }
                 }
             }
             _gameObjects.Clear();
