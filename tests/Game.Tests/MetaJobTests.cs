@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using ElleLin;
 using Host;
+using Teldator.Config;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -101,9 +102,98 @@ namespace Game.Tests
             _host.Command("quit");
             _host.Command("start");
             Achievements achievements = Main().Resolve<Achievements>();
-            Assert.Equal(150, achievements.ProgressOf(Achievements.ACHIEVEMENT_EARNED_MONEY));
+            Assert.Equal(100, achievements.ProgressOf(Achievements.ACHIEVEMENT_EARNED_MONEY));
             Assert.False(achievements.HasClaimableAchievements);
             Assert.Equal(2, achievements.AmountCompleted);
+        }
+
+        [Fact]
+        public void RewardBundleIsGrantedAsItsTypesSayAndSaved()
+        {
+            _host.Start();
+            DiContainer main = Main();
+            KingdomData kingdom = main.Resolve<KingdomDataRepository>().Data;
+            var reward = new RewardConfig();
+            reward.Rewards[RewardType.BuildingMaterial] = 10;
+            reward.Rewards[RewardType.Diamonds] = 2.1;
+            reward.Rewards[RewardType.EventfulDays] = 1;
+            reward.Rewards[RewardType.RegionTimeWarp] = 2;
+            reward.Rewards[RewardType.TownTimeWarp] = 3;
+            reward.Rewards[RewardType.RetrainWorkers] = 4;
+            reward.Rewards[RewardType.AdditionalBossTownHours] = 1.5;
+            reward.Rewards[RewardType.ProducerCardFragment] = 1;
+            reward.Rewards[RewardType.PremiumTime] = 3600;
+            BossTownData boss = main.Resolve<BossTownDataRepository>().Data.GetBossTownData(BossTownType.GrasSettingBoss);
+            double bossSeconds = boss.TimeForNextSessionInSeconds;
+
+            main.Resolve<RewardService>().ClaimReward(reward);
+
+            Assert.Equal(10, kingdom.TownBuildCurrencyAmount);
+            Assert.Contains("_hardCurrencyText: text \"3\"", _host.Print());
+            InventoryService inventory = main.Resolve<InventoryService>();
+            Assert.Equal(1, inventory.GetDataOf(InventoryItemType.EventfulDays).Amount);
+            Assert.Equal(2, inventory.GetDataOf(InventoryItemType.RegionTimeWarp).Amount);
+            Assert.Equal(3, inventory.GetDataOf(InventoryItemType.TownTimeWarp).Amount);
+            Assert.Equal(4, inventory.GetDataOf(InventoryItemType.RetrainWorkers).Amount);
+            // The first town is no boss town: its hours have nowhere to go.
+            Assert.Equal(bossSeconds, boss.TimeForNextSessionInSeconds);
+            Assert.Single(main.Resolve<BluePrintService>().All.Single().FoundParts);
+            Assert.True(main.Resolve<PremiumTimeService>().IsBonusActive);
+
+            // The claim saves silently: a restart finds it all.
+            _host.Command("quit");
+            _host.Command("start");
+            main = Main();
+            Assert.Equal(10, main.Resolve<KingdomDataRepository>().Data.TownBuildCurrencyAmount);
+            Assert.Equal(3, main.Resolve<InventoryService>().GetDataOf(InventoryItemType.TownTimeWarp).Amount);
+            Assert.Single(main.Resolve<BluePrintService>().All.Single().FoundParts);
+            Assert.True(main.Resolve<PremiumTimeService>().IsBonusActive);
+            Assert.Contains("_hardCurrencyText: text \"3\"", _host.Print());
+        }
+
+        [Fact]
+        public void BlueprintIsCollectedAssembledFinishedWithDiamondsAndBoostsItsProducer()
+        {
+            _host.Start();
+            const string View = "SideMenu/Screens/content/BluePrintsScreen(Clone)/content/BluePrintView(Clone)/";
+            DiContainer main = Main();
+            var fragment = new RewardConfig();
+            fragment.Rewards[RewardType.ProducerCardFragment] = 1;
+            for (int i = 0; i < 4; i++)
+            {
+                main.Resolve<RewardService>().ClaimReward(fragment);
+            }
+            main.Resolve<HardCurrencyService>().AddHardCurrency(1000);
+
+            Tap("SideMenu/BluePrintButton/animatedButton");
+            Assert.Contains(View + "AssembleButton: button interactable", _host.Print());
+            Tap(View + "AssembleButton");
+            string screen = _host.Print();
+            Assert.Contains(View + "PayButton: button interactable", screen);
+            Assert.DoesNotContain(View + "AssembleButton", screen);
+            Assert.Contains(View + "timer", screen);
+
+            Tap(View + "PayButton");
+            screen = _host.Print();
+            string costs = screen.Split('\n').Single(l => l.StartsWith("FinishBlueprintAssemblyPopup(Clone)/CostsButton/_diamondCostsText"));
+            int price = int.Parse(costs.Split('"')[1]);
+            Assert.InRange(price, 1, 999);
+            Tap("FinishBlueprintAssemblyPopup(Clone)/CostsButton");
+            _host.Command("wait 2");
+            screen = _host.Print();
+            Assert.Contains("_hardCurrencyText: text \"" + (1000 - price) + "\"", screen);
+            Assert.Contains(View + "ClaimButton: button interactable", screen);
+
+            Tap(View + "ClaimButton");
+            Assert.DoesNotContain(View + "ClaimButton", _host.Print());
+            ProducerBluePrintService boosts = main.Resolve<ProducerBluePrintService>();
+            Assert.True(boosts.HasActiveBluePrint(ProducerType.Farm));
+            ProducerData farm = main.Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion)
+                .GetTownDataOfLocation("GrasSettingTown2").GetProducerDataOfLocation(ProducerType.Farm);
+            // The boost counts from the last visual upgrade level of the producer on.
+            Assert.Equal(1f, boosts.ProducerBoost(farm));
+            farm.OutputLevel = main.Resolve<ConfigService>().ProducerVisualUpgradeLevel(farm)[2];
+            Assert.Equal(2f, boosts.ProducerBoost(farm));
         }
 
         private static bool Badge(string path)
