@@ -196,6 +196,42 @@ namespace Game.Tests
             Assert.Equal(2f, boosts.ProducerBoost(farm));
         }
 
+        [Fact]
+        public void TutorialGuidesTheFirstStepsUnlocksRewardsAndStaysSolved()
+        {
+            _host.Start();
+            string screen = _host.Print();
+            Assert.Contains("TutorialNotification(Clone)/_button: button interactable", screen);
+            Assert.Contains("SideMenu/WorldMapButton/button: button not interactable", screen);
+
+            // The key step waits for its notification; its popup closes on a background tap.
+            Tap("TutorialNotification(Clone)/_button");
+            Assert.Contains("WelcomePopup(Clone)/_backgroundButton: button interactable", _host.Print());
+            Assert.True(Main().Resolve<PremiumTimeService>().IsBonusActive);
+            Tap("WelcomePopup(Clone)/_backgroundButton");
+            _host.Command("wait 1");
+            screen = _host.Print();
+            Assert.DoesNotContain("WelcomePopup(Clone)", screen);
+            Assert.Contains("SideMenu/WorldMapButton/button: button interactable", screen);
+
+            // Solving it starts the next step at once; that one carries a reward.
+            Assert.Contains("BuildChurchPopup(Clone)/_backgroundButton: button interactable", screen);
+            Tap("BuildChurchPopup(Clone)/_backgroundButton");
+            _host.Command("wait 1");
+            Assert.Contains("_hardCurrencyText: text \"20\"", _host.Print());
+
+            _host.Command("quit");
+            _host.Command("start");
+            screen = _host.Print();
+            Assert.DoesNotContain("TutorialNotification(Clone)", screen);
+            Assert.DoesNotContain("Popup(Clone)", screen);
+            Assert.Contains("SideMenu/WorldMapButton/button: button interactable", screen);
+            Assert.Contains("_hardCurrencyText: text \"20\"", screen);
+            TutorialsData tutorials = Main().Resolve<KingdomDataRepository>().Data.TutorialsData;
+            Assert.True(tutorials.TutorialDatas.All(t => t.Solved));
+            Assert.Null(tutorials.CurrentKeyTutorial);
+        }
+
         private static bool Badge(string path)
         {
             return UnityEngine.EventSystems.UiHost.Find(path).GetComponentInChildren<Animator>(true).GetBool("Visible");
