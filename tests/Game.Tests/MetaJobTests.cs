@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CalraNex;
 using ElleLin;
 using Host;
 using Teldator.Config;
@@ -230,6 +231,82 @@ namespace Game.Tests
             TutorialsData tutorials = Main().Resolve<KingdomDataRepository>().Data.TutorialsData;
             Assert.True(tutorials.TutorialDatas.All(t => t.Solved));
             Assert.Null(tutorials.CurrentKeyTutorial);
+        }
+
+        [Fact]
+        public void BossTownRunsOnItsTimerPaysRewardsUnlocksTheNextRegionAndResets()
+        {
+            _host.Start();
+            SolveTutorial();
+            Tap("SideMenu/WorldMapButton/animatedButton");
+            _host.Command("wait 1");
+            Assert.Contains("BossTown/Timer/_text: text \"00:01:00\"", _host.Print());
+
+            // Extra time for diamonds goes to the next session while none runs.
+            Tap("BossTown/AddTimeButton/_button");
+            Assert.Contains("AddBossTownTimePopup(Clone)/CostsButton/_diamondCostsText: text \"10\"", _host.Print());
+            Tap("AddBossTownTimePopup(Clone)/CostsButton");
+            _host.Command("wait 1");
+            Assert.Equal(90, TimerSeconds());
+            Assert.Equal(10, Main().Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+
+            // The boss town's first level starts its session: the timer runs down.
+            DiContainer main = Main();
+            TownData town = main.Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingBoss1");
+            BossTownData boss = main.Resolve<BossTownDataRepository>().Data.GetBossTownData(BossTownType.GrasSettingBoss);
+            LevelTo(town, 1);
+            Assert.True(boss.Active);
+            _host.Command("wait 10");
+            Assert.InRange(TimerSeconds(), 78, 80);
+
+            // Level rewards, once each per session; the unlock level opens the next region.
+            BossTownService service = main.Resolve<BossTownService>();
+            service.ClaimBossTownReward(boss, 1);
+            service.ClaimBossTownReward(boss, 1);
+            service.ClaimBossTownReward(boss, 2);
+            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            service.UnlockNextSetting(boss, 2);
+            Assert.False(boss.NextSettingUnlocked, "unlocked below its level");
+            LevelTo(town, 2);
+            service.ClaimBossTownReward(boss, 2);
+            service.UnlockNextSetting(boss, 2);
+            Assert.True(boss.NextSettingUnlocked);
+            // The level-2 reward is extra hours (36 s), given to this running session.
+            _host.Command("wait 1");
+            Assert.InRange(TimerSeconds(), 113, 115);
+
+            // When the timer ends, the kingdom view resets the town; the unlock and best level stay.
+            _host.Command("wait 120");
+            Assert.False(boss.Active, "still active after its time");
+            Assert.Equal(0, boss.CurrentBossTownLevel);
+            Assert.Equal(2, boss.HighestLevelReached);
+            Assert.True(boss.NextSettingUnlocked);
+            Assert.False(boss.IsRewardOfLevelClaimed(1));
+            Assert.Equal(60, TimerSeconds());
+        }
+
+        /// <summary>The boss town timer on screen, in seconds.</summary>
+        private int TimerSeconds()
+        {
+            const string Timer = "BossTown/Timer/_text: text \"";
+            string line = _host.Print().Split('\n').Single(l => l.StartsWith(Timer));
+            return (int)TimeSpan.Parse(line.Substring(Timer.Length).TrimEnd('"')).TotalSeconds;
+        }
+
+        private void SolveTutorial()
+        {
+            Tap("TutorialNotification(Clone)/_button");
+            Tap("WelcomePopup(Clone)/_backgroundButton");
+            _host.Command("wait 1");
+            Tap("BuildChurchPopup(Clone)/_backgroundButton");
+            _host.Command("wait 1");
+        }
+
+        /// <summary>What a level-up of the town does (TownLevelService): the new level, then the message.</summary>
+        private static void LevelTo(TownData town, int level)
+        {
+            town.Level = level;
+            Main().Resolve<MessagingService>().Broadcast(TownEvents.TownLevelChanged.ToString(), town);
         }
 
         private static bool Badge(string path)
