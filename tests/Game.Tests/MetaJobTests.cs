@@ -293,6 +293,43 @@ namespace Game.Tests
             return (int)TimeSpan.Parse(line.Substring(Timer.Length).TrimEnd('"')).TotalSeconds;
         }
 
+        [Fact]
+        public void PlatformAchievementsGetTheProgressOnceSignedInShowTheirScreenAndSignOut()
+        {
+            // The platform knows the game's achievements, at 0 % (the first tier of "build towns" here).
+            Social.ReportedProgress.Clear();
+            GooglePlayGames.PlayGamesPlatform.IncrementedSteps.Clear();
+            foreach (string tier in new[] { "1", "2", "3" })
+            {
+                Social.ReportedProgress["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_" + tier] = 0;
+            }
+            _host.Start();
+            Tap("SideMenu/AchievementButton/animatedButton");
+            SocialUser user = Main().Resolve<SocialUser>();
+            Assert.False(user.SignedIn);
+            Assert.Empty(GooglePlayGames.PlayGamesPlatform.IncrementedSteps);
+
+            // The sign-in button (its Button calls Click, as wired in the scene).
+            var signInOut = UnityEngine.Object.FindObjectOfType<OnlineAchievementsSignInOutButton>();
+            signInOut.Click();
+            _host.Command("wait 1");
+            Assert.True(user.SignedIn);
+            Assert.True(user.SignInOnStart);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/content/AchievementsScreen(Clone)/SignInOut/SignInOutButton/signOutText").activeSelf);
+            // One town of 1, 2 and 3: 100 %, 50 % and 33 %.
+            Assert.Equal(100, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_1"]);
+            Assert.Equal(50, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_2"]);
+            Assert.Equal(33, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_3"]);
+
+            UnityEngine.Object.FindObjectOfType<OnlineAchievementsShowUIButton>().Click();
+
+            signInOut.Click();
+            _host.Command("wait 1");
+            Assert.False(user.SignedIn);
+            Assert.False(user.SignInOnStart);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/content/AchievementsScreen(Clone)/SignInOut/SignInOutButton/signInText").activeSelf);
+        }
+
         private void SolveTutorial()
         {
             Tap("TutorialNotification(Clone)/_button");
