@@ -33,8 +33,8 @@ namespace Game.Tests
         {
             _host.Start();
 
-            Tap("SideMenu/DailyLoginButton/animatedButton");
-            Tap("SideMenu/Screens/content/DailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
             Assert.Contains(Card + "RevealedReward(Clone): button interactable", _host.Print());
 
             Tap(Card + "RevealedReward(Clone)");
@@ -74,11 +74,11 @@ namespace Game.Tests
         public void AchievementsFollowTheKingdomAndAreClaimedForDiamonds()
         {
             _host.Start();
-            const string Panel = "SideMenu/Screens/content/AchievementsScreen(Clone)/content/AchievementPanel(Clone)";
+            const string Panel = "SideMenu/Screens/ViewAchievementsScreen(Clone)/content/AchievementPanel(Clone)";
 
             // One town built already completes the first level of "build towns": the badge shows it.
             Assert.True(Badge("SideMenu/AchievementButton/Notification"));
-            Tap("SideMenu/AchievementButton/animatedButton");
+            Tap("SideMenu/AchievementButton");
             string screen = _host.Print();
             Assert.Contains(Panel + "/nameText: text \"achievements.title.buildTowns\"", screen);
             Assert.Contains(Panel + "/claimButton: button interactable", screen);
@@ -156,7 +156,7 @@ namespace Game.Tests
         public void BlueprintIsCollectedAssembledFinishedWithDiamondsAndBoostsItsProducer()
         {
             _host.Start();
-            const string View = "SideMenu/Screens/content/BluePrintsScreen(Clone)/content/BluePrintView(Clone)/";
+            const string View = "SideMenu/Screens/ViewBluePrintsScreen(Clone)/content/BluePrintView(Clone)/";
             DiContainer main = Main();
             var fragment = new RewardConfig();
             fragment.Rewards[RewardType.ProducerCardFragment] = 1;
@@ -166,7 +166,7 @@ namespace Game.Tests
             }
             main.Resolve<HardCurrencyService>().AddHardCurrency(1000);
 
-            Tap("SideMenu/BluePrintButton/animatedButton");
+            Tap("SideMenu/BluePrintButton");
             Assert.Contains(View + "AssembleButton: button interactable", _host.Print());
             Tap(View + "AssembleButton");
             string screen = _host.Print();
@@ -203,7 +203,7 @@ namespace Game.Tests
             _host.Start();
             string screen = _host.Print();
             Assert.Contains("TutorialNotification(Clone)/_button: button interactable", screen);
-            Assert.Contains("SideMenu/WorldMapButton/button: button not interactable", screen);
+            Assert.Contains("SideMenu/WorldMapButton: button not interactable", screen);
 
             // The key step waits for its notification; its popup closes on a background tap.
             Tap("TutorialNotification(Clone)/_button");
@@ -213,7 +213,7 @@ namespace Game.Tests
             _host.Command("wait 1");
             screen = _host.Print();
             Assert.DoesNotContain("WelcomePopup(Clone)", screen);
-            Assert.Contains("SideMenu/WorldMapButton/button: button interactable", screen);
+            Assert.Contains("SideMenu/WorldMapButton: button interactable", screen);
 
             // Solving it starts the next step at once; that one carries a reward.
             Assert.Contains("BuildChurchPopup(Clone)/_backgroundButton: button interactable", screen);
@@ -226,7 +226,7 @@ namespace Game.Tests
             screen = _host.Print();
             Assert.DoesNotContain("TutorialNotification(Clone)", screen);
             Assert.DoesNotContain("Popup(Clone)", screen);
-            Assert.Contains("SideMenu/WorldMapButton/button: button interactable", screen);
+            Assert.Contains("SideMenu/WorldMapButton: button interactable", screen);
             Assert.Contains("_hardCurrencyText: text \"20\"", screen);
             TutorialsData tutorials = Main().Resolve<KingdomDataRepository>().Data.TutorialsData;
             Assert.True(tutorials.TutorialDatas.All(t => t.Solved));
@@ -238,7 +238,7 @@ namespace Game.Tests
         {
             _host.Start();
             SolveTutorial();
-            Tap("SideMenu/WorldMapButton/animatedButton");
+            Tap("SideMenu/WorldMapButton");
             _host.Command("wait 1");
             Assert.Contains("BossTown/Timer/_text: text \"00:01:00\"", _host.Print());
 
@@ -247,7 +247,7 @@ namespace Game.Tests
             Assert.Contains("AddBossTownTimePopup(Clone)/CostsButton/_diamondCostsText: text \"10\"", _host.Print());
             Tap("AddBossTownTimePopup(Clone)/CostsButton");
             _host.Command("wait 1");
-            Assert.Equal(90, TimerSeconds());
+            Assert.Equal(180, TimerSeconds());
             Assert.Equal(10, Main().Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
 
             // The boss town's first level starts its session: the timer runs down.
@@ -257,7 +257,7 @@ namespace Game.Tests
             LevelTo(town, 1);
             Assert.True(boss.Active);
             _host.Command("wait 10");
-            Assert.InRange(TimerSeconds(), 78, 80);
+            Assert.InRange(TimerSeconds(), 168, 170);
 
             // Level rewards, once each per session; the unlock level opens the next region.
             BossTownService service = main.Resolve<BossTownService>();
@@ -273,10 +273,10 @@ namespace Game.Tests
             Assert.True(boss.NextSettingUnlocked);
             // The level-2 reward is extra hours (36 s), given to this running session.
             _host.Command("wait 1");
-            Assert.InRange(TimerSeconds(), 113, 115);
+            Assert.InRange(TimerSeconds(), 203, 205);
 
             // When the timer ends, the kingdom view resets the town; the unlock and best level stay.
-            _host.Command("wait 120");
+            _host.Command("wait 210");
             Assert.False(boss.Active, "still active after its time");
             Assert.Equal(0, boss.CurrentBossTownLevel);
             Assert.Equal(2, boss.HighestLevelReached);
@@ -304,7 +304,7 @@ namespace Game.Tests
                 Social.ReportedProgress["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_" + tier] = 0;
             }
             _host.Start();
-            Tap("SideMenu/AchievementButton/animatedButton");
+            Tap("SideMenu/AchievementButton");
             SocialUser user = Main().Resolve<SocialUser>();
             Assert.False(user.SignedIn);
             Assert.Empty(GooglePlayGames.PlayGamesPlatform.IncrementedSteps);
@@ -315,7 +315,7 @@ namespace Game.Tests
             _host.Command("wait 1");
             Assert.True(user.SignedIn);
             Assert.True(user.SignInOnStart);
-            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/content/AchievementsScreen(Clone)/SignInOut/SignInOutButton/signOutText").activeSelf);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/ViewAchievementsScreen(Clone)/SignInOut/SignInOutButton/signOutText").activeSelf);
             // One town of 1, 2 and 3: 100 %, 50 % and 33 %.
             Assert.Equal(100, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_1"]);
             Assert.Equal(50, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_2"]);
@@ -327,7 +327,7 @@ namespace Game.Tests
             _host.Command("wait 1");
             Assert.False(user.SignedIn);
             Assert.False(user.SignInOnStart);
-            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/content/AchievementsScreen(Clone)/SignInOut/SignInOutButton/signInText").activeSelf);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/ViewAchievementsScreen(Clone)/SignInOut/SignInOutButton/signInText").activeSelf);
         }
 
         private void SolveTutorial()
