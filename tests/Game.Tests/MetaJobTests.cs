@@ -44,6 +44,7 @@ namespace Game.Tests
 
             // The second day is due tomorrow: its tap offers it for diamonds.
             Tap(Card + "RevealedReward(Clone)[2]");
+            _host.Command("wait 1");
             Assert.Contains("BuyDailyBonusRewardPopup(Clone)/CostsButton/_diamondCostsText: text \"5\"", _host.Print());
             Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
             _host.Command("wait 2");
@@ -53,6 +54,7 @@ namespace Game.Tests
 
             // The third reward is hidden: paying reveals it, then it is claimed.
             Tap(Card + "HiddenReward(Clone)");
+            _host.Command("wait 1");
             Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
             _host.Command("wait 2");
             Tap(Card + "HiddenReward(Clone)");
@@ -175,6 +177,7 @@ namespace Game.Tests
             Assert.Contains(View + "timer", screen);
 
             Tap(View + "PayButton");
+            _host.Command("wait 1");
             screen = _host.Print();
             string costs = screen.Split('\n').Single(l => l.StartsWith("FinishBlueprintAssemblyPopup(Clone)/CostsButton/_diamondCostsText"));
             int price = int.Parse(costs.Split('"')[1]);
@@ -244,6 +247,7 @@ namespace Game.Tests
 
             // Extra time for diamonds goes to the next session while none runs.
             Tap("BossTown/AddTimeButton/_button");
+            _host.Command("wait 1");
             Assert.Contains("AddBossTownTimePopup(Clone)/CostsButton/_diamondCostsText: text \"10\"", _host.Print());
             Tap("AddBossTownTimePopup(Clone)/CostsButton");
             _host.Command("wait 1");
@@ -285,6 +289,98 @@ namespace Game.Tests
             Assert.Equal(60, TimerSeconds());
         }
 
+        [Fact]
+        public void BuyingADayWithoutEnoughDiamondsOpensTheShopAndLeavesTheDayLocked()
+        {
+            _host.Start();
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap(Card + "RevealedReward(Clone)");
+            Main().Resolve<HardCurrencyService>().RequestHardCurrency(1);
+
+            Tap(Card + "RevealedReward(Clone)[2]");
+            _host.Command("wait 1");
+            Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+            _host.Command("wait 2");
+
+            string screen = _host.Print();
+            Assert.DoesNotContain("BuyDailyBonusRewardPopup(Clone)", screen);
+            Assert.Contains("SideMenu/Screens/ViewShopScreen(Clone)", screen);
+            DailyBonusCardData card = Main().Resolve<DailyBonusDataRepository>().Data.MonthlyDailyBonusCard;
+            Assert.False(card.DailyBonusClaimable);
+            Assert.Equal(1, card.RewardsClaimedAmount);
+            Assert.Equal(4, Main().Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+        }
+
+        [Fact]
+        public void AnExpiredCardGivesNothingAndTheMonthlyCardIsRenewed()
+        {
+            _host.Start();
+            DiContainer main = Main();
+            DailyBonusData data = main.Resolve<DailyBonusDataRepository>().Data;
+            DailyBonusCardData card = data.MonthlyDailyBonusCard;
+            Assert.True(card.DailyBonusClaimable);
+
+            // What the repository does once the card's end date has passed.
+            card.Expired = true;
+
+            Assert.False(main.Resolve<DailyBonusService>().Claim(card));
+            Assert.Equal(0, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Assert.Same(card, data.FormerMonthlyDailyBonusCard);
+            Assert.NotSame(card, data.MonthlyDailyBonusCard);
+            Assert.True(data.MonthlyDailyBonusCard.DailyBonusClaimable);
+            Assert.Equal(0, data.MonthlyDailyBonusCard.RewardsClaimedAmount);
+        }
+
+        [Fact]
+        public void EmptyRewardsGrantNothingAndFragmentsStopOnceTheBlueprintIsWhole()
+        {
+            _host.Start();
+            DiContainer main = Main();
+            KingdomData kingdom = main.Resolve<KingdomDataRepository>().Data;
+            var nothing = new RewardConfig();
+            nothing.Rewards[RewardType.Diamonds] = -5;
+            nothing.Rewards[RewardType.BuildingMaterial] = 0;
+            main.Resolve<RewardService>().ClaimReward(nothing);
+            Assert.Equal(0, kingdom.HardCurrencyStock);
+            Assert.Equal(0, kingdom.TownBuildCurrencyAmount);
+
+            var fragment = new RewardConfig();
+            fragment.Rewards[RewardType.ProducerCardFragment] = 1;
+            BluePrint bluePrint = main.Resolve<BluePrintService>().All.Single();
+            for (int i = 0; i < 5; i++)
+            {
+                main.Resolve<RewardService>().ClaimReward(fragment);
+            }
+            Assert.True(bluePrint.IsComplete);
+            Assert.Equal(4, bluePrint.FoundParts.Count());
+        }
+
+        [Fact]
+        public void ASolvedStepPaysItsRewardOnceAndSolvingAllClosesTheOpenSteps()
+        {
+            _host.Start();
+            SolveTutorial();
+            DiContainer main = Main();
+            TutorialService tutorials = main.Resolve<TutorialService>();
+            TutorialsData data = main.Resolve<KingdomDataRepository>().Data.TutorialsData;
+            tutorials.SolveTutorial(data.TutorialDatas.Single(t => t.TemplateID == "BuildChruchInFirstTownPopup"));
+            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+
+            // A new game: the key step waits behind its notification; solving all closes what is open.
+            _host.Command("quit");
+            Directory.Delete(_dataPath, true);
+            _host.Command("start");
+            Tap("TutorialNotification(Clone)/_button");
+            Assert.Contains("WelcomePopup(Clone)", _host.Print());
+            Main().Resolve<TutorialService>().SolveTutorials();
+            _host.Command("wait 1");
+            string screen = _host.Print();
+            Assert.DoesNotContain("Popup(Clone)", screen);
+            Assert.Contains("_hardCurrencyText: text \"20\"", screen);
+            Assert.True(Main().Resolve<KingdomDataRepository>().Data.TutorialsData.TutorialDatas.All(t => t.Solved));
+        }
+
         /// <summary>The boss town timer on screen, in seconds.</summary>
         private int TimerSeconds()
         {
@@ -309,25 +405,24 @@ namespace Game.Tests
             Assert.False(user.SignedIn);
             Assert.Empty(GooglePlayGames.PlayGamesPlatform.IncrementedSteps);
 
-            // The sign-in button (its Button calls Click, as wired in the scene).
-            var signInOut = UnityEngine.Object.FindObjectOfType<OnlineAchievementsSignInOutButton>();
-            signInOut.Click();
+            const string Screen = "SideMenu/Screens/ViewAchievementsScreen(Clone)/";
+            Tap(Screen + "SignInOut/SignInOutButton");
             _host.Command("wait 1");
             Assert.True(user.SignedIn);
             Assert.True(user.SignInOnStart);
-            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/ViewAchievementsScreen(Clone)/SignInOut/SignInOutButton/signOutText").activeSelf);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find(Screen + "SignInOut/SignInOutButton/signOutText").activeSelf);
             // One town of 1, 2 and 3: 100 %, 50 % and 33 %.
             Assert.Equal(100, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_1"]);
             Assert.Equal(50, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_2"]);
             Assert.Equal(33, GooglePlayGames.PlayGamesPlatform.IncrementedSteps["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_3"]);
 
-            UnityEngine.Object.FindObjectOfType<OnlineAchievementsShowUIButton>().Click();
+            Tap(Screen + "PlatformAchievementsButton");
 
-            signInOut.Click();
+            Tap(Screen + "SignInOut/SignInOutButton");
             _host.Command("wait 1");
             Assert.False(user.SignedIn);
             Assert.False(user.SignInOnStart);
-            Assert.True(UnityEngine.EventSystems.UiHost.Find("SideMenu/Screens/ViewAchievementsScreen(Clone)/SignInOut/SignInOutButton/signInText").activeSelf);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find(Screen + "SignInOut/SignInOutButton/signInText").activeSelf);
         }
 
         private void SolveTutorial()
@@ -336,6 +431,9 @@ namespace Game.Tests
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             Tap("BuildChurchPopup(Clone)/_backgroundButton");
+            _host.Command("wait 1");
+            // The church step is followed by the promotion of another game.
+            Tap("PromoPopup(Clone)/closeButton");
             _host.Command("wait 1");
         }
 
