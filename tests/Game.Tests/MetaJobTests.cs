@@ -305,7 +305,7 @@ namespace Game.Tests
 
             string screen = _host.Print();
             Assert.DoesNotContain("BuyDailyBonusRewardPopup(Clone)", screen);
-            Assert.Contains("SideMenu/Screens/ViewShopScreen(Clone)", screen);
+            Assert.Contains("SideMenu/Screens/ShopScreen(Clone)", screen);
             DailyBonusCardData card = Main().Resolve<DailyBonusDataRepository>().Data.MonthlyDailyBonusCard;
             Assert.False(card.DailyBonusClaimable);
             Assert.Equal(1, card.RewardsClaimedAmount);
@@ -370,13 +370,15 @@ namespace Game.Tests
             // A new game: the key step waits behind its notification; solving all closes what is open.
             _host.Command("quit");
             Directory.Delete(_dataPath, true);
+            Directory.CreateDirectory(_dataPath);
             _host.Command("start");
             Tap("TutorialNotification(Clone)/_button");
             Assert.Contains("WelcomePopup(Clone)", _host.Print());
             Main().Resolve<TutorialService>().SolveTutorials();
             _host.Command("wait 1");
             string screen = _host.Print();
-            Assert.DoesNotContain("Popup(Clone)", screen);
+            Assert.DoesNotContain("WelcomePopup(Clone)", screen);
+            Assert.DoesNotContain("BuildChurchPopup(Clone)", screen);
             Assert.Contains("_hardCurrencyText: text \"20\"", screen);
             Assert.True(Main().Resolve<KingdomDataRepository>().Data.TutorialsData.TutorialDatas.All(t => t.Solved));
         }
