@@ -82,7 +82,7 @@ namespace Game.Tests
             Assert.True(Badge("SideMenu/AchievementButton/Notification"));
             Tap("SideMenu/AchievementButton");
             string screen = _host.Print();
-            Assert.Contains(Panel + "/nameText: text \"achievements.title.buildTowns\"", screen);
+            Assert.Contains(Panel + "/nameText: text \"Founder\"", screen);
             Assert.Contains(Panel + "/claimButton: button interactable", screen);
             Assert.DoesNotContain(Panel + "[2]/claimButton", screen);
 
