@@ -38,8 +38,7 @@ namespace PlatformStandIn
 
         static void Ensure()
         {
-            // A runner made while the engine was being reset is no longer run by it.
-            if (_runner != null && System.Linq.Enumerable.Contains(Engine.LiveGameObjects(), _runner.gameObject))
+            if (_runner != null)
                 return;
             _later.Clear();
             foreach (var tick in _ticks)
