@@ -119,12 +119,13 @@ namespace Game.Tests
             Assert.Contains("TownView", _host.Scenes());
         }
 
-        /// <summary>What the sign-in button does: the platform's sign-in, remembered for the next start.</summary>
-        private static void SignInToGooglePlay()
+        /// <summary>The sign-in button of the achievements screen.</summary>
+        private void SignInToGooglePlay()
         {
-            DiContainer main = SceneContainer("Main");
-            var user = main.Resolve<SocialUser>();
-            main.Resolve<SocialService>().SignIn(user, ok => user.SignInOnStart = ok);
+            _host.Command("tap SideMenu/ToggleButton");
+            _host.Command("tap SideMenu/AchievementButton");
+            WaitFor("ViewAchievementsScreen(Clone)/SignInOut/SignInOutButton: button");
+            Assert.StartsWith("tapped", _host.Command("tap SideMenu/Screens/ViewAchievementsScreen(Clone)/SignInOut/SignInOutButton"));
         }
 
         /// <summary>A second device of the same Google account: its saved games come from the cloud (the first device's folder).</summary>
@@ -152,6 +153,8 @@ namespace Game.Tests
 
         private void Open(string device)
         {
+            // A new app process: the platform's sign-in of an earlier one is gone.
+            Social.Active = null;
             _host = new GameHost(System.IO.Path.Combine(_root, device), _server);
             _host.Start();
             Assert.Contains("TownView", _host.Scenes());
@@ -199,6 +202,7 @@ namespace Game.Tests
                 _host.Stop();
             }
             Engine.Reset();
+            Social.Active = null;
             _server.Stop();
             WebHostMap.Set(null);
             try
