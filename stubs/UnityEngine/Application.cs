@@ -79,6 +79,8 @@ namespace UnityEngine
         internal static void ResetState()
         {
             LastOpenedUrl = null;
+            // The game sets the orientation (auto-rotation); a new start has the device's again.
+            Screen.orientation = ScreenOrientation.Portrait;
         }
     }
 
