@@ -222,6 +222,7 @@ namespace Game.Tests
         public void NewsShowsTheServersItemsAndDontShowAgainHidesThemForTheDay()
         {
             Start();
+            _host.Frames(60f, () => Screen().Contains(News + "/header"));
             Assert.Contains(News + "/header: text \"Welcome to the kingdom\"", Screen());
             Tap(News + "/nextButton");
             Assert.Contains(News + "/header: text \"Boss towns\"", Screen());
@@ -243,12 +244,13 @@ namespace Game.Tests
         public void NewsClosedWithoutTheTickComesBackAndNoItemsShowNoPopup()
         {
             Start();
+            _host.Frames(60f, () => Screen().Contains(News + "/urlButton"));
             Tap(News + "/urlButton");
             Assert.Equal("https://news.example/kingdom", Application.LastOpenedUrl);
             Tap(News + "/closeButton");
             _host.Command("quit");
             _host.Command("start");
-            _host.Command("wait 0.5");
+            _host.Frames(60f, () => Screen().Contains(News + "/header"));
             Assert.Contains(News + "/header: text \"Welcome to the kingdom\"", Screen());
             _host.Stop();
 
@@ -258,7 +260,7 @@ namespace Game.Tests
             StandInServer server = Server();
             server.NewsFile = noNews;
             Start(server, Path.Combine(_dataPath, "second"));
-            _host.Command("wait 0.5");
+            _host.Frames(60f, () => _log.Contains("Alvario.Modules.NewsModule.News - No news items"));
             Assert.DoesNotContain("News", Screen());
             Assert.Contains("Alvario.Modules.NewsModule.News - No news items", _log);
         }
