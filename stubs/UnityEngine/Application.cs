@@ -90,7 +90,14 @@ namespace UnityEngine
 
         public static float dpi { get; set; } = 420f;
 
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        private static ScreenOrientation _orientation = ScreenOrientation.Portrait;
+
+        /// <summary>Once AutoRotation is set, it reads as the way the screen is turned (wider than high: landscape), as a device reports it.</summary>
+        public static ScreenOrientation orientation
+        {
+            get { return _orientation != ScreenOrientation.AutoRotation ? _orientation : width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait; }
+            set { _orientation = value; }
+        }
 
         public static bool autorotateToPortrait { get; set; } = true;
 
