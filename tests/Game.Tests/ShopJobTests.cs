@@ -222,7 +222,6 @@ namespace Game.Tests
         public void NewsShowsTheServersItemsAndDontShowAgainHidesThemForTheDay()
         {
             Start();
-            _host.Frames(60f, () => Screen().Contains(News + "/header"));
             Assert.Contains(News + "/header: text \"Welcome to the kingdom\"", Screen());
             Tap(News + "/nextButton");
             Assert.Contains(News + "/header: text \"Boss towns\"", Screen());
@@ -244,13 +243,12 @@ namespace Game.Tests
         public void NewsClosedWithoutTheTickComesBackAndNoItemsShowNoPopup()
         {
             Start();
-            _host.Frames(60f, () => Screen().Contains(News + "/urlButton"));
             Tap(News + "/urlButton");
             Assert.Equal("https://news.example/kingdom", Application.LastOpenedUrl);
             Tap(News + "/closeButton");
             _host.Command("quit");
             _host.Command("start");
-            _host.Frames(60f, () => Screen().Contains(News + "/header"));
+            _host.Command("wait 0.5");
             Assert.Contains(News + "/header: text \"Welcome to the kingdom\"", Screen());
             _host.Stop();
 
@@ -260,7 +258,7 @@ namespace Game.Tests
             StandInServer server = Server();
             server.NewsFile = noNews;
             Start(server, Path.Combine(_dataPath, "second"));
-            _host.Frames(60f, () => _log.Contains("Alvario.Modules.NewsModule.News - No news items"));
+            _host.Command("wait 0.5");
             Assert.DoesNotContain("News", Screen());
             Assert.Contains("Alvario.Modules.NewsModule.News - No news items", _log);
         }
