@@ -48,6 +48,7 @@ namespace Game.Tests
         public void AnAdminBansAPlayerListsAndLiftsTheBanAndPatchesAPlayersSave()
         {
             Open("BackendTestSaveLoad");
+            RunUntil(() => JWTUtil.IsUsterTokenAvailable());
             // The scene signs its player in on start; Save writes a save with Increment 100.
             _host.Command("tap Canvas/SaveLoad/Save");
             Tap("Canvas/SaveLoad/Load", "SaveLoad/Data", "Increment\\\":101");
