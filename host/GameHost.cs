@@ -28,6 +28,7 @@ namespace Host
         private readonly string _dataFolder;
         private readonly string _assetsFolder;
         private readonly bool _ownServer;
+        private int _worldTaps;
 
         public GameHost(string dataFolder, StandInServer server = null, string assetsFolder = null)
         {
@@ -95,6 +96,11 @@ namespace Host
                     {
                         return "no object at " + argument;
                     }
+                    if (target.GetComponentInParent<IPointerClickHandler>() == null)
+                    {
+                        TapWorld(target);
+                        return "tapped " + argument;
+                    }
                     bool clicked = UiHost.Click(target);
                     Frames(FrameTime, null);
                     return clicked ? "tapped " + argument : "nothing to tap at " + argument;
@@ -132,6 +138,24 @@ namespace Host
                 default:
                     return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start";
             }
+        }
+
+        /// <summary>
+        /// A finger on a world object (a building, a town on the map) with no UI handler: touch begins
+        /// and ends on it in two frames, the raycast hitting it; each tap at another screen point.
+        /// </summary>
+        private void TapWorld(GameObject target)
+        {
+            _worldTaps++;
+            var position = new Vector2(100f + _worldTaps % 800, 100f);
+            UiHost.PointedObject = target;
+            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+            Engine.Frame(FrameTime);
+            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            Engine.Frame(FrameTime);
+            Input.SetTouches();
+            UiHost.PointedObject = null;
+            Frames(FrameTime, null);
         }
 
         /// <summary>

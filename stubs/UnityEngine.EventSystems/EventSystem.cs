@@ -1,4 +1,4 @@
-// UI stand-in (UnityEngine.EventSystems): EventSystem; nothing is drawn, so raycasts hit nothing.
+// UI stand-in (UnityEngine.EventSystems): EventSystem; nothing is drawn, so a raycast hits only the object the host points at.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -32,9 +32,16 @@ namespace UnityEngine.EventSystems
             return UiHost.PointerOverUI;
         }
 
+        /// <summary>
+        /// Hits the object the host's tap points at (UiHost.PointedObject), if it is active.
+        /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
+            if (UiHost.PointedObject != null && UiHost.PointedObject.activeInHierarchy)
+            {
+                raycastResults.Add(new RaycastResult { gameObject = UiHost.PointedObject });
+            }
         }
     }
 

@@ -22,6 +22,11 @@ namespace UnityEngine.EventSystems
         public static bool PointerOverUI { get; set; }
 
         /// <summary>
+        /// The world object under the pointer, which EventSystem.RaycastAll hits (a tap on a building).
+        /// </summary>
+        public static GameObject PointedObject { get; set; }
+
+        /// <summary>
         /// A tap on the object: pointer down, up and click, each to the first object from it
         /// upwards that handles it, as the event system sends them. True when a click handler was
         /// reached and the controls on its object are interactable.
