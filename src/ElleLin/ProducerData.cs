@@ -349,11 +349,11 @@ namespace ElleLin
         }
 
         /// <summary>
-        /// A product of the two values, so a temp factor of 0 makes the total 0. For example, temp
-        /// 1.5 × const 4 = 6.
+        /// The sum of the two values: the constant part plus the tap extra. For example, temp
+        /// 1.5 + const 4 = 5.5.
         /// </summary>
         public double TotalLabourPerSecond {
-            get { return _tempLabourPerSecond * _labourPerSecond; }
+            get { return _tempLabourPerSecond + _labourPerSecond; }
         }
 
         /// <summary>
@@ -379,10 +379,10 @@ namespace ElleLin
         }
 
         /// <summary>
-        /// Multiplied, like labour. Compare the glory total, which is a sum.
+        /// The constant part plus the tap extra, like labour and glory.
         /// </summary>
         public double TotalMoneyPerTick {
-            get { return _moneyPerTick * _tempMoneyPerTick; }
+            get { return _moneyPerTick + _tempMoneyPerTick; }
         }
 
         public void SetMoneyPerTick(double constValue, double tempValue)
@@ -405,7 +405,7 @@ namespace ElleLin
         }
 
         /// <summary>
-        /// Unlike money, the temp glory value is added rather than multiplied. For example, const 5
+        /// Like money, the temp glory value is added. For example, const 5
         /// + temp 2 = 7.
         /// </summary>
         public double TotalGloryPerTick {
@@ -431,7 +431,7 @@ namespace ElleLin
         }
 
         public double TotalProductOutput {
-            get { return _productOutput * _tempProductOutput; }
+            get { return _productOutput + _tempProductOutput; }
         }
 
         /// <summary>
