@@ -6,5 +6,7 @@ namespace ElleLin
     public enum TownContentSceneName
     {
         GrasSettingTownLayout = 0,
+        GrasSettingTown2Layout = 1,
+        GrasSettingBoss1Layout = 2,
     }
 }
