@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using TMPro;
 using UnityEngine.SceneManagement;
@@ -40,19 +41,18 @@ namespace UnityEngine.EventSystems
             var eventData = new PointerEventData(EventSystem.current);
             execute<IPointerDownHandler>(go, h => h.OnPointerDown(eventData));
             execute<IPointerUpHandler>(go, h => h.OnPointerUp(eventData));
-            GameObject target = execute<IPointerClickHandler>(go, h => h.OnPointerClick(eventData));
-            if (target == null)
+            // Interactable as the click arrives: what the click does may block the control after.
+            bool interactable = true;
+            for (Transform t = go.transform; t != null; t = t.parent)
             {
-                return false;
-            }
-            foreach (Selectable selectable in target.GetComponents<Selectable>())
-            {
-                if (!selectable.IsInteractable())
+                if (t.GetComponents<Component>().Any(c => c is IPointerClickHandler && (!(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled)))
                 {
-                    return false;
+                    interactable = t.GetComponents<Selectable>().All(selectable => selectable.IsInteractable());
+                    break;
                 }
             }
-            return true;
+            GameObject target = execute<IPointerClickHandler>(go, h => h.OnPointerClick(eventData));
+            return target != null && interactable;
         }
 
         /// <summary>

@@ -123,6 +123,173 @@ namespace Game.Tests
             AssertShows(Details + "_moneyPerTickText: text \"10.5\"");
         }
 
+        [Fact]
+        public void PaysTheMissingMoneyOfAnUpgradeWithDiamonds()
+        {
+            Base().Resolve<HardCurrencyService>().AddHardCurrency(200);
+            BuildFarm();
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeOutputLevelButton");
+            Tap(Details + "_upgradeOutputLevelButton");
+            Tap(Details + "_upgradeOutputLevelButton");
+            const string content = "Canvas/ShopNotification/_contentContainer/BuyOutputUpgradeWithDiamondsNotificationContent(Clone)/_buyButton";
+            AssertShows(content + "/_diamondCostsText: text \"38\"");
+
+            Tap(content);
+            Wait(3);
+
+            Assert.Equal(162, Kingdom().HardCurrencyStock);
+            AssertShows("AfterTimeWarpPopupTown(Clone)/_moneyAmountText: text \"48.5\"");
+            Tap("AfterTimeWarpPopupTown(Clone)/_submitButton");
+            Wait(1);
+            Assert.True(Town().GetCurrency(SoftCurrency.Money) >= 48);
+            Tap(Details + "_upgradeOutputLevelButton");
+            Assert.Equal(4, Farm().OutputLevel);
+        }
+
+        [Fact]
+        public void GoesFromTheTownToTheKingdomMapAndIntoAnotherBuiltTown()
+        {
+            Tap("Canvas/WorldMapButton");
+            Wait(3);
+            Assert.Equal("Main, RegionView, MainRegion", _host.Scenes());
+            AssertShows("GrasSettingTown1/Built/_enterTownButton: button interactable");
+
+            Tap("GrasSettingTown1/Built");
+            Wait(3);
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
+            AssertShows("Canvas/TownHeader/_moneyText: text \"100\"");
+
+            _host.Command("key Escape");
+            Wait(1);
+            AssertShows("ExitGamePopupViewModel(Clone)/_cancelButton: button interactable");
+            _host.Command("key Escape");
+            Wait(1);
+            Assert.DoesNotContain("ExitGamePopupViewModel(Clone)", Screen());
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
+        }
+
+        [Fact]
+        public void BuildsATownOnTheMapWhoseTradeRoadRaisesItsOutput()
+        {
+            TownData first = Town();
+            SceneContainer("TownView").Resolve<SoftCurrencyService>().AddCurrency(first, SoftCurrency.Glory, 100);
+            Wait(1);
+            Assert.Equal(1, first.Level);
+            Tap("Canvas/WorldMapButton");
+            Wait(3);
+            TownData second = Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2");
+            Kingdom().TownBuildCurrencyAmount += 10 - Kingdom().TownBuildCurrencyAmount;
+
+            Tap("GrasSettingTown2/Reachable");
+            Wait(1);
+            Tap("BuildTownPopupViewModel(Clone)/_submitButton");
+            Wait(1);
+            Assert.True(second.TownBuildData.BuildingStarted);
+            Assert.Equal(0, Kingdom().TownBuildCurrencyAmount);
+            AssertShows("GrasSettingTown2/UnderConstruction/_buildTimer: text \"00:00:04\"");
+
+            Wait(5);
+            Assert.False(second.TownBuildData.Built);
+            Tap("GrasSettingTown2/UnderConstruction/_finishBuildingButton");
+            Wait(1);
+
+            Assert.True(second.TownBuildData.Built);
+            Assert.Equal(0.05f, second.TradeBonusFromOtherTowns, 3);
+            AssertShows("GrasSettingTown2/Built/_combinedTradeBonus: text \"+5%\"");
+            AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/_tradeBonusText: text \"+ 5%\"");
+
+            Tap("GrasSettingTown2/Built");
+            Wait(3);
+            Assert.Equal("Main, TownView, GrasSettingTown2Layout", _host.Scenes());
+            AssertShows("Canvas/TownHeader/_moneyText: text \"50\"");
+            Tap("Farm");
+            Wait(1);
+            Tap(Build);
+            Wait(1);
+            // Farm level 1 gives 10.5 money a tick; the road from the first town (level 1) adds 5 %.
+            Assert.Equal(10.5 * 1.05, Producer(ProducerType.Farm).TotalMoneyPerTick, 3);
+        }
+
+        [Fact]
+        public void ATownThatIsTooFarOrLacksMaterialSaysWhy()
+        {
+            Tap("Canvas/WorldMapButton");
+            Wait(3);
+
+            Tap("GrasSettingBoss1/Unreachable");
+            Wait(1);
+            AssertShows("TranslatedListPopupViewModelBuildTownsFirst(Clone)/_list/_entryContainer/_entryPrefab(Clone)/_entryText: text \"Oakford\"");
+            Tap("TranslatedListPopupViewModelBuildTownsFirst(Clone)/_closeButton");
+            Wait(1);
+
+            Tap("GrasSettingTown2/Reachable");
+            Wait(1);
+            AssertShows("BuyTownBuildingMaterialPopup(Clone)/_costsButton: button interactable");
+            Assert.False(Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2").TownBuildData.BuildingStarted);
+        }
+
+        [Fact]
+        public void FinishingATownEarlyCostsTheDiamondsOfItsRemainingTime()
+        {
+            Base().Resolve<HardCurrencyService>().AddHardCurrency(10);
+            Kingdom().TownBuildCurrencyAmount = 10;
+            Tap("Canvas/WorldMapButton");
+            Wait(3);
+            Tap("GrasSettingTown2/Reachable");
+            Wait(1);
+            Tap("BuildTownPopupViewModel(Clone)/_submitButton");
+            Wait(1);
+
+            Tap("GrasSettingTown2/UnderConstruction");
+            Wait(1);
+            AssertShows("ReduceBuildTimePopupViewModel(Clone)/_costsButton/_diamondCostsText: text \"1\"");
+            Tap("ReduceBuildTimePopupViewModel(Clone)/_costsButton");
+            Wait(1);
+
+            Assert.True(Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2").TownBuildData.Built);
+            Assert.Equal(9, Kingdom().HardCurrencyStock);
+        }
+
+        [Fact]
+        public void ATownLevelsUpAndItsBonusIsBoughtWithDiamondsOrForfeitedAfterOneWarning()
+        {
+            TownData town = Town();
+            SoftCurrencyService currencies = SceneContainer("TownView").Resolve<SoftCurrencyService>();
+            currencies.AddCurrency(town, SoftCurrency.Glory, 100);
+            Wait(1);
+            Assert.Equal(1, town.Level);
+            AssertShows("Canvas/TownHeader/_levelNumberText: text \"1\"");
+            Assert.Equal(300, town.GetCurrency(SoftCurrency.Money));
+
+            Tap("LevelUpNotification(Clone)/_button");
+            Wait(1);
+            AssertShows("LevelUpPopupViewModel(Clone)/_moneyAmountText: text \"+200\"");
+            Tap("LevelUpPopupViewModel(Clone)/_closeButton");
+            Wait(1);
+            AssertShows("OneTimeChancePopup(Clone)/Message/_text: text \"Close again and this level-up bonus is gone for good.\"");
+            AssertShows("LevelUpPopupViewModel(Clone)/_closeButton: button interactable");
+            Tap("LevelUpPopupViewModel(Clone)/_closeButton");
+            Wait(1);
+            Assert.DoesNotContain("LevelUpPopupViewModel(Clone)", Screen());
+            Assert.Equal(300, town.GetCurrency(SoftCurrency.Money));
+
+            currencies.AddCurrency(town, SoftCurrency.Glory, 200);
+            Wait(1);
+            Assert.Equal(2, town.Level);
+            Assert.Equal(800, town.GetCurrency(SoftCurrency.Money));
+            double diamonds = Kingdom().HardCurrencyStock;
+            Tap("LevelUpNotification(Clone)[2]/_button");
+            Wait(1);
+            AssertShows("LevelUpPopupViewModel(Clone)/_moneyAmountText: text \"+500\"");
+            Tap("LevelUpPopupViewModel(Clone)/_diamondCostsButton");
+            Wait(1);
+
+            Assert.Equal(1300, town.GetCurrency(SoftCurrency.Money));
+            Assert.Equal(diamonds - 1, Kingdom().HardCurrencyStock);
+            Assert.Equal(2, town.LevelUpBonusData.LevelOfLastBonus);
+        }
+
         private void BuildFarm()
         {
             Tap("FarmTutorial");
@@ -130,6 +297,16 @@ namespace Game.Tests
             Tap(Build);
             Wait(1);
             Assert.Equal(1, Farm().OutputLevel);
+        }
+
+        private static DiContainer Base()
+        {
+            return SceneContainer("Main");
+        }
+
+        private static KingdomData Kingdom()
+        {
+            return Base().Resolve<KingdomDataRepository>().Data;
         }
 
         private TownData Town()
