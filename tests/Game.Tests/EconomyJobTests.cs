@@ -104,6 +104,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATownThatIsNotShownEarnsMeanwhile()
+        {
+            BuildFarm();
+            Tap(Details + "_upgradeWorkerLevelButton");
+            TownData town = Town();
+            Tap("Canvas/WorldMapButton");
+            Wait(3);
+            double money = town.GetCurrency(SoftCurrency.Money);
+
+            Wait(30);
+
+            Assert.True(town.OfflineTimeEarnings.Money > 0, "earnings " + town.OfflineTimeEarnings.Money);
+            Assert.True(town.OfflineTimeEarnings.Glory > 0);
+            Assert.Equal(money, town.GetCurrency(SoftCurrency.Money));
+        }
+
+        [Fact]
         public void TappingAProducerRaisesItsOutputForAWhile()
         {
             BuildFarm();
