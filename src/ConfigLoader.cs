@@ -209,6 +209,7 @@ public class ConfigLoader : MonoBehaviour
         }, error =>
         {
             Debug.LogError("MetaInfo Error");
+            this.finishLoading();
         });
     }
 

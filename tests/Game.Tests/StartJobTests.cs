@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using ElleLin;
 using Host;
 using Newtonsoft.Json.Linq;
@@ -93,6 +94,31 @@ namespace Game.Tests
 
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
             Assert.Contains("Canvas/TownHeader/_moneyText: text \"100\"", _host.Print());
+        }
+
+        [Fact]
+        public void WithTheServerDownTheNextStartLoadsTheCachedConfigAndTriesAgainUntilTheServerIsBack()
+        {
+            _host = new GameHost(_dataPath);
+            _host.Start();
+            _host.Command("quit");
+            _host.Server.Stop();
+            Engine.Reset();
+
+            // The start as "start" does it, for 3 s of the boot instead of 60.
+            typeof(GameHost).GetMethod("Open", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_host, new object[] { 3f });
+
+            Assert.Equal("Boot", _host.Scenes());
+            Assert.True(UnityEngine.Object.FindObjectOfType<ConfigLoader>().IsConfigLoaded);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("Canvas/TryAgainView").activeInHierarchy);
+            _host.Server.Start();
+            for (int i = 0; i < 100 && !_host.Scenes().Contains("TownView"); i++)
+            {
+                _host.Frames(0.5f, null);
+                System.Threading.Thread.Sleep(20);
+            }
+
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
         }
 
         [Fact]
