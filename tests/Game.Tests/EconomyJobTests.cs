@@ -165,6 +165,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PaysTheMissingWorkersOfAWorkerUpgradeWithDiamonds()
+        {
+            Base().Resolve<HardCurrencyService>().AddHardCurrency(100);
+            BuildFarm();
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Assert.Equal(3, Farm().WorkerLevel);
+            Assert.Equal(2, Town().GetCurrency(SoftCurrency.Worker));
+
+            Tap(Details + "_upgradeWorkerLevelButton");
+
+            Assert.Equal(3, Farm().WorkerLevel);
+            const string content = "Canvas/ShopNotification/_contentContainer/BuyWorkersWithDiamondsNotificationContent(Clone)/_buyButton";
+            AssertShows(content + ": button interactable");
+            Tap(content);
+            Wait(1);
+
+            Assert.Equal(4, Farm().WorkerLevel);
+            Assert.Equal(0, Town().GetCurrency(SoftCurrency.Worker));
+            Assert.True(Kingdom().HardCurrencyStock < 100);
+            Assert.DoesNotContain("BuyWorkersWithDiamondsNotificationContent(Clone)/_buyButton:", Screen());
+        }
+
+        [Fact]
         public void GoesFromTheTownToTheKingdomMapAndIntoAnotherBuiltTown()
         {
             Tap("Canvas/WorldMapButton");
