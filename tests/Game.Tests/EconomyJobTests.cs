@@ -193,9 +193,11 @@ namespace Game.Tests
         public void GoesFromTheTownToTheKingdomMapAndIntoAnotherBuiltTown()
         {
             Tap("Canvas/WorldMapButton");
+            AssertShows("LoadingScreen/ProgressScreen/ProgressText: text");
             Wait(3);
             Assert.Equal("Main, RegionView, MainRegion", _host.Scenes());
             AssertShows("GrasSettingTown1/Built/_enterTownButton: button interactable");
+            Assert.DoesNotContain("LoadingScreen/ProgressScreen", Screen());
 
             Tap("GrasSettingTown1/Built");
             Wait(3);
