@@ -241,7 +241,8 @@ namespace Game.Tests
             Assert.True(second.TownBuildData.Built);
             Assert.Equal(0.05f, second.TradeBonusFromOtherTowns, 3);
             AssertShows("GrasSettingTown2/Built/_combinedTradeBonus: text \"+5%\"");
-            AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/_tradeBonusText: text \"+ 5%\"");
+            AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/Canvas/TradeBonusText: text \"+ 5%\"");
+            Assert.DoesNotContain("TradeRoads/GrasSettingTown2-GrasSettingBoss1/Canvas", Screen());
 
             Tap("GrasSettingTown2/Built");
             Wait(3);
