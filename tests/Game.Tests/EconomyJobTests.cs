@@ -104,6 +104,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AProducersEfficiencyFollowsTheSupplyOfItsInputProducer()
+        {
+            BuildFarm();
+            Tap("MillTutorial");
+            Wait(1);
+            Tap(Build);
+            Wait(1);
+            AssertShows(Details + "_displayNameText: text \"Mill\"");
+            AssertShows(Details + "_effiencyText: text \"0%\"");
+            AssertShows(Details + "_moneyPerTickText: text \"0\"");
+
+            Tap("FarmTutorial");
+            Wait(1);
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap("MillTutorial");
+            Wait(1);
+
+            Assert.Equal(1f, Producer(ProducerType.MillTutorial).TotalProductionEfficiency, 3);
+            AssertShows(Details + "_effiencyText: text \"100%\"");
+            AssertShows(Details + "_moneyPerTickText: text \"10.5\"");
+        }
+
+        [Fact]
         public void ATownThatIsNotShownEarnsMeanwhile()
         {
             BuildFarm();
