@@ -325,7 +325,10 @@ namespace Game.Tests
         {
             TownData town = Town();
             SoftCurrencyService currencies = SceneContainer("TownView").Resolve<SoftCurrencyService>();
-            currencies.AddCurrency(town, SoftCurrency.Glory, 100);
+            currencies.AddCurrency(town, SoftCurrency.Glory, 99);
+            Wait(1);
+            Assert.Equal(0, town.Level);
+            currencies.AddCurrency(town, SoftCurrency.Glory, 1);
             Wait(1);
             Assert.Equal(1, town.Level);
             AssertShows("Canvas/TownHeader/_levelNumberText: text \"1\"");
