@@ -84,7 +84,7 @@ namespace Game.Tests
 
             Tap(content);
             Wait(1);
-            AssertShows("Menu/Screens/ShopScreen(Clone)/Title: text \"Shop\"");
+            AssertShows("SideMenu/Screens/ShopScreen(Clone)/Title: text \"Shop\"");
             Assert.Equal(3, Farm().OutputLevel);
         }
 
