@@ -86,7 +86,7 @@ namespace Game.Tests
                     { "versionNumber", "1.0.0" }
                 });
             }
-            for (int i = 0; i < 100 && !_host.Scenes().Contains("TownView"); i++)
+            for (int i = 0; i < 100 && !_host.Scenes().Contains("GrasSettingTownLayout"); i++)
             {
                 _host.Frames(0.5f, null);
                 System.Threading.Thread.Sleep(20);
@@ -112,7 +112,7 @@ namespace Game.Tests
             Assert.True(UnityEngine.Object.FindObjectOfType<ConfigLoader>().IsConfigLoaded);
             Assert.True(UnityEngine.EventSystems.UiHost.Find("Canvas/TryAgainView").activeInHierarchy);
             _host.Server.Start();
-            for (int i = 0; i < 100 && !_host.Scenes().Contains("TownView"); i++)
+            for (int i = 0; i < 100 && !_host.Scenes().Contains("GrasSettingTownLayout"); i++)
             {
                 _host.Frames(0.5f, null);
                 System.Threading.Thread.Sleep(20);
