@@ -202,9 +202,9 @@ namespace Host
             _worldTaps++;
             var position = new Vector2(100f + _worldTaps % 800, 100f);
             UiHost.PointedObject = target;
-            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
             Engine.Frame(FrameTime);
-            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
             Engine.Frame(FrameTime);
             Input.SetTouches();
             UiHost.PointedObject = null;

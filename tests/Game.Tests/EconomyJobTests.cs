@@ -133,7 +133,7 @@ namespace Game.Tests
             BuildFarm();
             Tap(Details + "_upgradeWorkerLevelButton");
             TownData town = Town();
-            Tap("Canvas/WorldMapButton");
+            OpenMap();
             Wait(3);
             double money = town.GetCurrency(SoftCurrency.Money);
 
@@ -216,7 +216,7 @@ namespace Game.Tests
         [Fact]
         public void GoesFromTheTownToTheKingdomMapAndIntoAnotherBuiltTown()
         {
-            Tap("Canvas/WorldMapButton");
+            OpenMap();
             AssertShows("LoadingScreen/ProgressScreen/ProgressText: text");
             Wait(3);
             Assert.Equal("Main, RegionView, MainRegion", _host.Scenes());
@@ -228,8 +228,12 @@ namespace Game.Tests
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
             AssertShows("Canvas/TownHeader/_moneyText: text \"100\"");
 
-            _host.Command("key Escape");
-            Wait(1);
+            // Back goes through what is still open (the back actions), then asks to leave the game.
+            for (int i = 0; i < 4 && !Screen().Contains("ExitGamePopupViewModel(Clone)"); i++)
+            {
+                _host.Command("key Escape");
+                Wait(1);
+            }
             AssertShows("ExitGamePopupViewModel(Clone)/_cancelButton: button interactable");
             _host.Command("key Escape");
             Wait(1);
@@ -244,7 +248,7 @@ namespace Game.Tests
             SceneContainer("TownView").Resolve<SoftCurrencyService>().AddCurrency(first, SoftCurrency.Glory, 100);
             Wait(1);
             Assert.Equal(1, first.Level);
-            Tap("Canvas/WorldMapButton");
+            OpenMap();
             Wait(3);
             TownData second = Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2");
             Kingdom().TownBuildCurrencyAmount += 10 - Kingdom().TownBuildCurrencyAmount;
@@ -283,7 +287,7 @@ namespace Game.Tests
         [Fact]
         public void ATownThatIsTooFarOrLacksMaterialSaysWhy()
         {
-            Tap("Canvas/WorldMapButton");
+            OpenMap();
             Wait(3);
 
             Tap("GrasSettingBoss1/Unreachable");
@@ -303,7 +307,7 @@ namespace Game.Tests
         {
             Base().Resolve<HardCurrencyService>().AddHardCurrency(10);
             Kingdom().TownBuildCurrencyAmount = 10;
-            Tap("Canvas/WorldMapButton");
+            OpenMap();
             Wait(3);
             Tap("GrasSettingTown2/Reachable");
             Wait(1);
@@ -313,11 +317,12 @@ namespace Game.Tests
             Tap("GrasSettingTown2/UnderConstruction");
             Wait(1);
             AssertShows("ReduceBuildTimePopupViewModel(Clone)/_costsButton/_diamondCostsText: text \"1\"");
+            double diamonds = Kingdom().HardCurrencyStock;
             Tap("ReduceBuildTimePopupViewModel(Clone)/_costsButton");
             Wait(1);
 
             Assert.True(Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2").TownBuildData.Built);
-            Assert.Equal(9, Kingdom().HardCurrencyStock);
+            Assert.Equal(diamonds - 1, Kingdom().HardCurrencyStock);
         }
 
         [Fact]
@@ -360,6 +365,19 @@ namespace Game.Tests
             Assert.Equal(1300, town.GetCurrency(SoftCurrency.Money));
             Assert.Equal(diamonds - 1, Kingdom().HardCurrencyStock);
             Assert.Equal(2, town.LevelUpBonusData.LevelOfLastBonus);
+        }
+
+        /// <summary>The map button of the side menu opens once the welcome step of the tutorial is solved.</summary>
+        private void OpenMap()
+        {
+            Tap("TutorialNotification(Clone)/_button");
+            Tap("WelcomePopup(Clone)/_backgroundButton");
+            Wait(1);
+            Tap("BuildChurchPopup(Clone)/_backgroundButton");
+            Wait(1);
+            Tap("PromoPopup(Clone)/closeButton");
+            Wait(1);
+            Tap("SideMenu/WorldMapButton");
         }
 
         private void BuildFarm()

@@ -139,7 +139,11 @@ namespace Game.Tests
             Assert.NotNull(kingdom.TradeNetwork.GetRoad("GrasSettingTown1", "GrasSettingTown2"));
             Assert.Equal("GrasSettingTown1", SceneContainer("TownView").Resolve<TownData>().LocationID);
 
-            Assert.Equal("tapped Canvas/WorldMapButton", _host.Command("tap Canvas/WorldMapButton"));
+            foreach (string path in new[] { "TutorialNotification(Clone)/_button", "WelcomePopup(Clone)/_backgroundButton", "BuildChurchPopup(Clone)/_backgroundButton", "PromoPopup(Clone)/closeButton", "SideMenu/WorldMapButton" })
+            {
+                Assert.Equal("tapped " + path, _host.Command("tap " + path));
+                _host.Frames(1f, null);
+            }
             _host.Frames(3f, null);
             Assert.Equal("Main, RegionView, MainRegion", _host.Scenes());
             _host.Command("quit");
