@@ -90,7 +90,24 @@ namespace UnityEngine
 
         public static float dpi { get; set; } = 420f;
 
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        private static ScreenOrientation _orientation = ScreenOrientation.Portrait;
+
+        /// <summary>
+        /// Set to AutoRotation, it reads as the way the device is held (portrait when the screen is
+        /// taller than wide), as on a device.
+        /// </summary>
+        public static ScreenOrientation orientation
+        {
+            get
+            {
+                if (_orientation != ScreenOrientation.AutoRotation)
+                {
+                    return _orientation;
+                }
+                return height >= width ? ScreenOrientation.Portrait : ScreenOrientation.LandscapeLeft;
+            }
+            set { _orientation = value; }
+        }
 
         public static bool autorotateToPortrait { get; set; } = true;
 
