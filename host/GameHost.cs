@@ -97,8 +97,20 @@ namespace Host
             return string.Join(", ", names.ToArray());
         }
 
-        /// <summary>Runs one command line; returns what it shows.</summary>
+        /// <summary>Runs one command line; returns what it shows. When the game calls Application.Quit, the app closes as on a device.</summary>
         public string Command(string line)
+        {
+            bool wasQuit = Engine.QuitRequested;
+            string shown = Run(line);
+            if (!wasQuit && Engine.QuitRequested && !line.Trim().StartsWith("quit"))
+            {
+                Quit();
+                shown += "\nthe game quit (Application.Quit)";
+            }
+            return shown;
+        }
+
+        private string Run(string line)
         {
             string[] words = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#"))
