@@ -160,6 +160,14 @@ namespace Host
                     Engine.SetPaused(false);
                     Frames(FrameTime, null);
                     return "resumed";
+                case "network":
+                    if (argument != "off" && argument != "on")
+                    {
+                        return "network takes off or on";
+                    }
+                    Application.internetReachability = argument == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                    Frames(FrameTime, null);
+                    return "network " + argument;
                 case "quit":
                     Quit();
                     return "quit";
@@ -168,7 +176,7 @@ namespace Host
                     Open(60f);
                     return "started; scenes " + Scenes();
                 default:
-                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, quit, start";
+                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, network off|on, quit, start";
             }
         }
 
