@@ -1,50 +1,366 @@
 using System;
 using System.IO;
 using System.Linq;
+using CalraNex;
 using ElleLin;
 using Host;
+using Newtonsoft.Json.Linq;
+using ServerStandIn;
 using UnityEngine;
 using Xunit;
 using Zenject;
 
 namespace Game.Tests
 {
-    public class AppJobTests : IDisposable
+    /// <summary>
+    /// The app's jobs through the host's scenes and the real installers, as the player uses them:
+    /// rating, restart, cheats, sound, back and exit, selection, info popups, statistics, connection.
+    /// </summary>
+    public class AppJobTests : IDisposable, IClassFixture<AppJobTests.ServerFixture>
     {
-        private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "app-job-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly GameHost _host;
-
-        public AppJobTests()
+        /// <summary>One server stand-in for the class (each test has its own data folder, so its own account); stopped at the end.</summary>
+        public class ServerFixture : IDisposable
         {
-            Engine.Reset();
-            _host = new GameHost(_dataPath);
+            public readonly StandInServer Server = GameHost.NewServer(0, GameHost.DefaultAssetsFolder);
+
+            public void Dispose()
+            {
+                Server.Stop();
+            }
         }
 
+        private readonly StandInServer _server;
+
+        private const string Settings = "SideMenu/Screens/content/SettingsScreen(Clone)";
+        private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "app-job-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string _assetsPath;
+        private GameHost _host;
+
+        public AppJobTests(ServerFixture fixture)
+        {
+            _assetsPath = _dataPath + "-assets";
+            _server = fixture.Server;
+            Engine.Reset();
+            _host = new GameHost(_dataPath, _server);
+        }
+
+
+        // J43: the rating popup comes when its condition is fulfilled; five stars open the store.
         [Fact]
-        public void Debug1()
+        public void RatingPopupShowsWhenItsConditionHoldsAndAGoodRatingOpensTheStore()
+        {
+            _host.Start();
+            SolveTutorial("FirstTutorial");
+
+            Assert.Contains("RatingPopup(Clone)/Stars/Star5", _host.Print());
+            Tap("RatingPopup(Clone)/Stars/Star5");
+            Tap("RatingPopup(Clone)/_submitButton");
+            _host.Command("wait 2");
+
+            Assert.StartsWith("market://details?id=", Application.LastOpenedUrl);
+            Assert.DoesNotContain("RatingPopup", _host.Print());
+            RatingData rating = Main().Resolve<RatingDataRepository>().Data;
+            Assert.True(rating.AlreadyRated);
+            Assert.Equal(5, rating.Rating);
+        }
+
+        // J43 rules: submit needs a star; the bad rating boundary (3 of 5) goes to the feedback
+        // page; once rated, a further condition does not ask again.
+        [Fact]
+        public void RatingNeedsAStarAndTheBadBoundaryOpensFeedback()
+        {
+            _host.Start();
+            SolveTutorial("FirstTutorial");
+            Tap("RatingPopup(Clone)/_submitButton");
+            Assert.Null(Application.LastOpenedUrl);
+            Assert.Contains("RatingPopup(Clone)/_submitButton: button not interactable", _host.Print());
+
+            Tap("RatingPopup(Clone)/Stars/Star3");
+            Tap("RatingPopup(Clone)/_submitButton");
+
+            Assert.Equal("https://support.example/en/app_feedback/128", Application.LastOpenedUrl);
+            Assert.Equal(3, Main().Resolve<RatingDataRepository>().Data.Rating);
+        }
+
+        // J43 rule: "later" closes the popup and rates nothing; the handled condition does not
+        // ask again in the session.
+        [Fact]
+        public void RatingLaterClosesAndDoesNotAskAgain()
+        {
+            _host.Start();
+            SolveTutorial("FirstTutorial");
+            Tap("RatingPopup(Clone)/_laterButton");
+            _host.Command("wait 2");
+
+            Assert.DoesNotContain("RatingPopup", _host.Print());
+            Assert.False(Main().Resolve<RatingDataRepository>().Data.AlreadyRated);
+            Assert.Null(Application.LastOpenedUrl);
+            SolveTutorial("FirstTutorial");
+            Assert.DoesNotContain("RatingPopup", _host.Print());
+        }
+
+        // J44: the restart button reloads the game through the Restart scene; the town is kept.
+        [Fact]
+        public void RestartButtonReloadsTheGameAndKeepsTheState()
+        {
+            _host.Start();
+            Town().Resolve<SoftCurrencyService>().AddCurrency(Town().Resolve<TownData>(), SoftCurrency.Money, 23);
+            OpenSettings();
+            SceneContext oldMain = MainContext();
+
+            Tap(Settings + "/RestartButton");
+            _host.Command("wait 8");
+
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
+            Assert.True(oldMain == null);
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"123\"", _host.Print());
+        }
+
+        // J45: with cheats on in the settings, keys and side-menu buttons change the currencies.
+        [Fact]
+        public void CheatsOnChangeCurrenciesByKeyAndSideMenuButton()
+        {
+            StartWithCheats();
+
+            _host.Command("key Alpha1");
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"1M\"", _host.Print());
+            _host.Command("tap SideMenu/_toggleButton");
+            _host.Command("wait 1");
+            Tap("SideMenu/CheatPanel/Cheats/_cheatAddThousandDiamonds");
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"1K\"", _host.Print());
+            _host.Command("key R");
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"0\"", _host.Print());
+        }
+
+        // J45 rule: with cheats off (the shipped setting) keys do nothing and the panel stays hidden.
+        [Fact]
+        public void CheatsOffDoNothing()
+        {
+            _host.Start();
+            _host.Command("key Alpha1");
+            _host.Command("key D");
+            _host.Command("tap SideMenu/_toggleButton");
+            _host.Command("wait 1");
+
+            string screen = _host.Print();
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"100\"", screen);
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"0\"", screen);
+            Assert.DoesNotContain("CheatPanel", screen);
+        }
+
+        // J46: sound off in the settings is kept after the app is closed and opened again.
+        [Fact]
+        public void SoundSettingIsKeptAfterARestart()
+        {
+            _host.Start();
+            OpenSettings();
+            Assert.Contains(Settings + "/Sound/SoundOff: button", _host.Print());
+
+            Tap(Settings + "/Sound/SoundOff");
+            Assert.Contains(Settings + "/Sound/SoundOn: button", _host.Print());
+            Assert.False(Main().Resolve<KingdomDataRepository>().Data.UserData.SoundSettings.Sound);
+            _host.Command("quit");
+            _host.Command("start");
+            OpenSettings();
+
+            string screen = _host.Print();
+            Assert.Contains(Settings + "/Sound/SoundOn: button", screen);
+            Assert.Contains(Settings + "/Music/MusicOff: button", screen);
+        }
+
+        // J47: Escape with nothing open asks to exit; Escape on that question quits.
+        [Fact]
+        public void EscapeAsksToExitAndEscapeAgainQuits()
         {
             _host.Start();
             _host.Command("key Escape");
-            var popup = UnityEngine.Object.FindObjectOfType<ExitGamePopupViewModel>();
-            var f = typeof(PopupViewModel).GetField("_popupBase", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            Console.WriteLine("popupBase " + ((GameObject)f.GetValue(popup)).name + " same " + (f.GetValue(popup) == popup.gameObject));
-            popup.OnClose += () => Console.WriteLine("ONCLOSE");
-            var target = UnityEngine.EventSystems.UiHost.Find("ExitGamePopupViewModel(Clone)/_cancelButton");
-            Console.WriteLine("target " + target.name + " parent " + target.transform.parent.name + " same " + (target.transform.parent == popup.transform) + " ab " + target.GetComponent<AnimatedButton>());
-            Console.WriteLine(_host.Command("tap ExitGamePopupViewModel(Clone)/_cancelButton"));
-            _host.Command("wait 2");
-            Console.WriteLine(_host.Print());
+            _host.Command("wait 1");
+            Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
+
+            string shown = _host.Command("key Escape");
+
+            Assert.Contains("the game quit", shown);
+            Assert.True(Engine.QuitRequested);
         }
 
-        private static DiContainer SceneContainer(string sceneName)
+        // J47 rules: the newest back action goes first (the open side menu closes, no exit
+        // question); cancel closes the exit question and the default back action is restored.
+        [Fact]
+        public void EscapeClosesTheSideMenuFirstAndCancelKeepsTheGame()
         {
-            return UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == sceneName).Container;
+            _host.Start();
+            _host.Command("tap SideMenu/_toggleButton");
+            Assert.True(Main().Resolve<KingdomDataRepository>().Data.SideMenuOpen);
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+            Assert.False(Main().Resolve<KingdomDataRepository>().Data.SideMenuOpen);
+            Assert.DoesNotContain("ExitGamePopupViewModel", _host.Print());
+
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+            Tap("ExitGamePopupViewModel(Clone)/_cancelButton");
+            _host.Command("wait 2");
+            Assert.DoesNotContain("ExitGamePopupViewModel", _host.Print());
+            Assert.False(Engine.QuitRequested);
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+            Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
+        }
+
+        // J49: a tapped producer shows its details panel; a tap on the ground hides it.
+        [Fact]
+        public void TappedProducerShowsItsPanelAndATapElsewhereHidesIt()
+        {
+            _host.Start();
+            _host.Command("tap FarmTutorial");
+            _host.Command("wait 1");
+            Assert.Contains("Canvas/BuildProducer/Panel/_displayNameText: text \"FarmTutorial_producer\"", _host.Print());
+            Assert.Equal("FarmTutorial", Town().Resolve<TownData>().ObjectSelectionData.SelectedObjectSelectableID);
+
+            _host.Command("tap Production");
+            _host.Command("wait 1");
+
+            Assert.DoesNotContain("Canvas/BuildProducer/Panel", _host.Print());
+            Assert.Null(Town().Resolve<TownData>().ObjectSelectionData.SelectedObjectSelectableID);
+        }
+
+        // J50: the kingdom level button shows the advisor's description; Escape closes it.
+        [Fact]
+        public void KingdomLevelButtonShowsItsInfoPopup()
+        {
+            _host.Start();
+            Tap("Canvas/KingdomLevelButton");
+            Assert.Contains("AdvisorKingdomLevelDescription(Clone)/Title", _host.Print());
+
+            _host.Command("key Escape");
+            _host.Command("wait 2");
+
+            Assert.DoesNotContain("AdvisorKingdomLevelDescription", _host.Print());
+        }
+
+        // J51: coming back from pause counts a game start; diamonds spent are tracked by id.
+        [Fact]
+        public void GameStartsAreCountedAndDiamondsSpentAreTracked()
+        {
+            _host.Start();
+            KingdomData kingdom = Main().Resolve<KingdomDataRepository>().Data;
+            int starts = kingdom.UserData.GameStarts.Count;
+            _host.Command("pause");
+            _host.Command("resume");
+            Assert.Equal(starts + 1, kingdom.UserData.GameStarts.Count);
+
+            Main().Resolve<HardCurrencyService>().AddHardCurrency(150);
+            Tap("Canvas/MaximizeEfficiencyButton");
+            Tap("UnlockMultiBuild(Clone)/_costsButton");
+
+            var diamondsSpent = UnityEngine.Object.FindObjectOfType<Tracking>().GetStatSet(Tracking.STATSET_DIAMONDS_SPENT);
+            Assert.Equal(100, diamondsSpent.GetStat<int>("unlock_multi_build").Value);
+            Assert.Equal(100, diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value);
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", _host.Print());
+        }
+
+        // J51 rule: without enough diamonds nothing is spent or tracked.
+        [Fact]
+        public void TooFewDiamondsTrackNothing()
+        {
+            _host.Start();
+            Main().Resolve<HardCurrencyService>().AddHardCurrency(99);
+            Tap("Canvas/MaximizeEfficiencyButton");
+            Tap("UnlockMultiBuild(Clone)/_costsButton");
+
+            var diamondsSpent = UnityEngine.Object.FindObjectOfType<Tracking>().GetStatSet(Tracking.STATSET_DIAMONDS_SPENT);
+            Assert.False(diamondsSpent.ContainsKey(Tracking.STAT_TOTAL) && diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value != 0);
+            Assert.Equal(99d, Main().Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+        }
+
+        // J52: without a connection the no-connection view shows, and goes when it comes back; a
+        // game clock that ran ahead of the device clock (the clock set back) shows the warning.
+        [Fact]
+        public void NoConnectionViewFollowsTheNetworkAndAClockSetBackShowsTheWarning()
+        {
+            _host.Start();
+            Assert.DoesNotContain("NoConnectionView", _host.Print());
+            _host.Command("network off");
+            _host.Command("wait 2");
+            Assert.Contains("StatusCanvas/NoConnectionView/Text: text \"No connection\"", _host.Print());
+            _host.Command("network on");
+            _host.Command("wait 2");
+            Assert.DoesNotContain("NoConnectionView", _host.Print());
+            Assert.DoesNotContain("CheatDetector", _host.Print());
+
+            _host.Command("wait 90");
+            _host.Command("quit");
+            _host.Command("start");
+
+            Assert.Contains("StatusCanvas/CheatDetector/Warning/Text: text \"Clock set back\"", _host.Print());
+        }
+
+        private void SolveTutorial(string templateID)
+        {
+            Main().Resolve<MessagingService>().Broadcast<TutorialData>(TutorialEvents.TutorialStepFinished.ToString(), new TutorialData(templateID) { Solved = true });
+            _host.Command("wait 1");
+        }
+
+        private void OpenSettings()
+        {
+            Tap("SideMenu/SettingsButton/animatedButton");
+        }
+
+        private void Tap(string path)
+        {
+            Assert.StartsWith("tapped", _host.Command("tap " + path));
+            _host.Command("wait 1");
+        }
+
+        /// <summary>Starts with a copy of the assets whose main scene sets CheatsEnabled.</summary>
+        private void StartWithCheats()
+        {
+            CopyFolder(GameHost.DefaultAssetsFolder, _assetsPath);
+            string mainScene = System.IO.Path.Combine(_assetsPath, "Scenes", "Main.json");
+            JObject scene = JObject.Parse(File.ReadAllText(mainScene));
+            JObject installer = scene["roots"][0]["components"].OfType<JObject>().First(c => (string)c["type"] == "ElleLin.BaseInstaller");
+            installer["values"]["_cheatServiceSettings"] = new JObject { ["CheatsEnabled"] = true };
+            File.WriteAllText(mainScene, scene.ToString());
+            _host = new GameHost(_dataPath, _server, _assetsPath);
+            _host.Start();
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = to + file.Substring(from.Length);
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
+        }
+
+        private static SceneContext MainContext()
+        {
+            return UnityEngine.Object.FindObjectsOfType<SceneContext>().SingleOrDefault(c => c.gameObject.scene.name == "Main");
+        }
+
+        private static DiContainer Main()
+        {
+            return MainContext().Container;
+        }
+
+        private static DiContainer Town()
+        {
+            return UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == "TownView").Container;
         }
 
         public void Dispose()
         {
+            _host.Quit();
             _host.Stop();
-            Directory.Delete(_dataPath, true);
+            foreach (string folder in new[] { _dataPath, _assetsPath })
+            {
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
         }
     }
 }
