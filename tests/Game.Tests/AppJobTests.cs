@@ -71,9 +71,9 @@ namespace Game.Tests
         {
             _host.Start();
             SolveTutorial("FirstTutorial");
-            Tap("RatingPopup(Clone)/_submitButton");
-            Assert.Null(Application.LastOpenedUrl);
             Assert.Contains("RatingPopup(Clone)/_submitButton: button not interactable", _host.Print());
+            Assert.StartsWith("nothing to tap", _host.Command("tap RatingPopup(Clone)/_submitButton"));
+            Assert.Null(Application.LastOpenedUrl);
 
             Tap("RatingPopup(Clone)/Stars/Star3");
             Tap("RatingPopup(Clone)/_submitButton");
