@@ -31,6 +31,7 @@ namespace Host
         private int _worldTaps;
 
         private readonly int _serverPort;
+        private bool _open;
 
         /// <param name="server">The server stand-in to use; none: the host starts its own on a free port (unless serverPort names a running one).</param>
         /// <param name="serverPort">The port of a server stand-in already running on this machine (Host.exe --serve).</param>
@@ -79,6 +80,9 @@ namespace Host
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
+            // A new process: no module of the game's SDK is registered yet.
+            Alvario.Modules.Core.ModuleManager.UnregisterAllModules();
+            _open = true;
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
@@ -97,15 +101,14 @@ namespace Host
             return string.Join(", ", names.ToArray());
         }
 
-        /// <summary>Runs one command line; returns what it shows. When the game calls Application.Quit, the app closes as on a device.</summary>
+        /// <summary>Runs one command line; returns what it shows. When the game asks to quit (Application.Quit), the app closes.</summary>
         public string Command(string line)
         {
-            bool wasQuit = Engine.QuitRequested;
             string shown = Run(line);
-            if (!wasQuit && Engine.QuitRequested && !line.Trim().StartsWith("quit"))
+            if (_open && Engine.QuitRequested)
             {
                 Quit();
-                shown += "\nthe game quit (Application.Quit)";
+                shown += "\nthe game quit";
             }
             return shown;
         }
@@ -136,6 +139,24 @@ namespace Host
                     bool clicked = UiHost.Click(target);
                     Frames(FrameTime, null);
                     return clicked ? "tapped " + argument : "nothing to tap at " + argument;
+                case "type":
+                    string[] field = argument.Split(new[] { ' ' }, 2);
+                    GameObject input = UiHost.Find(field[0]);
+                    if (input == null || input.GetComponent<UnityEngine.UI.InputField>() == null)
+                    {
+                        return "no input field at " + field[0];
+                    }
+                    input.GetComponent<UnityEngine.UI.InputField>().text = field.Length > 1 ? field[1] : "";
+                    Frames(FrameTime, null);
+                    return "typed into " + field[0];
+                case "language":
+                    SystemLanguage language;
+                    if (!Enum.TryParse(argument, true, out language))
+                    {
+                        return "no language " + argument;
+                    }
+                    Application.systemLanguage = language;
+                    return "device language " + language;
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(argument, true, out key))
@@ -176,7 +197,7 @@ namespace Host
                     Open(60f);
                     return "started; scenes " + Scenes();
                 default:
-                    return "commands: print, tap PATH, key Escape, wait SECONDS, pause, resume, network off|on, quit, start";
+                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, network off|on, language NAME, quit, start";
             }
         }
 
@@ -204,6 +225,7 @@ namespace Host
         /// </summary>
         public void Quit()
         {
+            _open = false;
             Engine.Quit();
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
             {
@@ -219,10 +241,18 @@ namespace Host
             }
         }
 
-        /// <summary>The screen: the active texts, buttons and images by path.</summary>
+        /// <summary>The screen: the active texts, buttons and images by path, and the pages open in a web view.</summary>
         public string Print()
         {
-            return UiHost.Describe();
+            string screen = UiHost.Describe();
+            foreach (UniWebView page in UnityEngine.Object.FindObjectsOfType<UniWebView>())
+            {
+                if (page.Visible)
+                {
+                    screen += "web view: " + page.url + (page.PageText == null ? " (loading)" : " (" + page.PageText.Length + " characters)") + "\n";
+                }
+            }
+            return screen;
         }
 
         /// <summary>Frames of game time, faster than real time; a little real time goes to the web answers between them.</summary>
@@ -238,7 +268,7 @@ namespace Host
             float done = 0f;
             while (done < seconds - 0.00001f)
             {
-                if (until != null && until())
+                if (until != null && until() || Engine.QuitRequested)
                 {
                     return;
                 }
@@ -254,9 +284,13 @@ namespace Host
             return SceneManager.GetSceneByName(sceneName).isLoaded;
         }
 
-        /// <summary>Clears the engine; stops the server if this host started it.</summary>
+        /// <summary>Closes the app if it is open (its last save goes out), clears the engine; stops the server if this host started it.</summary>
         public void Stop()
         {
+            if (_open)
+            {
+                Quit();
+            }
             Engine.Reset();
             if (_ownServer)
             {
