@@ -31,7 +31,7 @@ namespace Game.Tests
 
         private readonly StandInServer _server;
 
-        private const string Settings = "SideMenu/Screens/content/SettingsScreen(Clone)";
+        private const string Settings = "SideMenu/Screens/ViewSettingsScreen(Clone)";
         private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "app-job-tests-" + Guid.NewGuid().ToString("N"));
         private readonly string _assetsPath;
         private GameHost _host;
@@ -49,7 +49,7 @@ namespace Game.Tests
         [Fact]
         public void RatingPopupShowsWhenItsConditionHoldsAndAGoodRatingOpensTheStore()
         {
-            _host.Start();
+            StartGame();
             SolveTutorial("FirstTutorial");
 
             Assert.Contains("RatingPopup(Clone)/Stars/Star5", _host.Print());
@@ -69,7 +69,7 @@ namespace Game.Tests
         [Fact]
         public void RatingNeedsAStarAndTheBadBoundaryOpensFeedback()
         {
-            _host.Start();
+            StartGame();
             SolveTutorial("FirstTutorial");
             Assert.Contains("RatingPopup(Clone)/_submitButton: button not interactable", _host.Print());
             Assert.StartsWith("nothing to tap", _host.Command("tap RatingPopup(Clone)/_submitButton"));
@@ -87,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void RatingLaterClosesAndDoesNotAskAgain()
         {
-            _host.Start();
+            StartGame();
             SolveTutorial("FirstTutorial");
             Tap("RatingPopup(Clone)/_laterButton");
             _host.Command("wait 2");
@@ -103,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void RestartButtonReloadsTheGameAndKeepsTheState()
         {
-            _host.Start();
+            StartGame();
             Town().Resolve<SoftCurrencyService>().AddCurrency(Town().Resolve<TownData>(), SoftCurrency.Money, 23);
             OpenSettings();
             SceneContext oldMain = MainContext();
@@ -124,7 +124,7 @@ namespace Game.Tests
 
             _host.Command("key Alpha1");
             Assert.Contains("Canvas/TownHeader/_moneyText: text \"1M\"", _host.Print());
-            _host.Command("tap SideMenu/_toggleButton");
+            _host.Command("tap SideMenu/ToggleButton");
             _host.Command("wait 1");
             Tap("SideMenu/CheatPanel/Cheats/_cheatAddThousandDiamonds");
             Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"1K\"", _host.Print());
@@ -136,10 +136,10 @@ namespace Game.Tests
         [Fact]
         public void CheatsOffDoNothing()
         {
-            _host.Start();
+            StartGame();
             _host.Command("key Alpha1");
             _host.Command("key D");
-            _host.Command("tap SideMenu/_toggleButton");
+            _host.Command("tap SideMenu/ToggleButton");
             _host.Command("wait 1");
 
             string screen = _host.Print();
@@ -152,7 +152,7 @@ namespace Game.Tests
         [Fact]
         public void SoundSettingIsKeptAfterARestart()
         {
-            _host.Start();
+            StartGame();
             OpenSettings();
             Assert.Contains(Settings + "/Sound/SoundOff: button", _host.Print());
 
@@ -172,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void EscapeAsksToExitAndEscapeAgainQuits()
         {
-            _host.Start();
+            StartGame();
             _host.Command("key Escape");
             _host.Command("wait 1");
             Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
@@ -188,8 +188,8 @@ namespace Game.Tests
         [Fact]
         public void EscapeClosesTheSideMenuFirstAndCancelKeepsTheGame()
         {
-            _host.Start();
-            _host.Command("tap SideMenu/_toggleButton");
+            StartGame();
+            _host.Command("tap SideMenu/ToggleButton");
             Assert.True(Main().Resolve<KingdomDataRepository>().Data.SideMenuOpen);
             _host.Command("key Escape");
             _host.Command("wait 1");
@@ -211,10 +211,10 @@ namespace Game.Tests
         [Fact]
         public void TappedProducerShowsItsPanelAndATapElsewhereHidesIt()
         {
-            _host.Start();
+            StartGame();
             _host.Command("tap FarmTutorial");
             _host.Command("wait 1");
-            Assert.Contains("Canvas/BuildProducer/Panel/_displayNameText: text \"FarmTutorial_producer\"", _host.Print());
+            Assert.Contains("Canvas/BuildProducer/Panel/_displayNameText: text \"Farm\"", _host.Print());
             Assert.Equal("FarmTutorial", Town().Resolve<TownData>().ObjectSelectionData.SelectedObjectSelectableID);
 
             _host.Command("tap Production");
@@ -228,7 +228,7 @@ namespace Game.Tests
         [Fact]
         public void KingdomLevelButtonShowsItsInfoPopup()
         {
-            _host.Start();
+            StartGame();
             Tap("Canvas/KingdomLevelButton");
             Assert.Contains("AdvisorKingdomLevelDescription(Clone)/Title", _host.Print());
 
@@ -242,7 +242,7 @@ namespace Game.Tests
         [Fact]
         public void GameStartsAreCountedAndDiamondsSpentAreTracked()
         {
-            _host.Start();
+            StartGame();
             KingdomData kingdom = Main().Resolve<KingdomDataRepository>().Data;
             int starts = kingdom.UserData.GameStarts.Count;
             _host.Command("pause");
@@ -263,7 +263,7 @@ namespace Game.Tests
         [Fact]
         public void TooFewDiamondsTrackNothing()
         {
-            _host.Start();
+            StartGame();
             Main().Resolve<HardCurrencyService>().AddHardCurrency(99);
             Tap("Canvas/MaximizeEfficiencyButton");
             Tap("UnlockMultiBuild(Clone)/_costsButton");
@@ -278,7 +278,7 @@ namespace Game.Tests
         [Fact]
         public void NoConnectionViewFollowsTheNetworkAndAClockSetBackShowsTheWarning()
         {
-            _host.Start();
+            StartGame();
             Assert.DoesNotContain("NoConnectionView", _host.Print());
             _host.Command("network off");
             _host.Command("wait 2");
@@ -293,6 +293,16 @@ namespace Game.Tests
             _host.Command("start");
 
             Assert.Contains("StatusCanvas/CheatDetector/Warning/Text: text \"Clock set back\"", _host.Print());
+        }
+
+        /// <summary>Opens the app and closes the news window the start shows.</summary>
+        private void StartGame()
+        {
+            _host.Start();
+            if (_host.Print().Contains("News/UINewsItem(Clone)/closeButton"))
+            {
+                Tap("News/UINewsItem(Clone)/closeButton");
+            }
         }
 
         private void SolveTutorial(string templateID)
@@ -322,7 +332,7 @@ namespace Game.Tests
             installer["values"]["_cheatServiceSettings"] = new JObject { ["CheatsEnabled"] = true };
             File.WriteAllText(mainScene, scene.ToString());
             _host = new GameHost(_dataPath, _server, _assetsPath);
-            _host.Start();
+            StartGame();
         }
 
         private static void CopyFolder(string from, string to)
