@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using ServerStandIn;
@@ -181,6 +182,15 @@ namespace Host
                     Engine.SetPaused(false);
                     Frames(FrameTime, null);
                     return "resumed";
+                case "drag":
+                case "pinch":
+                    float[] d = argument.Split(' ').Select(w => { float v; return float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : float.NaN; }).ToArray();
+                    if (words[0] == "drag" ? d.Length != 2 || float.IsNaN(d[0]) || float.IsNaN(d[1]) : d.Length != 1 || float.IsNaN(d[0]))
+                    {
+                        return "drag DX DY, pinch D (screen pixels; pinch D > 0 spreads the fingers)";
+                    }
+                    Gesture(words[0] == "drag" ? new Vector2(d[0], d[1]) : new Vector2(d[0], 0f), words[0] == "pinch");
+                    return words[0] + " " + argument;
                 case "network":
                     if (argument != "off" && argument != "on")
                     {
@@ -197,8 +207,32 @@ namespace Host
                     Open(60f);
                     return "started; scenes " + Scenes();
                 default:
-                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, network off|on, language NAME, quit, start";
+                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, drag DX DY, pinch D, network off|on, language NAME, quit, start";
             }
+        }
+
+        /// <summary>
+        /// One finger moved by the offset from the screen's middle, or two fingers from either side of
+        /// it moved apart by offset.x each (together when negative), in ten frames; then lifted.
+        /// </summary>
+        private void Gesture(Vector2 offset, bool twoFingers)
+        {
+            var middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            var start = twoFingers ? new[] { middle - new Vector2(200f, 0f), middle + new Vector2(200f, 0f) } : new[] { middle };
+            var step = twoFingers ? new[] { -offset / 10f, offset / 10f } : new[] { offset / 10f };
+            for (int i = 0; i <= 11; i++)
+            {
+                var touches = new Touch[start.Length];
+                for (int f = 0; f < start.Length; f++)
+                {
+                    TouchPhase phase = i == 0 ? TouchPhase.Began : i == 11 ? TouchPhase.Ended : TouchPhase.Moved;
+                    touches[f] = new Touch { fingerId = f, position = start[f] + step[f] * Math.Min(i, 10), deltaPosition = i == 0 || i == 11 ? Vector2.zero : step[f], phase = phase };
+                }
+                Input.SetTouches(touches);
+                Engine.Frame(FrameTime);
+            }
+            Input.SetTouches();
+            Frames(1f, null);
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Host
                 {
                     Console.WriteLine("host: no town yet; a data folder of an earlier run holds an account that only that run's server knew: use a new --data folder, or --serve/--server");
                 }
-                Console.WriteLine("host: ready; commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, network off|on, language NAME, quit, start");
+                Console.WriteLine("host: ready; commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, drag DX DY, pinch D, network off|on, language NAME, quit, start");
                 string line;
                 while ((line = input.ReadLine()) != null)
                 {

@@ -207,6 +207,24 @@ namespace Game.Tests
             Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
         }
 
+        // J48: two fingers spread zoom the town camera in, together zoom it out again; the zoom
+        // is kept in the town's camera data.
+        [Fact]
+        public void PinchZoomsTheTownCameraAndTheZoomIsSaved()
+        {
+            StartGame();
+            TownViewCameraHandler camera = Town().Resolve<TownViewCameraHandler>();
+            float start = camera.CurrentCameraZoom;
+
+            _host.Command("pinch 200");
+            float zoomedIn = camera.CurrentCameraZoom;
+            Assert.True(zoomedIn < start);
+            Assert.Equal(zoomedIn, Town().Resolve<TownData>().CameraSaveData.Zoom, 3);
+
+            _host.Command("pinch -150");
+            Assert.True(camera.CurrentCameraZoom > zoomedIn);
+        }
+
         // J49: a tapped producer shows its details panel; a tap on the ground hides it.
         [Fact]
         public void TappedProducerShowsItsPanelAndATapElsewhereHidesIt()
