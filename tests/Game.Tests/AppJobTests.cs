@@ -223,6 +223,26 @@ namespace Game.Tests
 
             _host.Command("pinch -150");
             Assert.True(camera.CurrentCameraZoom > zoomedIn);
+
+        }
+
+        // J48 rule: a drag pans the town within its move area (300 by 300 about the centre); further
+        // drags stop at its border.
+        [Fact]
+        public void DragPansTheTownCameraUpToTheMoveAreasBorder()
+        {
+            StartGame();
+            TownData town = Town().Resolve<TownData>();
+
+            _host.Command("drag 0 -300");
+            float panned = town.CameraSaveData.Position.z;
+            Assert.InRange(panned, 10f, 149f);
+
+            _host.Command("drag 0 -600");
+            _host.Command("drag 0 -600");
+            _host.Command("wait 2");
+            Assert.Equal(150f, town.CameraSaveData.Position.z, 1);
+            Assert.Equal(0f, town.CameraSaveData.Position.x, 1);
         }
 
         // J49: a tapped producer shows its details panel; a tap on the ground hides it.
