@@ -98,7 +98,6 @@ namespace UnityEngine
         public static void SetPaused(bool paused)
         {
             IsPaused = paused;
-            Application.isFocused = !paused;
             if (paused)
             {
                 Broadcast(m => m.OnApplicationFocus, new object[] { false }, false);
@@ -116,7 +115,6 @@ namespace UnityEngine
         public static void Quit()
         {
             QuitRequested = true;
-            Application.RaiseQuitting();
             Broadcast(m => m.OnApplicationQuit, null, false);
             PlayerPrefs.Save();
         }
@@ -126,11 +124,17 @@ namespace UnityEngine
         {
             _holdDepth = 0;
             _pending.Clear();
-            foreach (GameObject go in _gameObjects.ToArray())
+            // An OnDestroy may create objects (a save request's runner): those go too, else they outlive the reset unseen.
+            for (bool destroyed = true; destroyed; )
             {
-                if (!go._destroyed && (object)go._transform._parent == null)
+                destroyed = false;
+                foreach (GameObject go in _gameObjects.ToArray())
                 {
-                    DestroyGameObject(go);
+                    if (!go._destroyed && (object)go._transform._parent == null)
+                    {
+                        DestroyGameObject(go);
+                        destroyed = true;
+                    }
                 }
             }
             _gameObjects.Clear();
@@ -756,17 +760,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        internal static bool SendMessageTo(Component c, string methodName, object value)
-        {
-            MethodInfo mi = FindNamed(c.GetType(), methodName, value);
-            if (mi == null)
-            {
-                return false;
-            }
-            Call(c, mi, mi.GetParameters().Length == 0 ? null : new[] { value });
-            return true;
         }
 
         internal static object InvokeByName(MonoBehaviour mb, string methodName, object value)
