@@ -226,7 +226,7 @@ namespace Host
                 for (int f = 0; f < start.Length; f++)
                 {
                     TouchPhase phase = i == 0 ? TouchPhase.Began : i == 11 ? TouchPhase.Ended : TouchPhase.Moved;
-                    touches[f] = new Touch { fingerId = f, position = start[f] + step[f] * Math.Min(i, 10), deltaPosition = i == 0 || i == 11 ? Vector2.zero : step[f], phase = phase };
+                    touches[f] = new Touch { position = start[f] + step[f] * Math.Min(i, 10), deltaPosition = i == 0 || i == 11 ? Vector2.zero : step[f], phase = phase };
                 }
                 Input.SetTouches(touches);
                 Engine.Frame(FrameTime);
@@ -244,9 +244,9 @@ namespace Host
             _worldTaps++;
             var position = new Vector2(100f + _worldTaps % 800, 100f);
             UiHost.PointedObject = target;
-            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
             Engine.Frame(FrameTime);
-            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
             Engine.Frame(FrameTime);
             Input.SetTouches();
             UiHost.PointedObject = null;
