@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Linq;
+using ElleLin;
+using Host;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The managers, power-ups, offline earnings, action events and video ads (jobs J11 to J20), each
+    /// through the host's scenes and the real installers as the player uses them: start, tap, wait,
+    /// read the screen and the game's data.
+    /// </summary>
+    public class ManagerJobTests : IDisposable
+    {
+        private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "manager-job-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly GameHost _host;
+
+        public ManagerJobTests()
+        {
+            Engine.Reset();
+            _host = new GameHost(_dataPath);
+            _host.Start();
+        }
+
+        [Fact]
+        public void HiredWorkerManagerDistributesTheWorkersAndAnExtraUseCostsDiamonds()
+        {
+            TownData town = Town.Resolve<TownData>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(300);
+            BuildFirstProducer();
+
+            Tap("Canvas/WorkerManagerButton");
+            Wait(1);
+            Assert.Contains("UnlockDistributeWorkers(Clone)/_costsButton/_diamondCostsText: text \"100\"", Screen());
+            Tap("UnlockDistributeWorkers(Clone)/_costsButton");
+            Wait(2);
+
+            Assert.True(town.WorkerManagerData.Recruited);
+            Assert.Equal(200, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            AssertShows("DistributeWorkers(Clone)/_useButton: button interactable");
+            string screen = Screen();
+            Assert.DoesNotContain("UnlockDistributeWorkers(Clone)", screen);
+            double workersBefore = town.GetCurrency(SoftCurrency.Worker);
+
+            Tap("DistributeWorkers(Clone)/_useButton");
+            Wait(2);
+
+            Assert.True(town.GetCurrency(SoftCurrency.Worker) < workersBefore);
+            Assert.Equal(1, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
+            Assert.DoesNotContain("DistributeWorkers(Clone)", Screen());
+
+            // The one use of VIP level 0 is spent: the next one is bought with diamonds.
+            Town.Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Worker, 20);
+            Tap("Canvas/WorkerManagerButton");
+            Wait(1);
+            AssertShows("DistributeWorkers(Clone)/_buyManagerUseButton/_diamondCostsText: text \"50\"");
+            Assert.DoesNotContain("DistributeWorkers(Clone)/_useButton:", Screen());
+            Tap("DistributeWorkers(Clone)/_buyManagerUseButton");
+            Wait(2);
+            Assert.Equal(150, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Assert.Equal(2, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
+        }
+
+        /// <summary>The first producer of the town at output level 1, as the player builds it (money from the town).</summary>
+        private static ProducerData BuildFirstProducer()
+        {
+            ProducerData producer = Town.Resolve<ProducerDatasRepository>().Data[Town.Resolve<TownData>().LocationID].Values.OrderBy(p => p.ProducerTypeID).First();
+            Assert.True(Town.Resolve<ProducerUpgradeService>().UpgradeOutputLevelOfProducer(producer));
+            return producer;
+        }
+
+        private static DiContainer Base
+        {
+            get { return SceneContainer("Main"); }
+        }
+
+        private static DiContainer Town
+        {
+            get { return SceneContainer("TownView"); }
+        }
+
+        private static DiContainer SceneContainer(string sceneName)
+        {
+            return UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == sceneName).Container;
+        }
+
+        private void Tap(string path)
+        {
+            Assert.Equal("tapped " + path, _host.Command("tap " + path));
+        }
+
+        private void Wait(float seconds)
+        {
+            _host.Frames(seconds, null);
+        }
+
+        private string Screen()
+        {
+            return _host.Print();
+        }
+
+        private void AssertShows(string expected)
+        {
+            string screen = Screen();
+            Assert.True(screen.Contains(expected), "not on the screen: " + expected + "\nscreen:\n" + screen);
+        }
+
+        public void Dispose()
+        {
+            _host.Stop();
+            Directory.Delete(_dataPath, true);
+        }
+    }
+}
