@@ -29,12 +29,30 @@ namespace Host
         private readonly string _assetsFolder;
         private readonly bool _ownServer;
 
-        public GameHost(string dataFolder, StandInServer server = null, string assetsFolder = null)
+        private readonly int _serverPort;
+        private bool _open;
+
+        /// <param name="server">The server stand-in to use; none: the host starts its own on a free port (unless serverPort names a running one).</param>
+        /// <param name="serverPort">The port of a server stand-in already running on this machine (Host.exe --serve).</param>
+        public GameHost(string dataFolder, StandInServer server = null, string assetsFolder = null, int serverPort = 0)
         {
             _dataFolder = Path.GetFullPath(dataFolder);
-            _assetsFolder = Path.GetFullPath(assetsFolder ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"));
-            _ownServer = server == null;
-            Server = server ?? new StandInServer(0, Path.Combine(_assetsFolder, "Config", "config.json"), Path.Combine(_assetsFolder, "Translations"));
+            _assetsFolder = Path.GetFullPath(assetsFolder ?? DefaultAssetsFolder);
+            _serverPort = serverPort;
+            _ownServer = server == null && serverPort == 0;
+            Server = _ownServer ? NewServer(0, _assetsFolder) : server;
+        }
+
+        /// <summary>host/Assets as the build copies it next to Host.exe.</summary>
+        public static string DefaultAssetsFolder
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"); }
+        }
+
+        /// <summary>The server stand-in with the game's config and texts from the assets.</summary>
+        public static StandInServer NewServer(int port, string assetsFolder)
+        {
+            return new StandInServer(port, Path.Combine(assetsFolder, "Config", "config.json"), Path.Combine(assetsFolder, "Translations"));
         }
 
         public StandInServer Server { get; private set; }
@@ -42,8 +60,11 @@ namespace Host
         /// <summary>Server, settings, assets and scenes; then scene 0 runs until the first town or region is shown (at most maxSeconds of game time).</summary>
         public void Start(float maxSeconds = 60f)
         {
-            Server.Start();
-            WebHostMap.Set("*.example=127.0.0.1:" + Server.Port);
+            if (Server != null)
+            {
+                Server.Start();
+            }
+            WebHostMap.Set("*.example=127.0.0.1:" + (Server != null ? Server.Port : _serverPort));
             Directory.CreateDirectory(_dataFolder);
             Application.persistentDataPath = _dataFolder;
             Application.dataPath = _assetsFolder;
@@ -58,6 +79,7 @@ namespace Host
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
+            _open = true;
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
@@ -76,8 +98,19 @@ namespace Host
             return string.Join(", ", names.ToArray());
         }
 
-        /// <summary>Runs one command line; returns what it shows.</summary>
+        /// <summary>Runs one command line; returns what it shows. When the game asks to quit (Application.Quit), the app closes.</summary>
         public string Command(string line)
+        {
+            string shown = Run(line);
+            if (_open && Engine.QuitRequested)
+            {
+                Quit();
+                shown += "\nthe game quit";
+            }
+            return shown;
+        }
+
+        private string Run(string line)
         {
             string[] words = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#"))
@@ -105,7 +138,7 @@ namespace Host
                         return "no key " + argument;
                     }
                     Input.PressKey(key);
-                    Frames(FrameTime, null);
+                    Frames(2 * FrameTime, null);
                     return "pressed " + key;
                 case "wait":
                     float seconds;
@@ -140,6 +173,7 @@ namespace Host
         /// </summary>
         public void Quit()
         {
+            _open = false;
             Engine.Quit();
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
             {
@@ -174,7 +208,7 @@ namespace Host
             float done = 0f;
             while (done < seconds - 0.00001f)
             {
-                if (until != null && until())
+                if (until != null && until() || Engine.QuitRequested)
                 {
                     return;
                 }
@@ -190,9 +224,13 @@ namespace Host
             return SceneManager.GetSceneByName(sceneName).isLoaded;
         }
 
-        /// <summary>Clears the engine; stops the server if this host started it.</summary>
+        /// <summary>Closes the app if it is open (its last save goes out), clears the engine; stops the server if this host started it.</summary>
         public void Stop()
         {
+            if (_open)
+            {
+                Quit();
+            }
             Engine.Reset();
             if (_ownServer)
             {
