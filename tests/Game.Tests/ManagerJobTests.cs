@@ -35,31 +35,31 @@ namespace Game.Tests
 
             Tap("Canvas/WorkerManagerButton");
             Wait(1);
-            Assert.Contains("UnlockDistributeWorkers(Clone)/_costsButton/_diamondCostsText: text \"100\"", Screen());
-            Tap("UnlockDistributeWorkers(Clone)/_costsButton");
+            Assert.Contains("UnlockManagerPopupUnlockDistributeWorkers(Clone)/_costsButton/_diamondCostsText: text \"100\"", Screen());
+            Tap("UnlockManagerPopupUnlockDistributeWorkers(Clone)/_costsButton");
             Wait(2);
 
             Assert.True(town.WorkerManagerData.Recruited);
             Assert.Equal(200, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
-            AssertShows("DistributeWorkers(Clone)/_useButton: button interactable");
+            AssertShows("DistributeWorkersOfTownPopupViewModel(Clone)/_useButton: button interactable");
             string screen = Screen();
-            Assert.DoesNotContain("UnlockDistributeWorkers(Clone)", screen);
+            Assert.DoesNotContain("UnlockManagerPopupUnlockDistributeWorkers(Clone)", screen);
             double workersBefore = town.GetCurrency(SoftCurrency.Worker);
 
-            Tap("DistributeWorkers(Clone)/_useButton");
+            Tap("DistributeWorkersOfTownPopupViewModel(Clone)/_useButton");
             Wait(2);
 
             Assert.True(town.GetCurrency(SoftCurrency.Worker) < workersBefore);
             Assert.Equal(1, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
-            Assert.DoesNotContain("DistributeWorkers(Clone)", Screen());
+            Assert.DoesNotContain("DistributeWorkersOfTownPopupViewModel(Clone)", Screen());
 
             // The one use of VIP level 0 is spent: the next one is bought with diamonds.
             Town.Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Worker, 20);
             Tap("Canvas/WorkerManagerButton");
             Wait(1);
-            AssertShows("DistributeWorkers(Clone)/_buyManagerUseButton/_diamondCostsText: text \"50\"");
-            Assert.DoesNotContain("DistributeWorkers(Clone)/_useButton:", Screen());
-            Tap("DistributeWorkers(Clone)/_buyManagerUseButton");
+            AssertShows("DistributeWorkersOfTownPopupViewModel(Clone)/_buyManagerUseButton/_diamondCostsText: text \"50\"");
+            Assert.DoesNotContain("DistributeWorkersOfTownPopupViewModel(Clone)/_useButton:", Screen());
+            Tap("DistributeWorkersOfTownPopupViewModel(Clone)/_buyManagerUseButton");
             Wait(2);
             Assert.Equal(150, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
             Assert.Equal(2, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
