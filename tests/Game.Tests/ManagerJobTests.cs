@@ -65,6 +65,65 @@ namespace Game.Tests
             Assert.Equal(2, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
         }
 
+        [Fact]
+        public void MaximizeEfficiencyUnlockedWithDiamondsRaisesTheOutputLevelsWithinTheTownsMoney()
+        {
+            TownData town = Town.Resolve<TownData>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Money, 500);
+            double money = town.GetCurrency(SoftCurrency.Money);
+            int level = producer.OutputLevel;
+
+            Tap("Canvas/MaximizeEfficiencyButton");
+            Wait(1);
+            Tap("UnlockManagerPopupUnlockMultiBuild(Clone)/_costsButton");
+            Wait(2);
+
+            Assert.True(town.MultiBuildUnlocked);
+            Assert.Equal(0, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            AssertShows("TownMultiBuildPopupViewModel(Clone)/_useButton: button interactable");
+            Assert.Equal(level, producer.OutputLevel);
+            Tap("TownMultiBuildPopupViewModel(Clone)/_useButton");
+            Wait(2);
+
+            Assert.True(producer.OutputLevel > level);
+            Assert.True(town.GetCurrency(SoftCurrency.Money) < money);
+            Assert.True(town.GetCurrency(SoftCurrency.Money) >= 0);
+            Assert.Equal(1, Town.Resolve<MaximizeEfficiencyService>().GetManagerUseData().Uses);
+        }
+
+        [Fact]
+        public void WorkerManagerBonusRaisesTheOutputUntilItEndsAndShowsAlreadyInUseMeanwhile()
+        {
+            TownData town = Town.Resolve<TownData>();
+            JsonUtility.FromJsonOverwrite("{\"_useDistributeWorkersFunctionality\": false}", Base.Resolve<WorkerManagerService.Settings>());
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().UpgradeWorkerLevelOfProducer(producer);
+            double labour = producer.ConstantLabourPerSecond;
+            Assert.True(labour > 0);
+
+            Tap("Canvas/WorkerManagerButton");
+            Wait(1);
+            Tap("UnlockManagerPopupUnlockDistributeWorkers(Clone)/_costsButton");
+            Wait(2);
+            Tap("UseWorkerManagerPopup(Clone)/_useButton");
+            Wait(2);
+
+            Assert.True(town.WorkerManagerData.BonusActive);
+            Assert.Equal(labour * 2, producer.ConstantLabourPerSecond, 6);
+            Tap("Canvas/WorkerManagerButton");
+            Wait(2);
+            AssertShows("WorkerManagerAlreadyInUsePopup(Clone)/Title: text \"The worker manager is already at work\"");
+
+            // The bonus lasts 12 hours of game time; when it ends the output falls back.
+            town.WorkerManagerData.BonusExiresAt = TimeSyncService.Instance.Now.AddSeconds(2);
+            Wait(3);
+            Assert.False(town.WorkerManagerData.BonusActive);
+            Assert.Equal(labour, producer.ConstantLabourPerSecond, 6);
+        }
+
         /// <summary>The first producer of the town at output level 1, as the player builds it (money from the town).</summary>
         private static ProducerData BuildFirstProducer()
         {
