@@ -124,6 +124,74 @@ namespace Game.Tests
             Assert.Equal(labour, producer.ConstantLabourPerSecond, 6);
         }
 
+        [Fact]
+        public void RetrainWorkersWithNoItemLeftCostsDiamondsAndTakesBackTheTownsWorkers()
+        {
+            TownData town = Town.Resolve<TownData>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            ProducerData producer = BuildFirstProducer();
+            Assert.True(Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2));
+            Assert.True(town.GetCurrency(SoftCurrency.Worker) < 5);
+
+            Tap(RetrainItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            AssertShows("RetrieveAllWorkersOfTownPopupViewModel(Clone)/_costsButton/_diamondCostsText: text \"100\"");
+            Tap("RetrieveAllWorkersOfTownPopupViewModel(Clone)/_costsButton");
+            Wait(3);
+
+            Assert.Equal(0, producer.WorkerLevel);
+            Assert.Equal(5, town.GetCurrency(SoftCurrency.Worker));
+            Assert.Equal(0, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            AssertShows("Canvas/TownHeader/_workerText: text \"5\"");
+            Assert.DoesNotContain("RetrieveAllWorkersOfTownPopupViewModel(Clone)", Screen());
+        }
+
+        [Fact]
+        public void TimeWarpGivesTheTownTheMoneyOfTheWarpedTimeShownInTheAfterWarpPopup()
+        {
+            TownData town = Town.Resolve<TownData>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().UpgradeWorkerLevelOfProducer(producer);
+            Wait(2);
+            double warped = Base.Resolve<TimeWarpService>().CalculateTownTimeWarpCurrencyGain(SoftCurrency.Money, town);
+            Assert.True(warped > 0);
+
+            Tap(TimeWarpItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            Tap("TimeWarpPopupTown(Clone)/_costsButton");
+            Wait(4);
+            AssertShows("AfterTimeWarpPopupTown(Clone)/_submitButton: button interactable");
+            Assert.Equal(0, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            double money = town.GetCurrency(SoftCurrency.Money);
+            Tap("AfterTimeWarpPopupTown(Clone)/_submitButton");
+            Wait(1);
+
+            Assert.True(town.GetCurrency(SoftCurrency.Money) - money >= warped);
+        }
+
+        [Fact]
+        public void EventfulDaysBringTheNextActionEventWithinSeconds()
+        {
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            BuildFirstProducer();
+            ActionEventsService events = Base.Resolve<ActionEventsService>();
+            Wait(10);
+            Assert.False(events.HasEvent);
+
+            Tap(EventfulDaysItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            Tap("UseEventfulDaysPopup(Clone)/_costsButton");
+            Wait(6);
+
+            Assert.True(Base.Resolve<EventfulDaysService>().IsBonusActive);
+            Assert.True(events.HasEvent);
+        }
+
+        private const string RetrainItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)";
+        private const string TimeWarpItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[2]";
+        private const string EventfulDaysItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[3]";
+
         /// <summary>The first producer of the town at output level 1, as the player builds it (money from the town).</summary>
         private static ProducerData BuildFirstProducer()
         {
