@@ -188,6 +188,36 @@ namespace Game.Tests
             Assert.True(events.HasEvent);
         }
 
+        [Fact]
+        public void OfflineEarningsAfterAPauseAreShownAndDoubledByAnAd()
+        {
+            TownData town = Town.Resolve<TownData>();
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
+            // The player allowed video ads earlier (the opt-in popup's button is an inspector call).
+            Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited = true;
+            Wait(2);
+
+            Assert.Equal("paused", _host.Command("pause"));
+            Wait(30);
+            Assert.Equal("resumed", _host.Command("resume"));
+            Wait(2);
+
+            double earned = town.OfflineTimeEarnings.Money;
+            Assert.True(earned > 0);
+            AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + Math.Floor(earned) + "\"");
+            Tap("OfflineTimePopupViewModel(Clone)/_adButton/Button");
+            Wait(2);
+            AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + Math.Floor(2 * earned) + "\"");
+            double money = town.GetCurrency(SoftCurrency.Money);
+            Tap("OfflineTimePopupViewModel(Clone)/_collectButton");
+            Wait(2);
+
+            Assert.True(town.OfflineTimeEarnings.IsEmpty);
+            Assert.Equal(money + 2 * earned, town.GetCurrency(SoftCurrency.Money), 6);
+            Assert.False(Screen().Contains("OfflineTimePopupViewModel(Clone)"), Screen());
+        }
+
         private const string RetrainItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)";
         private const string TimeWarpItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[2]";
         private const string EventfulDaysItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[3]";
