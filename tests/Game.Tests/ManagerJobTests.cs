@@ -218,6 +218,34 @@ namespace Game.Tests
             Assert.False(Screen().Contains("OfflineTimePopupViewModel(Clone)"), Screen());
         }
 
+        [Fact]
+        public void ActionEventAppearsOnAProducerItsNotificationOpensThePopupAndStartingItRaisesTheOutput()
+        {
+            ProducerData producer = BuildFirstProducer();
+            ActionEventsService events = Base.Resolve<ActionEventsService>();
+            ProducerOutputCalculationService output = Base.Resolve<ProducerOutputCalculationService>();
+            producer.TapFactor = 1f;
+            output.CalculateCurrencyOutput(producer);
+            double tapped = producer.TempMoneyPerTick;
+
+            Wait(32);
+            Assert.True(events.HasEvent);
+            Assert.Same(producer, events.Event.Target);
+            string notification = Find("ActionEventNotification(Clone)/_button");
+            Tap(notification);
+            Wait(2);
+            AssertShows("ActionEventPopupView(Clone)/_startButton: button interactable");
+            Tap("ActionEventPopupView(Clone)/_startButton");
+            Wait(2);
+
+            Assert.True(events.IsEventActive, "event " + events.HasEvent + "\n" + Screen());
+            Assert.Equal(1, Base.Resolve<KingdomDataRepository>().Data.ActionEventsPlayed);
+            Assert.DoesNotContain("ActionEventPopupView(Clone)", Screen());
+            producer.TapFactor = 1f;
+            output.CalculateCurrencyOutput(producer);
+            Assert.True(producer.TempMoneyPerTick > tapped, producer.TempMoneyPerTick + " " + tapped);
+        }
+
         private const string RetrainItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)";
         private const string TimeWarpItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[2]";
         private const string EventfulDaysItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[3]";
@@ -243,6 +271,14 @@ namespace Game.Tests
         private static DiContainer SceneContainer(string sceneName)
         {
             return UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(c => c.gameObject.scene.name == sceneName).Container;
+        }
+
+        /// <summary>The path of the first active object shown on the screen whose path has the given part.</summary>
+        private string Find(string part)
+        {
+            string line = Screen().Split('\n').FirstOrDefault(l => l.Contains(part));
+            Assert.True(line != null, "not on the screen: " + part + "\nscreen:\n" + Screen());
+            return line.Substring(0, line.IndexOf(part, StringComparison.Ordinal) + part.Length);
         }
 
         private void Tap(string path)
