@@ -246,6 +246,56 @@ namespace Game.Tests
             Assert.True(producer.TempMoneyPerTick > tapped, producer.TempMoneyPerTick + " " + tapped);
         }
 
+        [Fact]
+        public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdCoolsDown()
+        {
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
+            Wait(2);
+            double money = producer.ConstantMoneyPerTick;
+            Assert.True(money > 0);
+
+            Tap(Find("VideoAdBonusNotification(Clone)/_button"));
+            Wait(2);
+            Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
+            Wait(1);
+            AssertShows("VideoAdAlertPopup(Clone)/ApplyButton: button interactable");
+            Tap("VideoAdAlertPopup(Clone)/ApplyButton");
+            Wait(2);
+
+            Assert.True(Base.Resolve<ProductionBonusService>().IsBonusActive);
+            Assert.True(Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited);
+            Assert.Equal(2 * money, producer.ConstantMoneyPerTick, 6);
+            Tap(Find("VideoAdBonusNotification(Clone)/_button"));
+            Wait(2);
+            AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
+        }
+
+        [Fact]
+        public void CharityAdButtonShowsItsTextAndPlaysAnAd()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Action<string, string, LogType> listener = (message, stack, type) => log.Add(message);
+            Application.logMessageReceived += listener;
+            try
+            {
+                Tap("SideMenu/CharityButton");
+                Wait(1);
+                AssertShows("LorbeTor(Clone)/txt_Question: text \"Watch a short video and we give 1 Coin to a good cause. Will you?\"");
+                AssertShows("LorbeTor(Clone)/btn_Yes/txt_yes: text \"Watch the video\"");
+                Tap("LorbeTor(Clone)/btn_Yes");
+                Wait(1);
+                Assert.Contains("[LorbeTorHandler: The ad was successfully shown.]", log);
+                Tap("LorbeTor(Clone)/btn_Close");
+                Wait(1);
+                Assert.DoesNotContain("LorbeTor(Clone)", Screen());
+            }
+            finally
+            {
+                Application.logMessageReceived -= listener;
+            }
+        }
+
         private const string RetrainItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)";
         private const string TimeWarpItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[2]";
         private const string EventfulDaysItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[3]";
