@@ -296,6 +296,181 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ManagersRefuseWithTooFewWorkersOrTooLittleMoneyAndAClosedSimulationChangesNothing()
+        {
+            TownData town = Town.Resolve<TownData>();
+            SoftCurrencyService currencies = Town.Resolve<SoftCurrencyService>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(200);
+            ProducerData producer = BuildFirstProducer();
+            Assert.True(currencies.RequestCurrency(town, SoftCurrency.Worker, town.GetCurrency(SoftCurrency.Worker)));
+
+            Tap("Canvas/WorkerManagerButton");
+            Wait(1);
+            Tap("UnlockManagerPopupUnlockDistributeWorkers(Clone)/_costsButton");
+            Wait(2);
+            Assert.True(town.WorkerManagerData.Recruited);
+            Tap(Find("AdvisorPopupViewModelNotEnoughWorkersForDistribution(Clone)/_popupBackgroundButton"));
+            Wait(2);
+
+            currencies.AddCurrency(town, SoftCurrency.Worker, 10);
+            Tap("Canvas/WorkerManagerButton");
+            Wait(1);
+            Tap("DistributeWorkersOfTownPopupViewModel(Clone)/_closeButton");
+            Wait(2);
+            Assert.Equal(0, producer.WorkerLevel);
+            Assert.Equal(10, town.GetCurrency(SoftCurrency.Worker));
+            Assert.Equal(0, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
+            Assert.DoesNotContain("DistributeWorkersOfTownPopupViewModel(Clone)", Screen());
+
+            Assert.True(currencies.RequestCurrency(town, SoftCurrency.Money, town.GetCurrency(SoftCurrency.Money)));
+            Tap("Canvas/MaximizeEfficiencyButton");
+            Wait(1);
+            Tap("UnlockManagerPopupUnlockMultiBuild(Clone)/_costsButton");
+            Wait(2);
+            Assert.True(town.MultiBuildUnlocked);
+            Find("AdvisorPopupViewModelNotEnoughMoneyForMultiBuild(Clone)");
+            Assert.Equal(1, producer.OutputLevel);
+        }
+
+        [Fact]
+        public void UnlockingAManagerWithTooFewDiamondsOpensTheShopAndUnlocksNothing()
+        {
+            TownData town = Town.Resolve<TownData>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(50);
+
+            Tap("Canvas/MaximizeEfficiencyButton");
+            Wait(1);
+            Tap("UnlockManagerPopupUnlockMultiBuild(Clone)/_costsButton");
+            Wait(2);
+
+            Find("ShopScreen(Clone)/Title");
+            Assert.False(town.MultiBuildUnlocked);
+            Assert.Equal(50, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+        }
+
+        [Fact]
+        public void APowerUpInStockIsUsedFreeAndItsVipUsesRunOut()
+        {
+            TownData town = Town.Resolve<TownData>();
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            Base.Resolve<InventoryService>().GetDataOf(InventoryItemType.RetrainWorkers).Amount = 1;
+            ProducerData producer = BuildFirstProducer();
+            ProducerUpgradeService upgrades = Town.Resolve<ProducerUpgradeService>();
+            Assert.True(upgrades.MultipleWorkerUpgradesForProducer(producer, 2));
+            Wait(1);
+            AssertShows(RetrainItem + "/_itemAmountPanel/_itemAmountText: text \"1\"");
+
+            Tap(RetrainItem + "/_useButtonPanel/_useButton");
+            Wait(1);
+            Assert.DoesNotContain("RetrieveAllWorkersOfTownPopupViewModel(Clone)/_costsButton:", Screen());
+            Tap("RetrieveAllWorkersOfTownPopupViewModel(Clone)/_useButton");
+            Wait(3);
+            Assert.Equal(0, producer.WorkerLevel);
+            Assert.Equal(0, Base.Resolve<InventoryService>().GetDataOf(InventoryItemType.RetrainWorkers).Amount);
+            Assert.Equal(100, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+
+            // VIP level 0 gives one use a day: the next one can't be bought.
+            Assert.True(upgrades.MultipleWorkerUpgradesForProducer(producer, 2));
+            Tap(RetrainItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            AssertShows("RetrieveAllWorkersOfTownPopupViewModel(Clone)/_costsButton: button not interactable");
+            Assert.Equal("nothing to tap at RetrieveAllWorkersOfTownPopupViewModel(Clone)/_costsButton", _host.Command("tap RetrieveAllWorkersOfTownPopupViewModel(Clone)/_costsButton"));
+            Assert.Equal(2, producer.WorkerLevel);
+            Assert.Equal(100, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+        }
+
+        [Fact]
+        public void PowerUpsRefuseWithoutProductionOrAssignedWorkersAndOnlyOneIsUsedAtATime()
+        {
+            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            InventoryService inventory = Base.Resolve<InventoryService>();
+
+            Tap(TimeWarpItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            Tap(Find("AdvisorPopupViewModelNotEnoughProductionForTimeWarp(Clone)/_popupBackgroundButton"));
+            Wait(2);
+            Tap(RetrainItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            Tap(Find("AdvisorPopupViewModelNotEnoughWorkersForRetraining(Clone)/_popupBackgroundButton"));
+            Wait(2);
+            Assert.False(inventory.IsItemCurrentlyUsed());
+
+            Tap(EventfulDaysItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            Assert.True(inventory.IsItemCurrentlyUsed());
+            Tap(TimeWarpItem + "/_diamondCostsButtonPanel/_diamondCostsButton");
+            Wait(1);
+            Assert.DoesNotContain("AdvisorPopupViewModel", Screen());
+            Tap("UseEventfulDaysPopup(Clone)/_closeButton");
+            Wait(2);
+
+            Assert.False(inventory.IsItemCurrentlyUsed());
+            Assert.False(Base.Resolve<EventfulDaysService>().IsBonusActive);
+            Assert.Equal(100, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+        }
+
+        [Fact]
+        public void AShortAbsenceAddsTheEarningsWithoutAPopupAndALongOneClosedWithoutAnAdGrantsThemOnce()
+        {
+            TownData town = Town.Resolve<TownData>();
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
+            Wait(2);
+
+            _host.Command("pause");
+            Wait(5);
+            _host.Command("resume");
+            Wait(1);
+            Assert.DoesNotContain("OfflineTimePopupViewModel(Clone)", Screen());
+            Assert.False(town.OfflineTimeEarnings.IsEmpty);
+            Wait(4);
+            Assert.True(town.OfflineTimeEarnings.IsEmpty);
+
+            _host.Command("pause");
+            Wait(30);
+            _host.Command("resume");
+            Wait(2);
+            double earned = town.OfflineTimeEarnings.Money;
+            double money = town.GetCurrency(SoftCurrency.Money);
+            Tap("OfflineTimePopupViewModel(Clone)/_closeButton");
+            Wait(2);
+            Assert.Equal(money + earned, town.GetCurrency(SoftCurrency.Money), 6);
+            Assert.DoesNotContain("OfflineTimePopupViewModel(Clone)", Screen());
+        }
+
+        [Fact]
+        public void AClosedActionEventComesBackAnAdDoublesItsDurationAndItEndsAfterIt()
+        {
+            BuildFirstProducer();
+            Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited = true;
+            ActionEventsService events = Base.Resolve<ActionEventsService>();
+            Wait(32);
+
+            Tap(Find("ActionEventNotification(Clone)/_button"));
+            Wait(2);
+            Tap("ActionEventPopupView(Clone)/_closeButton");
+            Wait(2);
+            Assert.True(events.HasEvent);
+            Assert.False(events.IsEventActive);
+            Tap(Find("ActionEventNotification(Clone)/_button"));
+            Wait(2);
+            float duration = events.Event.Duration;
+            Tap("ActionEventPopupView(Clone)/_adButton/Button");
+            Wait(1);
+            Assert.True(events.Event.AdBonus);
+            Assert.Equal(2 * duration, events.Event.Duration);
+            Tap("ActionEventPopupView(Clone)/_startButton");
+            Wait(2);
+            Assert.True(events.IsEventActive);
+
+            Wait(duration);
+            Assert.True(events.IsEventActive);
+            Wait(duration + 2);
+            Assert.False(events.HasEvent);
+            Assert.False(Base.Resolve<NotificationsDataRepository>().ContainsNotificationOfType<ActionEventNotificationData>());
+        }
+
         private const string RetrainItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)";
         private const string TimeWarpItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[2]";
         private const string EventfulDaysItem = "Canvas/TownHallInventory/_itemsHook/InventoryItemTownBuildingItem(Clone)[3]";
