@@ -117,9 +117,8 @@ namespace Game.Tests
             Wait(2);
             AssertShows("WorkerManagerAlreadyInUsePopup(Clone)/Title: text \"The worker manager is already at work\"");
 
-            // The bonus lasts 12 hours of game time; when it ends the output falls back.
-            town.WorkerManagerData.BonusExiresAt = TimeSyncService.Instance.Now.AddSeconds(2);
-            Wait(3);
+            // The host's config makes the bonus last 0.02 hours; when it ends the output falls back.
+            Wait(75);
             Assert.False(town.WorkerManagerData.BonusActive);
             Assert.Equal(labour, producer.ConstantLabourPerSecond, 6);
         }
