@@ -193,8 +193,6 @@ namespace Game.Tests
             TownData town = Town.Resolve<TownData>();
             ProducerData producer = BuildFirstProducer();
             Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
-            // The player allowed video ads earlier (the opt-in popup's button is an inspector call).
-            Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited = true;
             Wait(2);
 
             Assert.Equal("paused", _host.Command("pause"));
@@ -206,8 +204,11 @@ namespace Game.Tests
             Assert.True(earned > 0);
             AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + Math.Floor(earned) + "\"");
             Tap("OfflineTimePopupViewModel(Clone)/_adButton/Button");
+            Wait(1);
+            Tap("VideoAdAlertPopup(Clone)/ApplyButton");
             Wait(2);
             AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + Math.Floor(2 * earned) + "\"");
+            Assert.DoesNotContain("VideoAdAlertPopup(Clone)", Screen());
             double money = town.GetCurrency(SoftCurrency.Money);
             Tap("OfflineTimePopupViewModel(Clone)/_collectButton");
             Wait(2);
@@ -262,6 +263,7 @@ namespace Game.Tests
             Tap("VideoAdAlertPopup(Clone)/ApplyButton");
             Wait(2);
 
+            Assert.DoesNotContain("VideoAdAlertPopup(Clone)", Screen());
             Assert.True(Base.Resolve<ProductionBonusService>().IsBonusActive);
             Assert.True(Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited);
             Assert.Equal(2 * money, producer.ConstantMoneyPerTick, 6);
