@@ -276,8 +276,8 @@ namespace Game.Tests
         public void CharityAdButtonShowsItsTextAndPlaysAnAd()
         {
             var log = new System.Collections.Generic.List<string>();
-            Action<string, string, LogType> listener = (message, stack, type) => log.Add(message);
-            Application.logMessageReceived += listener;
+            Action<LogType, string> listener = (type, message) => log.Add(message);
+            Debug.logged += listener;
             try
             {
                 Tap("SideMenu/CharityButton");
@@ -293,7 +293,7 @@ namespace Game.Tests
             }
             finally
             {
-                Application.logMessageReceived -= listener;
+                Debug.logged -= listener;
             }
         }
 
