@@ -258,6 +258,19 @@ namespace UnityEngine
     /// Reads {"$ref": "Path/Of/Asset"} as Resources.Load(path, fieldType); writes {"instanceID": id}.
     internal sealed class UnityObjectConverter : JsonConverter
     {
+        private static Type FindComponentType(string name)
+        {
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(name, false);
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            return null;
+        }
+
         public override bool CanConvert(Type objectType)
         {
             return typeof(Object).IsAssignableFrom(objectType);
@@ -282,6 +295,16 @@ namespace UnityEngine
             JToken r;
             if (jo.TryGetValue("$ref", out r))
             {
+                // {"$ref": "Path", "$component": "TypeName"}: one component among several on the object.
+                JToken c;
+                if (jo.TryGetValue("$component", out c))
+                {
+                    Type componentType = FindComponentType((string)c);
+                    if (componentType != null && objectType.IsAssignableFrom(componentType))
+                    {
+                        objectType = componentType;
+                    }
+                }
                 Object loaded = Resources.Load((string)r, objectType);
                 if ((object)loaded == null)
                 {
