@@ -78,6 +78,17 @@ namespace Host
             Open(maxSeconds);
         }
 
+        /// <summary>Closes the app, then opens one scene by name instead of scene 0, as the editor plays the scene that is open (the backend test scene); 2 s of real time follow.</summary>
+        public void OpenScene(string sceneName)
+        {
+            Quit();
+            Engine.Reset();
+            SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
+            SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
+            SceneManager.LoadScene(sceneName);
+            Frames(2f, null, true);
+        }
+
         /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
         private void Open(float maxSeconds)
         {
@@ -143,6 +154,12 @@ namespace Host
                 case "type":
                     string[] field = argument.Split(new[] { ' ' }, 2);
                     GameObject input = UiHost.Find(field[0]);
+                    if (input != null && input.GetComponent<TMPro.TMP_InputField>() != null)
+                    {
+                        input.GetComponent<TMPro.TMP_InputField>().text = field.Length > 1 ? field[1] : "";
+                        Frames(FrameTime, null);
+                        return "typed into " + field[0];
+                    }
                     if (input == null || input.GetComponent<UnityEngine.UI.InputField>() == null)
                     {
                         return "no input field at " + field[0];
@@ -203,11 +220,16 @@ namespace Host
                     Quit();
                     return "quit";
                 case "start":
+                    if (argument.Length > 0)
+                    {
+                        OpenScene(argument);
+                        return "started; scenes " + Scenes();
+                    }
                     Engine.Reset();
                     Open(60f);
                     return "started; scenes " + Scenes();
                 default:
-                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, drag DX DY, pinch D, network off|on, language NAME, quit, start";
+                    return "commands: print, tap PATH, type PATH TEXT, key Escape, wait SECONDS, pause, resume, drag DX DY, pinch D, network off|on, language NAME, quit, start [SCENE]";
             }
         }
 
