@@ -268,12 +268,12 @@ namespace Game.Tests
         {
             StartGame();
             Tap("Canvas/KingdomLevelButton");
-            Assert.Contains("AdvisorKingdomLevelDescription(Clone)/Title", _host.Print());
+            Assert.Contains("KingdomLevelDescription(Clone)/_popupBackgroundButton", _host.Print());
 
             _host.Command("key Escape");
             _host.Command("wait 2");
 
-            Assert.DoesNotContain("AdvisorKingdomLevelDescription", _host.Print());
+            Assert.DoesNotContain("KingdomLevelDescription", _host.Print());
         }
 
         // J51: coming back from pause counts a game start; diamonds spent are tracked by id.
@@ -289,7 +289,7 @@ namespace Game.Tests
 
             Main().Resolve<HardCurrencyService>().AddHardCurrency(150);
             Tap("Canvas/MaximizeEfficiencyButton");
-            Tap("UnlockMultiBuild(Clone)/_costsButton");
+            Tap("UnlockManagerPopupUnlockMultiBuild(Clone)/_costsButton");
 
             var diamondsSpent = UnityEngine.Object.FindObjectOfType<Tracking>().GetStatSet(Tracking.STATSET_DIAMONDS_SPENT);
             Assert.Equal(100, diamondsSpent.GetStat<int>("unlock_multi_build").Value);
@@ -304,7 +304,7 @@ namespace Game.Tests
             StartGame();
             Main().Resolve<HardCurrencyService>().AddHardCurrency(99);
             Tap("Canvas/MaximizeEfficiencyButton");
-            Tap("UnlockMultiBuild(Clone)/_costsButton");
+            Tap("UnlockManagerPopupUnlockMultiBuild(Clone)/_costsButton");
 
             var diamondsSpent = UnityEngine.Object.FindObjectOfType<Tracking>().GetStatSet(Tracking.STATSET_DIAMONDS_SPENT);
             Assert.False(diamondsSpent.ContainsKey(Tracking.STAT_TOTAL) && diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value != 0);
