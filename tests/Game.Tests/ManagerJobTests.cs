@@ -26,6 +26,7 @@ namespace Game.Tests
             _host.Start();
         }
 
+        // J11
         [Fact]
         public void HiredWorkerManagerDistributesTheWorkersAndAnExtraUseCostsDiamonds()
         {
@@ -65,6 +66,7 @@ namespace Game.Tests
             Assert.Equal(2, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
         }
 
+        // J12
         [Fact]
         public void MaximizeEfficiencyUnlockedWithDiamondsRaisesTheOutputLevelsWithinTheTownsMoney()
         {
@@ -93,6 +95,7 @@ namespace Game.Tests
             Assert.Equal(1, Town.Resolve<MaximizeEfficiencyService>().GetManagerUseData().Uses);
         }
 
+        // J13
         [Fact]
         public void WorkerManagerBonusRaisesTheOutputUntilItEndsAndShowsAlreadyInUseMeanwhile()
         {
@@ -123,6 +126,7 @@ namespace Game.Tests
             Assert.Equal(labour, producer.ConstantLabourPerSecond, 6);
         }
 
+        // J14
         [Fact]
         public void RetrainWorkersWithNoItemLeftCostsDiamondsAndTakesBackTheTownsWorkers()
         {
@@ -145,6 +149,7 @@ namespace Game.Tests
             Assert.DoesNotContain("RetrieveAllWorkersOfTownPopupViewModel(Clone)", Screen());
         }
 
+        // J15
         [Fact]
         public void TimeWarpGivesTheTownTheMoneyOfTheWarpedTimeShownInTheAfterWarpPopup()
         {
@@ -169,6 +174,7 @@ namespace Game.Tests
             Assert.True(town.GetCurrency(SoftCurrency.Money) - money >= warped);
         }
 
+        // J16
         [Fact]
         public void EventfulDaysBringTheNextActionEventWithinSeconds()
         {
@@ -187,6 +193,7 @@ namespace Game.Tests
             Assert.True(events.HasEvent);
         }
 
+        // J17
         [Fact]
         public void OfflineEarningsAfterAPauseAreShownAndDoubledByAnAd()
         {
@@ -218,6 +225,7 @@ namespace Game.Tests
             Assert.False(Screen().Contains("OfflineTimePopupViewModel(Clone)"), Screen());
         }
 
+        // J18
         [Fact]
         public void ActionEventAppearsOnAProducerItsNotificationOpensThePopupAndStartingItRaisesTheOutput()
         {
@@ -238,7 +246,7 @@ namespace Game.Tests
             Tap("ActionEventPopupView(Clone)/_startButton");
             Wait(2);
 
-            Assert.True(events.IsEventActive, "event " + events.HasEvent + "\n" + Screen());
+            Assert.True(events.IsEventActive);
             Assert.Equal(1, Base.Resolve<KingdomDataRepository>().Data.ActionEventsPlayed);
             Assert.DoesNotContain("ActionEventPopupView(Clone)", Screen());
             producer.TapFactor = 1f;
@@ -246,6 +254,7 @@ namespace Game.Tests
             Assert.True(producer.TempMoneyPerTick > tapped, producer.TempMoneyPerTick + " " + tapped);
         }
 
+        // J19
         [Fact]
         public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdCoolsDown()
         {
@@ -272,6 +281,7 @@ namespace Game.Tests
             AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
         }
 
+        // J20
         [Fact]
         public void CharityAdButtonShowsItsTextAndPlaysAnAd()
         {
@@ -297,6 +307,7 @@ namespace Game.Tests
             }
         }
 
+        // Rules and error paths the jobs rest on
         [Fact]
         public void ManagersRefuseWithTooFewWorkersOrTooLittleMoneyAndAClosedSimulationChangesNothing()
         {
