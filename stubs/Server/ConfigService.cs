@@ -1,4 +1,4 @@
-// Server stand-in: the config service (/api/project/...): versions, meta, config by version, and the import the config tool posts.
+// Server stand-in: the config service (/api/project/...): versions, meta, config by version, and the import the config tool posts; and the older config backend (/config/setConfig, /config/getConfig).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,8 @@ namespace ServerStandIn
         }
 
         private readonly List<ConfigVersion> _versions = new List<ConfigVersion>();
+        /// <summary>The older backend's configs by their integer version.</summary>
+        private readonly SortedDictionary<int, string> _pushed = new SortedDictionary<int, string>();
 
         public ConfigService(string configFile)
         {
@@ -134,6 +136,41 @@ namespace ServerStandIn
             }
             Store(number, name, data);
             x.Json(new { success = true, version = number });
+        }
+
+        /// <summary>
+        /// The older config backend, JSON bodies: setConfig {version, data} stores data as that
+        /// version; getConfig {userId, force} answers {config} with the highest version stored.
+        /// </summary>
+        public bool HandleBackend(Exchange x)
+        {
+            if (x.Method != "POST") return false;
+            var body = x.JsonBody();
+            if (x.Path == "/config/setConfig")
+            {
+                int? version = Exchange.Int(body, "version");
+                string data = Exchange.Str(body, "data");
+                if (version == null || string.IsNullOrEmpty(data))
+                {
+                    x.Fail("version and data are required");
+                    return true;
+                }
+                try
+                {
+                    JToken.Parse(data);
+                }
+                catch (Exception)
+                {
+                    x.Fail("data is not JSON");
+                    return true;
+                }
+                _pushed[version.Value] = data;
+                x.Json(new { success = true });
+                return true;
+            }
+            if (_pushed.Count == 0) x.Fail("No config");
+            else x.Json(new { success = true, config = _pushed.Last().Value });
+            return true;
         }
     }
 }

@@ -178,6 +178,7 @@ namespace ServerStandIn
             bool handled;
             if (p.StartsWith("/socket/")) handled = _chat.HandleSocket(x);
             else if (p.StartsWith("/api/project/")) handled = IsTranslationRequest(x) ? _translations.Handle(x) : _config.Handle(x);
+            else if (p == "/config/setConfig" || p == "/config/getConfig") handled = _config.HandleBackend(x);
             else if (p == "/up_partner/public/index.php") handled = _news.Handle(x);
             else if (p.EndsWith("/compare.php")) handled = _coupons.Handle(x);
             else if (p == "/promo/index.html" || p == "/crosspromo") handled = _crossPromotion.Handle(x);

@@ -111,6 +111,28 @@ namespace Game.Tests
 
             _host.Command("type Canvas/Alvario/Increment 9");
             Tap("Canvas/Alvario/Get", "Alvario/Result", "HTTPError");
+
+            // The older backend: nothing pushed yet; Push sends config.cfg (now 1.0.1) as version 1
+            // (the Version text), the panel turns green, and the backend gives that config back.
+            var backend = UiHostFind("TeldatorBackend").GetComponent<Teldator.Backend.Backend>();
+            Assert.False(GetConfig(backend).IsSuccess);
+            var panel = UiHostFind("Canvas/Teldator").GetComponent<UnityEngine.UI.Image>();
+            Assert.StartsWith("tapped", _host.Command("tap Canvas/Teldator/Push"));
+            RunUntil(() => panel.color == Color.green, () => "Teldator/Push shows " + panel.color);
+            var got = GetConfig(backend);
+            Assert.True(got.IsSuccess);
+            var serializer = UiHostFind("PushConfig").GetComponent<SerializationService>();
+            Assert.Equal("1.0.1", serializer.Deserialize<Teldator.Config.Config>(got.Config).ConfigVersion.ToString());
+        }
+
+        private Teldator.Backend.Response.GetConfigResponse GetConfig(Teldator.Backend.Backend backend)
+        {
+            Teldator.Backend.Response.GetConfigResponse got = null;
+            string error = null;
+            backend.GetConfig(false, r => got = r, e => error = e.ToString());
+            RunUntil(() => got != null || error != null);
+            Assert.Null(error);
+            return got;
         }
 
         private void Open(string scene)
