@@ -31,7 +31,7 @@ namespace Game.Tests
         public void HiredWorkerManagerDistributesTheWorkersAndAnExtraUseCostsDiamonds()
         {
             TownData town = Town.Resolve<TownData>();
-            Base.Resolve<HardCurrencyService>().AddHardCurrency(300);
+            RedeemCoupon("MANA-GERS-0300");
             BuildFirstProducer();
 
             Tap("Canvas/WorkerManagerButton");
@@ -71,7 +71,7 @@ namespace Game.Tests
         public void MaximizeEfficiencyUnlockedWithDiamondsRaisesTheOutputLevelsWithinTheTownsMoney()
         {
             TownData town = Town.Resolve<TownData>();
-            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            RedeemCoupon("MANA-GERS-0300");
             ProducerData producer = BuildFirstProducer();
             Town.Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Money, 500);
             double money = town.GetCurrency(SoftCurrency.Money);
@@ -83,7 +83,7 @@ namespace Game.Tests
             Wait(2);
 
             Assert.True(town.MultiBuildUnlocked);
-            Assert.Equal(0, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Assert.Equal(200, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
             AssertShows("TownMultiBuildPopupViewModel(Clone)/_useButton: button interactable");
             Assert.Equal(level, producer.OutputLevel);
             Tap("TownMultiBuildPopupViewModel(Clone)/_useButton");
@@ -493,6 +493,18 @@ namespace Game.Tests
             ProducerData producer = Town.Resolve<ProducerDatasRepository>().Data[Town.Resolve<TownData>().LocationID].Values.OrderBy(p => p.ProducerTypeID).First();
             Assert.True(Town.Resolve<ProducerUpgradeService>().UpgradeOutputLevelOfProducer(producer));
             return producer;
+        }
+
+        /// <summary>The player redeems a coupon code of the server stand-in in the side menu's coupon window, then closes it.</summary>
+        private void RedeemCoupon(string code)
+        {
+            Tap("SideMenu/CouponButton");
+            _host.Command("type CouponWindow(Clone)/InputField " + code);
+            Tap("CouponWindow(Clone)/SendButton");
+            Wait(0.5f);
+            AssertShows("CouponWindow(Clone)/MessageText: text \"Success, you redeemed your code. You can close the window now.\"");
+            Tap("CouponWindow(Clone)/CloseButton");
+            Wait(0.5f);
         }
 
         private static DiContainer Base
