@@ -131,7 +131,7 @@ namespace Game.Tests
         public void RetrainWorkersWithNoItemLeftCostsDiamondsAndTakesBackTheTownsWorkers()
         {
             TownData town = Town.Resolve<TownData>();
-            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            RedeemCoupon("MANA-GERS-0300");
             ProducerData producer = BuildFirstProducer();
             Assert.True(Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2));
             Assert.True(town.GetCurrency(SoftCurrency.Worker) < 5);
@@ -144,7 +144,7 @@ namespace Game.Tests
 
             Assert.Equal(0, producer.WorkerLevel);
             Assert.Equal(5, town.GetCurrency(SoftCurrency.Worker));
-            Assert.Equal(0, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Assert.Equal(200, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
             AssertShows("Canvas/TownHeader/_workerText: text \"5\"");
             Assert.DoesNotContain("RetrieveAllWorkersOfTownPopupViewModel(Clone)", Screen());
         }
@@ -154,10 +154,11 @@ namespace Game.Tests
         public void TimeWarpGivesTheTownTheMoneyOfTheWarpedTimeShownInTheAfterWarpPopup()
         {
             TownData town = Town.Resolve<TownData>();
-            Base.Resolve<HardCurrencyService>().AddHardCurrency(100);
+            RedeemCoupon("MANA-GERS-0300");
             ProducerData producer = BuildFirstProducer();
             Town.Resolve<ProducerUpgradeService>().UpgradeWorkerLevelOfProducer(producer);
             Wait(2);
+            int level = town.Level;
             double warped = Base.Resolve<TimeWarpService>().CalculateTownTimeWarpCurrencyGain(SoftCurrency.Money, town);
             Assert.True(warped > 0);
 
@@ -166,12 +167,15 @@ namespace Game.Tests
             Tap("TimeWarpPopupTown(Clone)/_costsButton");
             Wait(4);
             AssertShows("AfterTimeWarpPopupTown(Clone)/_submitButton: button interactable");
-            Assert.Equal(0, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Assert.Equal(200, Base.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
             double money = town.GetCurrency(SoftCurrency.Money);
             Tap("AfterTimeWarpPopupTown(Clone)/_submitButton");
             Wait(1);
 
             Assert.True(town.GetCurrency(SoftCurrency.Money) - money >= warped);
+            // The warped glory levels the town up; the level-up effects play and the item is free again.
+            Assert.True(town.Level > level);
+            Assert.False(Base.Resolve<InventoryService>().IsItemCurrentlyUsed());
         }
 
         // J16
