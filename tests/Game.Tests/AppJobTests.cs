@@ -50,7 +50,7 @@ namespace Game.Tests
         public void RatingPopupShowsWhenItsConditionHoldsAndAGoodRatingOpensTheStore()
         {
             StartGame();
-            SolveTutorial("FirstTutorial");
+            SolveFirstTutorial();
 
             Assert.Contains("RatingPopup(Clone)/Stars/Star5", _host.Print());
             Tap("RatingPopup(Clone)/Stars/Star5");
@@ -70,7 +70,7 @@ namespace Game.Tests
         public void RatingNeedsAStarAndTheBadBoundaryOpensFeedback()
         {
             StartGame();
-            SolveTutorial("FirstTutorial");
+            SolveFirstTutorial();
             Assert.Contains("RatingPopup(Clone)/_submitButton: button not interactable", _host.Print());
             Assert.StartsWith("nothing to tap", _host.Command("tap RatingPopup(Clone)/_submitButton"));
             Assert.Null(Application.LastOpenedUrl);
@@ -83,19 +83,20 @@ namespace Game.Tests
         }
 
         // J43 rule: "later" closes the popup and rates nothing; the handled condition does not
-        // ask again in the session.
+        // ask again after a restart.
         [Fact]
         public void RatingLaterClosesAndDoesNotAskAgain()
         {
             StartGame();
-            SolveTutorial("FirstTutorial");
+            SolveFirstTutorial();
             Tap("RatingPopup(Clone)/_laterButton");
             _host.Command("wait 2");
 
             Assert.DoesNotContain("RatingPopup", _host.Print());
             Assert.False(Main().Resolve<RatingDataRepository>().Data.AlreadyRated);
             Assert.Null(Application.LastOpenedUrl);
-            SolveTutorial("FirstTutorial");
+            _host.Command("quit");
+            _host.Command("start");
             Assert.DoesNotContain("RatingPopup", _host.Print());
         }
 
@@ -343,10 +344,11 @@ namespace Game.Tests
             }
         }
 
-        private void SolveTutorial(string templateID)
+        /// <summary>Solves the first tutorial step as the player does: its notification, then a tap on its popup.</summary>
+        private void SolveFirstTutorial()
         {
-            Main().Resolve<MessagingService>().Broadcast<TutorialData>(TutorialEvents.TutorialStepFinished.ToString(), new TutorialData(templateID) { Solved = true });
-            _host.Command("wait 1");
+            Tap("TutorialNotification(Clone)/_button");
+            Tap("WelcomePopup(Clone)/_backgroundButton");
         }
 
         private void OpenSettings()

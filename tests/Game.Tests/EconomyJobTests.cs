@@ -373,6 +373,8 @@ namespace Game.Tests
             Tap("TutorialNotification(Clone)/_button");
             Tap("WelcomePopup(Clone)/_backgroundButton");
             Wait(1);
+            Tap("RatingPopup(Clone)/_laterButton");
+            Wait(1);
             Tap("BuildChurchPopup(Clone)/_backgroundButton");
             Wait(1);
             Tap("PromoPopup(Clone)/closeButton");

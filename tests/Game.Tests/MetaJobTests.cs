@@ -432,6 +432,9 @@ namespace Game.Tests
             Tap("TutorialNotification(Clone)/_button");
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
+            // The first step is followed by the rating question.
+            Tap("RatingPopup(Clone)/_laterButton");
+            _host.Command("wait 1");
             Tap("BuildChurchPopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             // The church step is followed by the promotion of another game.
