@@ -14,7 +14,7 @@ namespace Host
     /// <summary>
     /// A scene file (Assets/Scenes/NAME.json) is {"buildIndex": n, "roots": [object, ...]}; a prefab file
     /// (Assets/Prefabs/PATH.json) is one object, loadable as Resources path "Prefabs/PATH" and "PATH". An object is
-    /// {"name", "active", "components": [{"type", "values": {field: value}} or type], "bind": [type, ...], "bindInterfaces": [type, ...], "children": [...]}:
+    /// {"name", "active", "position": [x, y, z] (local), "components": [{"type", "values": {field: value}} or type], "bind": [type, ...], "bindInterfaces": [type, ...], "children": [...]}:
     /// "values" are the inspector values (read as Unity's serializer reads them; {"$ref": "Path"} names an
     /// asset or prefab, {"$ref": "Scene/Root/Child"} an object of the scene being built); "bind" adds a
     /// ZenjectBinding for the object's components of those types ("bindInterfaces": as themselves and their interfaces); a Context with no "_monoInstallers"
@@ -94,6 +94,11 @@ namespace Host
             if (parent != null)
             {
                 go.transform.SetParent(parent, false);
+            }
+            JArray position = (JArray)spec["position"];
+            if (position != null)
+            {
+                go.transform.localPosition = new Vector3((float)position[0], (float)position[1], (float)position[2]);
             }
             Resources.Register(refPath, go);
             foreach (JToken entry in (JArray)spec["components"] ?? new JArray())

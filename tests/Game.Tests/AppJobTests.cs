@@ -246,6 +246,29 @@ namespace Game.Tests
             Assert.Equal(0f, town.CameraSaveData.Position.x, 1);
         }
 
+        // J48: once the first tutorial step is done, a tapped producer is focused: the camera
+        // moves to it (the building plus its focus offset); before that a tap only selects.
+        [Fact]
+        public void TappedProducerIsFocusedOnceTheFirstTutorialStepIsDone()
+        {
+            StartGame();
+            TownData town = Town().Resolve<TownData>();
+            _host.Command("tap MillTutorial");
+            _host.Command("wait 2");
+            Assert.Equal(Vector3.zero, town.CameraSaveData.Position);
+            _host.Command("tap Production");
+
+            SolveFirstTutorial();
+            Tap("RatingPopup(Clone)/_laterButton");
+            _host.Command("tap MillTutorial");
+            _host.Command("wait 2");
+
+            Assert.Equal(new Vector3(3f, 0f, 35f), town.CameraSaveData.Position);
+            Transform lookAt = UnityEngine.Object.FindObjectsOfType<Transform>().Single(t => t.name == "LookAt");
+            Assert.Equal(35f, lookAt.position.z, 1);
+            Assert.Equal(3f, lookAt.position.x, 1);
+        }
+
         // J49: a tapped producer shows its details panel; a tap on the ground hides it.
         [Fact]
         public void TappedProducerShowsItsPanelAndATapElsewhereHidesIt()
