@@ -286,6 +286,25 @@ namespace Game.Tests
             Assert.Null(Town().Resolve<TownData>().ObjectSelectionData.SelectedObjectSelectableID);
         }
 
+        // J49: the tapped worker building shows its panel with the assigned and total workers;
+        // a tap on the ground hides it.
+        [Fact]
+        public void TappedWorkerBuildingShowsItsWorkersPanel()
+        {
+            StartGame();
+            _host.Command("tap WorkerBuilding");
+            _host.Command("wait 1");
+            string screen = _host.Print();
+            Assert.Contains("Canvas/WorkerBuildingDetails/Panel/_assignedWorkersText: text \"0\"", screen);
+            Assert.Contains("Canvas/WorkerBuildingDetails/Panel/_totalWorkersText: text \"5\"", screen);
+            Assert.DoesNotContain("Canvas/TownHallDetails/Panel", screen);
+
+            _host.Command("tap Production");
+            _host.Command("wait 1");
+
+            Assert.DoesNotContain("Canvas/WorkerBuildingDetails/Panel", _host.Print());
+        }
+
         // J50: the kingdom level button shows the advisor's description; Escape closes it.
         [Fact]
         public void KingdomLevelButtonShowsItsInfoPopup()
