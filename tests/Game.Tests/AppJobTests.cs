@@ -319,6 +319,21 @@ namespace Game.Tests
             Assert.DoesNotContain("KingdomLevelDescription", _host.Print());
         }
 
+        // J50: before the first tutorial step the map button is covered by its lock; a tap on the
+        // lock shows the locked-map popup.
+        [Fact]
+        public void LockedMapButtonShowsTheLockedPopup()
+        {
+            StartGame();
+            _host.Command("tap SideMenu/ToggleButton");
+            _host.Command("wait 1");
+            Tap("SideMenu/WorldMapButton/UnlockOverlay/_overlayButton");
+            _host.Command("wait 1");
+
+            Assert.Contains("AdvisorPopupViewModelKingdomViewLocked(Clone)/_popupBackgroundButton", _host.Print());
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
+        }
+
         // J51: coming back from pause counts a game start; diamonds spent are tracked by id.
         [Fact]
         public void GameStartsAreCountedAndDiamondsSpentAreTracked()
