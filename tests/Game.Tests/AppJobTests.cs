@@ -50,7 +50,7 @@ namespace Game.Tests
         public void RatingPopupShowsWhenItsConditionHoldsAndAGoodRatingOpensTheStore()
         {
             StartGame();
-            SolveTutorial("FirstTutorial");
+            SolveFirstTutorial();
 
             Assert.Contains("RatingPopup(Clone)/Stars/Star5", _host.Print());
             Tap("RatingPopup(Clone)/Stars/Star5");
@@ -70,7 +70,7 @@ namespace Game.Tests
         public void RatingNeedsAStarAndTheBadBoundaryOpensFeedback()
         {
             StartGame();
-            SolveTutorial("FirstTutorial");
+            SolveFirstTutorial();
             Assert.Contains("RatingPopup(Clone)/_submitButton: button not interactable", _host.Print());
             Assert.StartsWith("nothing to tap", _host.Command("tap RatingPopup(Clone)/_submitButton"));
             Assert.Null(Application.LastOpenedUrl);
@@ -83,19 +83,20 @@ namespace Game.Tests
         }
 
         // J43 rule: "later" closes the popup and rates nothing; the handled condition does not
-        // ask again in the session.
+        // ask again after a restart.
         [Fact]
         public void RatingLaterClosesAndDoesNotAskAgain()
         {
             StartGame();
-            SolveTutorial("FirstTutorial");
+            SolveFirstTutorial();
             Tap("RatingPopup(Clone)/_laterButton");
             _host.Command("wait 2");
 
             Assert.DoesNotContain("RatingPopup", _host.Print());
             Assert.False(Main().Resolve<RatingDataRepository>().Data.AlreadyRated);
             Assert.Null(Application.LastOpenedUrl);
-            SolveTutorial("FirstTutorial");
+            _host.Command("quit");
+            _host.Command("start");
             Assert.DoesNotContain("RatingPopup", _host.Print());
         }
 
@@ -245,6 +246,29 @@ namespace Game.Tests
             Assert.Equal(0f, town.CameraSaveData.Position.x, 1);
         }
 
+        // J48: once the first tutorial step is done, a tapped producer is focused: the camera
+        // moves to it (the building plus its focus offset); before that a tap only selects.
+        [Fact]
+        public void TappedProducerIsFocusedOnceTheFirstTutorialStepIsDone()
+        {
+            StartGame();
+            TownData town = Town().Resolve<TownData>();
+            _host.Command("tap MillTutorial");
+            _host.Command("wait 2");
+            Assert.Equal(Vector3.zero, town.CameraSaveData.Position);
+            _host.Command("tap Production");
+
+            SolveFirstTutorial();
+            Tap("RatingPopup(Clone)/_laterButton");
+            _host.Command("tap MillTutorial");
+            _host.Command("wait 2");
+
+            Assert.Equal(new Vector3(3f, 0f, 35f), town.CameraSaveData.Position);
+            Transform lookAt = UnityEngine.Object.FindObjectsOfType<Transform>().Single(t => t.name == "LookAt");
+            Assert.Equal(35f, lookAt.position.z, 1);
+            Assert.Equal(3f, lookAt.position.x, 1);
+        }
+
         // J49: a tapped producer shows its details panel; a tap on the ground hides it.
         [Fact]
         public void TappedProducerShowsItsPanelAndATapElsewhereHidesIt()
@@ -262,6 +286,25 @@ namespace Game.Tests
             Assert.Null(Town().Resolve<TownData>().ObjectSelectionData.SelectedObjectSelectableID);
         }
 
+        // J49: the tapped worker building shows its panel with the assigned and total workers;
+        // a tap on the ground hides it.
+        [Fact]
+        public void TappedWorkerBuildingShowsItsWorkersPanel()
+        {
+            StartGame();
+            _host.Command("tap WorkerBuilding");
+            _host.Command("wait 1");
+            string screen = _host.Print();
+            Assert.Contains("Canvas/WorkerBuildingDetails/Panel/_assignedWorkersText: text \"0\"", screen);
+            Assert.Contains("Canvas/WorkerBuildingDetails/Panel/_totalWorkersText: text \"5\"", screen);
+            Assert.DoesNotContain("Canvas/TownHallDetails/Panel", screen);
+
+            _host.Command("tap Production");
+            _host.Command("wait 1");
+
+            Assert.DoesNotContain("Canvas/WorkerBuildingDetails/Panel", _host.Print());
+        }
+
         // J50: the kingdom level button shows the advisor's description; Escape closes it.
         [Fact]
         public void KingdomLevelButtonShowsItsInfoPopup()
@@ -274,6 +317,21 @@ namespace Game.Tests
             _host.Command("wait 2");
 
             Assert.DoesNotContain("KingdomLevelDescription", _host.Print());
+        }
+
+        // J50: before the first tutorial step the map button is covered by its lock; a tap on the
+        // lock shows the locked-map popup.
+        [Fact]
+        public void LockedMapButtonShowsTheLockedPopup()
+        {
+            StartGame();
+            _host.Command("tap SideMenu/ToggleButton");
+            _host.Command("wait 1");
+            Tap("SideMenu/WorldMapButton/UnlockOverlay/_overlayButton");
+            _host.Command("wait 1");
+
+            Assert.Contains("AdvisorPopupViewModelKingdomViewLocked(Clone)/_popupBackgroundButton", _host.Print());
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
         }
 
         // J51: coming back from pause counts a game start; diamonds spent are tracked by id.
@@ -343,10 +401,11 @@ namespace Game.Tests
             }
         }
 
-        private void SolveTutorial(string templateID)
+        /// <summary>Solves the first tutorial step as the player does: its notification, then a tap on its popup.</summary>
+        private void SolveFirstTutorial()
         {
-            Main().Resolve<MessagingService>().Broadcast<TutorialData>(TutorialEvents.TutorialStepFinished.ToString(), new TutorialData(templateID) { Solved = true });
-            _host.Command("wait 1");
+            Tap("TutorialNotification(Clone)/_button");
+            Tap("WelcomePopup(Clone)/_backgroundButton");
         }
 
         private void OpenSettings()
