@@ -51,7 +51,16 @@ namespace Game.Tests
             RunUntil(() => JWTUtil.IsUsterTokenAvailable());
             // The scene signs its player in on start; Save writes a save with Increment 100.
             _host.Command("tap Canvas/SaveLoad/Save");
-            Tap("Canvas/SaveLoad/Load", "SaveLoad/Data", "Increment\\\":101");
+            // The save and the load go out on their own threads: load again until the save is in.
+            int frames = 0;
+            RunUntil(() =>
+            {
+                if (++frames % 30 == 1)
+                {
+                    _host.Command("tap Canvas/SaveLoad/Load");
+                }
+                return _host.Print().Contains("Increment\\\":101");
+            }, () => "the save never came back");
             string playerToken = JWTUtil.GetUserToken();
             string playerId = JWTUtil.GetTokenData().userId;
 
