@@ -160,13 +160,22 @@ namespace Game.Tests
             _host.Start();
             const string View = "SideMenu/Screens/ViewBluePrintsScreen(Clone)/content/BluePrintView(Clone)/";
             DiContainer main = Main();
-            var fragment = new RewardConfig();
-            fragment.Rewards[RewardType.ProducerCardFragment] = 1;
-            for (int i = 0; i < 4; i++)
+            // Fragments come with the church step's reward and the daily bonus days 4 to 6.
+            SolveTutorial();
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap(Card + "RevealedReward(Clone)");
+            foreach (string day in new[] { "RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]", "HiddenReward(Clone)[2]", "RevealedReward(Clone)[4]" })
             {
-                main.Resolve<RewardService>().ClaimReward(fragment);
+                Tap(Card + day);
+                _host.Command("wait 1");
+                Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+                _host.Command("wait 2");
+                Tap(Card + day);
             }
-            main.Resolve<HardCurrencyService>().AddHardCurrency(1000);
+            Assert.Equal(4, main.Resolve<BluePrintService>().All.Single().FoundParts.Count());
+            Assert.Contains("_hardCurrencyText: text \"60\"", _host.Print());
+            main.Resolve<HardCurrencyService>().AddHardCurrency(940);
 
             Tap("SideMenu/BluePrintButton");
             Assert.Contains(View + "AssembleButton: button interactable", _host.Print());
