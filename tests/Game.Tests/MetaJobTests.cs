@@ -250,6 +250,13 @@ namespace Game.Tests
         {
             _host.Start();
             SolveTutorial();
+            // Building the second town and the boss town (the economy jobs' path) is left out here.
+            foreach (string location in new[] { "GrasSettingTown2", "GrasSettingBoss1" })
+            {
+                TownBuildData build = Main().Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation(location).TownBuildData;
+                build.BuildingStarted = true;
+                build.Built = true;
+            }
             Tap("SideMenu/WorldMapButton");
             _host.Command("wait 1");
             Assert.Contains("BossTown/Timer/_text: text \"00:01:00\"", _host.Print());
@@ -272,21 +279,32 @@ namespace Game.Tests
             _host.Command("wait 10");
             Assert.InRange(TimerSeconds(), 168, 170);
 
-            // Level rewards, once each per session; the unlock level opens the next region.
-            BossTownService service = main.Resolve<BossTownService>();
-            service.ClaimBossTownReward(boss, 1);
-            service.ClaimBossTownReward(boss, 1);
-            service.ClaimBossTownReward(boss, 2);
-            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
-            service.UnlockNextSetting(boss, 2);
+            // In the boss town its notification opens the rewards popup: level rewards, once each
+            // per session; the unlock level opens the next region.
+            const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
+            Tap("GrasSettingBoss1/Built");
+            _host.Command("wait 1");
+            Tap("BossTownRewardNotification(Clone)/_button");
+            _host.Command("wait 1");
+            string screen = _host.Print();
+            Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)/_button", screen);
+            Assert.Contains(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button", screen);
+            Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button", screen);
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)/_button");
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)/_button");
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
+            Assert.Contains("_hardCurrencyText: text \"20\"", _host.Print());
+            Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.False(boss.NextSettingUnlocked, "unlocked below its level");
             LevelTo(town, 2);
-            service.ClaimBossTownReward(boss, 2);
-            service.UnlockNextSetting(boss, 2);
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
+            Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.True(boss.NextSettingUnlocked);
+            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
             // The level-2 reward is extra hours (36 s), given to this running session.
+            Tap("SideMenu/WorldMapButton");
             _host.Command("wait 1");
-            Assert.InRange(TimerSeconds(), 203, 205);
+            Assert.InRange(TimerSeconds(), 200, 202);
 
             // When the timer ends, the kingdom view resets the town; the unlock and best level stay.
             _host.Command("wait 210");
