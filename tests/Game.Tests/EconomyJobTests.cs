@@ -370,7 +370,7 @@ namespace Game.Tests
         /// <summary>The map button of the side menu opens once the welcome step of the tutorial is solved.</summary>
         private void OpenMap()
         {
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Tap("WelcomePopup(Clone)/_backgroundButton");
             Wait(1);
             Tap("BuildChurchPopup(Clone)/_backgroundButton");

@@ -218,13 +218,16 @@ namespace Game.Tests
             Assert.Contains("SideMenu/WorldMapButton: button not interactable", screen);
 
             // The key step waits for its notification; its popup closes on a background tap.
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Assert.Contains("WelcomePopup(Clone)/_backgroundButton: button interactable", _host.Print());
             Assert.True(Main().Resolve<PremiumTimeService>().IsBonusActive);
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             screen = _host.Print();
             Assert.DoesNotContain("WelcomePopup(Clone)", screen);
+            // Its display time over, the tapped notification slides away.
+            _host.Command("wait 3");
+            Assert.DoesNotContain("TutorialNotification(Clone)", _host.Print());
             Assert.Contains("SideMenu/WorldMapButton: button interactable", screen);
 
             // Solving it starts the next step at once; that one carries a reward.
@@ -399,7 +402,7 @@ namespace Game.Tests
             Directory.Delete(_dataPath, true);
             Directory.CreateDirectory(_dataPath);
             _host.Command("start");
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Assert.Contains("WelcomePopup(Clone)", _host.Print());
             Main().Resolve<TutorialService>().SolveTutorials();
             _host.Command("wait 1");
@@ -456,7 +459,7 @@ namespace Game.Tests
 
         private void SolveTutorial()
         {
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             Tap("BuildChurchPopup(Clone)/_backgroundButton");

@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.NotNull(kingdom.TradeNetwork.GetRoad("GrasSettingTown1", "GrasSettingTown2"));
             Assert.Equal("GrasSettingTown1", SceneContainer("TownView").Resolve<TownData>().LocationID);
 
-            foreach (string path in new[] { "TutorialNotification(Clone)/_button", "WelcomePopup(Clone)/_backgroundButton", "BuildChurchPopup(Clone)/_backgroundButton", "PromoPopup(Clone)/closeButton", "SideMenu/WorldMapButton" })
+            foreach (string path in new[] { "Canvas/Notifications/_container/TutorialNotification(Clone)/_button", "WelcomePopup(Clone)/_backgroundButton", "BuildChurchPopup(Clone)/_backgroundButton", "PromoPopup(Clone)/closeButton", "SideMenu/WorldMapButton" })
             {
                 Assert.Equal("tapped " + path, _host.Command("tap " + path));
                 _host.Frames(1f, null);
