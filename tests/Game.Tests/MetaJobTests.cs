@@ -287,7 +287,7 @@ namespace Game.Tests
             const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
             Tap("GrasSettingBoss1/Built");
             _host.Command("wait 1");
-            Tap("BossTownRewardNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/BossTownRewardNotification(Clone)/_button");
             _host.Command("wait 1");
             string screen = _host.Print();
             Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)/_button", screen);
@@ -300,14 +300,18 @@ namespace Game.Tests
             Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.False(boss.NextSettingUnlocked, "unlocked below its level");
             LevelTo(town, 2);
+            _host.Command("wait 1");
             Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
             Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.True(boss.NextSettingUnlocked);
             Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            // Nothing left to claim: the notification slides away.
+            _host.Command("wait 2");
+            Assert.DoesNotContain("BossTownRewardNotification(Clone)", _host.Print());
             // The level-2 reward is extra hours (36 s), given to this running session.
             Tap("SideMenu/WorldMapButton");
             _host.Command("wait 1");
-            Assert.InRange(TimerSeconds(), 200, 202);
+            Assert.InRange(TimerSeconds(), 197, 199);
 
             // When the timer ends, the kingdom view resets the town; the unlock and best level stay.
             _host.Command("wait 210");
