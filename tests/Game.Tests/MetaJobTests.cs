@@ -160,13 +160,22 @@ namespace Game.Tests
             _host.Start();
             const string View = "SideMenu/Screens/ViewBluePrintsScreen(Clone)/content/BluePrintView(Clone)/";
             DiContainer main = Main();
-            var fragment = new RewardConfig();
-            fragment.Rewards[RewardType.ProducerCardFragment] = 1;
-            for (int i = 0; i < 4; i++)
+            // Fragments come with the church step's reward and the daily bonus days 4 to 6.
+            SolveTutorial();
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap(Card + "RevealedReward(Clone)");
+            foreach (string day in new[] { "RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]", "HiddenReward(Clone)[2]", "RevealedReward(Clone)[4]" })
             {
-                main.Resolve<RewardService>().ClaimReward(fragment);
+                Tap(Card + day);
+                _host.Command("wait 1");
+                Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+                _host.Command("wait 2");
+                Tap(Card + day);
             }
-            main.Resolve<HardCurrencyService>().AddHardCurrency(1000);
+            Assert.Equal(4, main.Resolve<BluePrintService>().All.Single().FoundParts.Count());
+            Assert.Contains("_hardCurrencyText: text \"60\"", _host.Print());
+            main.Resolve<HardCurrencyService>().AddHardCurrency(940);
 
             Tap("SideMenu/BluePrintButton");
             Assert.Contains(View + "AssembleButton: button interactable", _host.Print());
@@ -209,13 +218,16 @@ namespace Game.Tests
             Assert.Contains("SideMenu/WorldMapButton: button not interactable", screen);
 
             // The key step waits for its notification; its popup closes on a background tap.
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Assert.Contains("WelcomePopup(Clone)/_backgroundButton: button interactable", _host.Print());
             Assert.True(Main().Resolve<PremiumTimeService>().IsBonusActive);
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             screen = _host.Print();
             Assert.DoesNotContain("WelcomePopup(Clone)", screen);
+            // Its display time over, the tapped notification slides away.
+            _host.Command("wait 3");
+            Assert.DoesNotContain("TutorialNotification(Clone)", _host.Print());
             Assert.Contains("SideMenu/WorldMapButton: button interactable", screen);
 
             // Solving it starts the next step at once; that one carries a reward.
@@ -241,6 +253,13 @@ namespace Game.Tests
         {
             _host.Start();
             SolveTutorial();
+            // Building the second town and the boss town (the economy jobs' path) is left out here.
+            foreach (string location in new[] { "GrasSettingTown2", "GrasSettingBoss1" })
+            {
+                TownBuildData build = Main().Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation(location).TownBuildData;
+                build.BuildingStarted = true;
+                build.Built = true;
+            }
             Tap("SideMenu/WorldMapButton");
             _host.Command("wait 1");
             Assert.Contains("BossTown/Timer/_text: text \"00:01:00\"", _host.Print());
@@ -263,21 +282,36 @@ namespace Game.Tests
             _host.Command("wait 10");
             Assert.InRange(TimerSeconds(), 168, 170);
 
-            // Level rewards, once each per session; the unlock level opens the next region.
-            BossTownService service = main.Resolve<BossTownService>();
-            service.ClaimBossTownReward(boss, 1);
-            service.ClaimBossTownReward(boss, 1);
-            service.ClaimBossTownReward(boss, 2);
-            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
-            service.UnlockNextSetting(boss, 2);
+            // In the boss town its notification opens the rewards popup: level rewards, once each
+            // per session; the unlock level opens the next region.
+            const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
+            Tap("GrasSettingBoss1/Built");
+            _host.Command("wait 1");
+            Tap("Canvas/Notifications/_container/BossTownRewardNotification(Clone)/_button");
+            _host.Command("wait 1");
+            string screen = _host.Print();
+            Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)/_button", screen);
+            Assert.Contains(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button", screen);
+            Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button", screen);
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)/_button");
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)/_button");
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
+            Assert.Contains("_hardCurrencyText: text \"20\"", _host.Print());
+            Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.False(boss.NextSettingUnlocked, "unlocked below its level");
             LevelTo(town, 2);
-            service.ClaimBossTownReward(boss, 2);
-            service.UnlockNextSetting(boss, 2);
-            Assert.True(boss.NextSettingUnlocked);
-            // The level-2 reward is extra hours (36 s), given to this running session.
             _host.Command("wait 1");
-            Assert.InRange(TimerSeconds(), 203, 205);
+            Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
+            Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
+            Assert.True(boss.NextSettingUnlocked);
+            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            // Nothing left to claim: the notification slides away.
+            _host.Command("wait 2");
+            Assert.DoesNotContain("BossTownRewardNotification(Clone)", _host.Print());
+            // The level-2 reward is extra hours (36 s), given to this running session.
+            Tap("SideMenu/WorldMapButton");
+            _host.Command("wait 1");
+            Assert.InRange(TimerSeconds(), 197, 199);
 
             // When the timer ends, the kingdom view resets the town; the unlock and best level stay.
             _host.Command("wait 210");
@@ -372,7 +406,7 @@ namespace Game.Tests
             Directory.Delete(_dataPath, true);
             Directory.CreateDirectory(_dataPath);
             _host.Command("start");
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Assert.Contains("WelcomePopup(Clone)", _host.Print());
             Main().Resolve<TutorialService>().SolveTutorials();
             _host.Command("wait 1");
@@ -429,7 +463,7 @@ namespace Game.Tests
 
         private void SolveTutorial()
         {
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             // The first step is followed by the rating question.
