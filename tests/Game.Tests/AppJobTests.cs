@@ -404,7 +404,7 @@ namespace Game.Tests
         /// <summary>Solves the first tutorial step as the player does: its notification, then a tap on its popup.</summary>
         private void SolveFirstTutorial()
         {
-            Tap("TutorialNotification(Clone)/_button");
+            Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
             Tap("WelcomePopup(Clone)/_backgroundButton");
         }
 
