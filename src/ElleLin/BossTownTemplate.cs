@@ -6,7 +6,7 @@ namespace ElleLin
     /// Per boss town asset, looked up by type in BossTownTemplates: its name and popup text keys,
     /// the advisor picture, and the prefabs of its popup, notification and reset animation.
     /// </summary>
-    [CreateAssetMenu(fileName = "BossTownTemplate", menuName = "King's Glory/BossTownTemplate")]
+    [CreateAssetMenu(fileName = "BossTownTemplate", menuName = "BossTownTemplate")]
     public class BossTownTemplate : ScriptableObject
     {
         [SerializeField] private string _nameLocalisationKey = "_bossTown";

@@ -7,7 +7,7 @@ namespace ElleLin
     /// <summary>
     /// Lookup asset from BossTownType to BossTownTemplate; the keys are set in the inspector.
     /// </summary>
-    [CreateAssetMenu(fileName = "BossTownTemplates", menuName = "King's Glory/BossTownTemplates")]
+    [CreateAssetMenu(fileName = "BossTownTemplates", menuName = "BossTownTemplates")]
     public class BossTownTemplates : ScriptableObject
     {
         [SerializeField] private BossTownTypeToBossTownTemplateDictionary _templates = SerializableDictionary<BossTownType, BossTownTemplate>.New<BossTownTypeToBossTownTemplateDictionary>();

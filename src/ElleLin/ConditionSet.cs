@@ -8,7 +8,7 @@ namespace ElleLin
     /// The serialized members are the assets; BaseHandler hands the live copies over through
     /// SetSet, and only those are followed.
     /// </summary>
-    [CreateAssetMenu(fileName = "ConditionSet", menuName = "King's Glory/Conditions/ConditionSet")]
+    [CreateAssetMenu(fileName = "ConditionSet", menuName = "Conditions/ConditionSet")]
     public class ConditionSet : Condition
     {
         [SerializeField]

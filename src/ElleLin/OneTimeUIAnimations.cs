@@ -5,7 +5,7 @@ namespace ElleLin
     /// <summary>
     /// Asset listing the one-time UI animation prefabs, looked up by identifier.
     /// </summary>
-    [CreateAssetMenu(fileName = "OneTimeUIAnimations", menuName = "King's Glory/OneTimeUIAnimations")]
+    [CreateAssetMenu(fileName = "OneTimeUIAnimations", menuName = "OneTimeUIAnimations")]
     public class OneTimeUIAnimations : IdentifiablePrefabCollection<OneTimeUIAnimation>
     {
     }

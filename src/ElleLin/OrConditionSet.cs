@@ -8,7 +8,7 @@ namespace ElleLin
     /// The serialized members are the assets; BaseHandler hands the live copies over through
     /// SetSet, and only those are followed.
     /// </summary>
-    [CreateAssetMenu(fileName = "OrConditionSet", menuName = "King's Glory/Conditions/OrConditionSet")]
+    [CreateAssetMenu(fileName = "OrConditionSet", menuName = "Conditions/OrConditionSet")]
     public class OrConditionSet : Condition
     {
         [SerializeField]

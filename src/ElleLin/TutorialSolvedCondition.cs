@@ -8,7 +8,7 @@ namespace ElleLin
     /// Fulfilled once the tutorial step with the given template ID is solved, read from the saved
     /// tutorial data at start and followed through TutorialStepFinished afterwards.
     /// </summary>
-    [CreateAssetMenu(fileName = "TutorialSolvedCondition", menuName = "King's Glory/Conditions/TutorialSolvedCondition")]
+    [CreateAssetMenu(fileName = "TutorialSolvedCondition", menuName = "Conditions/TutorialSolvedCondition")]
     public class TutorialSolvedCondition : Condition
     {
         [SerializeField]

@@ -7,7 +7,7 @@ namespace ElleLin
     /// once) and whether it is a key tutorial, which waits for the player to tap its notification.
     /// Its ID is its key in TutorialTemplates.
     /// </summary>
-    [CreateAssetMenu(fileName = "TutorialTemplate", menuName = "King's Glory/TutorialTemplate")]
+    [CreateAssetMenu(fileName = "TutorialTemplate", menuName = "TutorialTemplate")]
     public class TutorialTemplate : ScriptableObject
     {
         [SerializeField]

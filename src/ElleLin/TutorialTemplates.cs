@@ -5,7 +5,7 @@ namespace ElleLin
     /// <summary>
     /// Maps each tutorial ID to its TutorialTemplate asset. The keys are set in the inspector.
     /// </summary>
-    [CreateAssetMenu(fileName = "TutorialTemplates", menuName = "King's Glory/TutorialTemplates")]
+    [CreateAssetMenu(fileName = "TutorialTemplates", menuName = "TutorialTemplates")]
     public class TutorialTemplates : ScriptableObject
     {
         [SerializeField]

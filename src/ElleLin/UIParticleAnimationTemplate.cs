@@ -6,7 +6,7 @@ namespace ElleLin
     /// One kind of UI particle effect: the animation prefab to spawn, the particle look and the
     /// ScreenPositionsRepository keys it flies from and to.
     /// </summary>
-    [CreateAssetMenu(fileName = "UIParticleAnimationTemplate", menuName = "King's Glory/UIParticleAnimationTemplate", order = 0)]
+    [CreateAssetMenu(fileName = "UIParticleAnimationTemplate", menuName = "UIParticleAnimationTemplate", order = 0)]
     public class UIParticleAnimationTemplate : ScriptableObject
     {
         [SerializeField] private UIParticleAnimation _animationPrefab;
