@@ -208,6 +208,26 @@ namespace Game.Tests
             Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
         }
 
+        // J47: a scene loaded on top (as a GeneralSceneLoaderButton loads it additionally) is
+        // unloaded by Escape before the exit question comes.
+        [Fact]
+        public void EscapeGoesBackAnAdditionallyLoadedSceneBeforeAskingToExit()
+        {
+            StartGame();
+            Main().Resolve<SceneLoadingService>().LoadScenes(new[] { GeneralSceneName.RegionView.ToString() });
+            _host.Frames(5f, () => _host.Scenes().Contains("RegionView"));
+            Assert.Equal("Main, TownView, GrasSettingTownLayout, RegionView", _host.Scenes());
+
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+
+            Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
+            Assert.DoesNotContain("ExitGamePopupViewModel", _host.Print());
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+            Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
+        }
+
         // J48: two fingers spread zoom the town camera in, together zoom it out again; the zoom
         // is kept in the town's camera data.
         [Fact]
