@@ -67,6 +67,7 @@ public class CouponWindow : MonoBehaviour
     public void SetSendButtonAsErrorSendButton()
     {
         sendButtonText.text = "yes";
+        sendButton.onClick.RemoveAllListeners();
         sendButton.onClick.AddListener(FindObjectOfType<Redeemer>().OpenTicket);
     }
 }

@@ -11,6 +11,10 @@ public class TimeSyncService
 
     private float _realtimeAtSync;
 
+    private float _lastRealtime;
+
+    private DateTime _lastGiven;
+
     public static TimeSyncService Instance
     {
         get
@@ -34,13 +38,15 @@ public class TimeSyncService
     {
         get
         {
-            // A realtime clock that starts again from zero (a restarted engine) takes the time
-            // from the source anew.
-            if (Time.realtimeSinceStartup < _realtimeAtSync)
+            // A realtime clock that runs back to zero (a restarted engine) takes the time from the
+            // source anew.
+            if (Time.realtimeSinceStartup < _lastRealtime)
             {
                 sync();
             }
-            return ServerTime.AddSeconds(Time.realtimeSinceStartup - _realtimeAtSync);
+            _lastRealtime = Time.realtimeSinceStartup;
+            _lastGiven = ServerTime.AddSeconds(Time.realtimeSinceStartup - _realtimeAtSync);
+            return _lastGiven;
         }
     }
 
@@ -56,7 +62,8 @@ public class TimeSyncService
 
     private void sync()
     {
-        ServerTime = DateTime.Now;
+        // Never back: the time last given stands when it is later than the source's.
+        ServerTime = DateTime.Now > _lastGiven ? DateTime.Now : _lastGiven;
         _realtimeAtSync = Time.realtimeSinceStartup;
     }
 }

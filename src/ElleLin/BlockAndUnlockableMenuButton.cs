@@ -27,6 +27,8 @@ namespace ElleLin {
 
         private bool _blocked, _unlocked = true;
 
+        private Action _buttonAction;
+
         protected abstract Action getButtonAction();
 
         [Inject]
@@ -40,9 +42,9 @@ namespace ElleLin {
             if (blockID != GlobalBlockableID.Unset)
                 _blockableService.SetIBlockable(this);
 
-            // Removal in OnDestroy relies on getButtonAction returning an equal delegate; a new
-            // lambda each call would leave this handler attached.
-            animatedButton.OnClick += getButtonAction();
+            // Kept for OnDestroy, where the side menu may already be gone.
+            _buttonAction = getButtonAction();
+            animatedButton.OnClick += _buttonAction;
 
             checkUnlocked();
 
@@ -75,7 +77,7 @@ namespace ElleLin {
         }
 
         protected virtual void OnDestroy() {
-            animatedButton.OnClick -= getButtonAction();
+            animatedButton.OnClick -= _buttonAction;
         }
 
         public void ToggleBlocked(bool isBlocked) {

@@ -196,6 +196,10 @@ namespace ElleLin
             {
                 _outputCalculationService.CalculateCurrencyOutput(data);
             };
+            _productionBonusService.OnBonusExpired += (service, bonus) =>
+            {
+                _outputCalculationService.CalculateCurrencyOutput(data);
+            };
         }
 
     }

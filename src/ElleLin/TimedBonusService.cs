@@ -12,6 +12,10 @@ namespace ElleLin
     {
         public event Action<TimedBonusService<TBonus, TValue>, TBonus> OnBonusTimeExtended;
 
+        public event Action<TimedBonusService<TBonus, TValue>, TBonus> OnBonusExpired;
+
+        private bool _wasActive;
+
         public TBonus Bonus { get; protected set; }
 
         /// <summary>
@@ -44,6 +48,18 @@ namespace ElleLin
         public TimeSpan BonusDuration
         {
             get { return IsBonusActive ? Bonus.Expires - TimeSyncService.Instance.Now : TimeSpan.Zero; }
+        }
+
+        /// <summary>
+        /// Tells OnBonusExpired when a running bonus has run out.
+        /// </summary>
+        private void Update()
+        {
+            if (_wasActive && !IsBonusActive && OnBonusExpired != null)
+            {
+                OnBonusExpired(this, Bonus);
+            }
+            _wasActive = IsBonusActive;
         }
 
         public void GrantBonus()

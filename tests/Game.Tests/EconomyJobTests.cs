@@ -299,6 +299,8 @@ namespace Game.Tests
             Tap("GrasSettingTown2/Reachable");
             Wait(1);
             AssertShows("BuyTownBuildingMaterialPopup(Clone)/_costsButton: button interactable");
+            // 10 material at 20 diamonds each (the config's price of material, not of workers).
+            AssertShows("BuyTownBuildingMaterialPopup(Clone)/_costsButton/_diamondCostsText: text \"200\"");
             Assert.False(Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2").TownBuildData.BuildingStarted);
         }
 

@@ -283,6 +283,10 @@ namespace Game.Tests
             Tap(Find("VideoAdBonusNotification(Clone)/_button"));
             Wait(2);
             AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
+
+            Wait(60);
+            Assert.False(Base.Resolve<ProductionBonusService>().IsBonusActive);
+            Assert.Equal(money, producer.ConstantMoneyPerTick, 6);
         }
 
         // J20

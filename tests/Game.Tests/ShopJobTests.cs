@@ -156,8 +156,11 @@ namespace Game.Tests
             Assert.Contains(Coupon + "/MessageText: text \"This code is not valid.\\n Would you like to send an error report?\"", screen);
             Assert.Contains(Coupon + "/SendButton/Text: text \"yes\"", screen);
 
+            _host.Command("type " + Coupon + "/InputField MANA-GERS-0300");
             Tap(Coupon + "/SendButton");
+            _host.Command("wait 0.5");
             Assert.StartsWith("https://support.game-host.example/index.php?lang=EN&game=128&server=1&user=", Application.LastOpenedUrl);
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", Screen());
         }
 
         [Fact]

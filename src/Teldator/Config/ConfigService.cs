@@ -410,12 +410,9 @@ namespace Teldator.Config
         {
             get { return Config.Currency.MaximumDiamondCost; }
         }
-        /// <summary>
-        /// Reads DiamondsToWorker, so this value is always equal to CurrencyDiamondsToWorker.
-        /// </summary>
         public double CurrencyDiamondsToBuildingMaterial
         {
-            get { return Config.Currency.DiamondsToWorker; }
+            get { return Config.Currency.DiamondsToBuildingMaterial; }
         }
 
         public double AdsSecondsBetweenAds
