@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CalraNex;
@@ -365,14 +366,23 @@ namespace Game.Tests
             _host.Command("resume");
             Assert.Equal(starts + 1, kingdom.UserData.GameStarts.Count);
 
-            Main().Resolve<HardCurrencyService>().AddHardCurrency(150);
-            Tap("Canvas/MaximizeEfficiencyButton");
-            Tap("UnlockManagerPopupUnlockMultiBuild(Clone)/_costsButton");
+            // The first daily bonus day gives 5 diamonds; they buy the second day early.
+            var errors = new List<string>();
+            Action<LogType, string> onLog = (type, message) => errors.Add(message);
+            Debug.logged += onLog;
+            const string Card = "DailyBonusCard(Clone)/_gridLayout/_elementHook/";
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap(Card + "RevealedReward(Clone)");
+            Tap(Card + "RevealedReward(Clone)[2]");
+            Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+            Debug.logged -= onLog;
 
             var diamondsSpent = UnityEngine.Object.FindObjectOfType<Tracking>().GetStatSet(Tracking.STATSET_DIAMONDS_SPENT);
-            Assert.Equal(100, diamondsSpent.GetStat<int>("unlock_multi_build").Value);
-            Assert.Equal(100, diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value);
-            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", _host.Print());
+            Assert.Equal(5, diamondsSpent.GetStat<int>("daily_bonus_day").Value);
+            Assert.Equal(5, diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value);
+            Assert.DoesNotContain(errors, e => e.StartsWith("No TrackingID"));
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"0\"", _host.Print());
         }
 
         // J51 rule: without enough diamonds nothing is spent or tracked.
