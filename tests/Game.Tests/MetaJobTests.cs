@@ -216,15 +216,23 @@ namespace Game.Tests
             string screen = _host.Print();
             Assert.Contains("TutorialNotification(Clone)/_button: button interactable", screen);
             Assert.Contains("SideMenu/WorldMapButton: button not interactable", screen);
+            Assert.Contains("SideMenu/ToggleButton: button interactable", screen);
 
-            // The key step waits for its notification; its popup closes on a background tap.
+            // The key step waits for its notification; while its popup is open everything else is
+            // blocked, and it closes on a background tap.
             Tap("Canvas/Notifications/_container/TutorialNotification(Clone)/_button");
-            Assert.Contains("WelcomePopup(Clone)/_backgroundButton: button interactable", _host.Print());
+            _host.Command("wait 1");
+            screen = _host.Print();
+            Assert.Contains("WelcomePopup(Clone)/_backgroundButton: button interactable", screen);
+            Assert.Contains("SideMenu/ToggleButton: button not interactable", screen);
+            Assert.Contains("SideMenu/AchievementButton: button not interactable", screen);
             Assert.True(Main().Resolve<PremiumTimeService>().IsBonusActive);
             Tap("WelcomePopup(Clone)/_backgroundButton");
             _host.Command("wait 1");
             screen = _host.Print();
             Assert.DoesNotContain("WelcomePopup(Clone)", screen);
+            Assert.Contains("SideMenu/ToggleButton: button interactable", screen);
+            Assert.Contains("SideMenu/AchievementButton: button interactable", screen);
             // Its display time over, the tapped notification slides away.
             _host.Command("wait 3");
             Assert.DoesNotContain("TutorialNotification(Clone)", _host.Print());
