@@ -18,6 +18,7 @@ namespace Game.Tests
     {
         private const string Build = "Canvas/BuildProducer/Panel/_buildButton";
         private const string Details = "Canvas/ProducerDetails/Panel/";
+        private const string LevelUpNotification = "Canvas/Notifications/_container/LevelUpNotification(Clone)/_button";
 
         private readonly string _dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "economy-job-tests-" + Guid.NewGuid().ToString("N"));
         private readonly GameHost _host;
@@ -339,7 +340,7 @@ namespace Game.Tests
             AssertShows("Canvas/TownHeader/_levelNumberText: text \"1\"");
             Assert.Equal(300, town.GetCurrency(SoftCurrency.Money));
 
-            Tap("LevelUpNotification(Clone)/_button");
+            Tap(LevelUpNotification);
             Wait(1);
             AssertShows("LevelUpPopupViewModel(Clone)/_moneyAmountText: text \"+200\"");
             Tap("LevelUpPopupViewModel(Clone)/_closeButton");
@@ -356,7 +357,7 @@ namespace Game.Tests
             Assert.Equal(2, town.Level);
             Assert.Equal(800, town.GetCurrency(SoftCurrency.Money));
             double diamonds = Kingdom().HardCurrencyStock;
-            Tap("LevelUpNotification(Clone)[2]/_button");
+            Tap(LevelUpNotification);
             Wait(1);
             AssertShows("LevelUpPopupViewModel(Clone)/_moneyAmountText: text \"+500\"");
             Tap("LevelUpPopupViewModel(Clone)/_diamondCostsButton");
@@ -365,6 +366,8 @@ namespace Game.Tests
             Assert.Equal(1300, town.GetCurrency(SoftCurrency.Money));
             Assert.Equal(diamonds - 1, Kingdom().HardCurrencyStock);
             Assert.Equal(2, town.LevelUpBonusData.LevelOfLastBonus);
+            Wait(2);
+            Assert.DoesNotContain("LevelUpNotification", Screen());
         }
 
         /// <summary>The map button of the side menu opens once the welcome step of the tutorial is solved.</summary>
