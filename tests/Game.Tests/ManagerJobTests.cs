@@ -260,16 +260,21 @@ namespace Game.Tests
 
         // J19
         [Fact]
-        public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdCoolsDown()
+        public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdsOfADayRunOut()
         {
-            ProducerData producer = BuildFirstProducer();
-            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
-            Wait(2);
+            Tap("FarmTutorial");
+            Wait(1);
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
+            Wait(1);
+            Tap("Canvas/ProducerDetails/Panel/_upgradeWorkerLevelButton");
+            Wait(1);
+            ProducerData producer = Town.Resolve<TownData>().GetProducerDataOfLocation(ProducerType.FarmTutorial);
             double money = producer.ConstantMoneyPerTick;
             Assert.True(money > 0);
 
-            Tap(Find("VideoAdBonusNotification(Clone)/_button"));
+            Tap("Canvas/Notifications/_container/VideoAdBonusNotification(Clone)/_button");
             Wait(2);
+            AssertShows("VideoAdBonusPopup(Clone)/_usesText: text \"3 videos left today\"");
             Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
             Wait(1);
             AssertShows("VideoAdAlertPopup(Clone)/ApplyButton: button interactable");
@@ -280,8 +285,15 @@ namespace Game.Tests
             Assert.True(Base.Resolve<ProductionBonusService>().IsBonusActive);
             Assert.True(Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited);
             Assert.Equal(2 * money, producer.ConstantMoneyPerTick, 6);
-            Tap(Find("VideoAdBonusNotification(Clone)/_button"));
-            Wait(2);
+            AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
+
+            // After the pause between ads, the day's other two; then none is left until tomorrow.
+            Wait(30);
+            Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
+            Wait(30);
+            Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
+            Wait(30);
+            AssertShows("VideoAdBonusPopup(Clone)/_usesText: text \"0 videos left today\"");
             AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
         }
 
