@@ -225,9 +225,11 @@ namespace Game.Tests
             _host.Command("wait 1");
             screen = _host.Print();
             Assert.DoesNotContain("WelcomePopup(Clone)", screen);
-            // Its display time over, the tapped notification slides away.
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"100\"", screen);
+            // Its display time over, the tapped notification slides away; the welcome's money has come.
             _host.Command("wait 3");
             Assert.DoesNotContain("TutorialNotification(Clone)", _host.Print());
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"150\"", _host.Print());
             Assert.Contains("SideMenu/WorldMapButton: button interactable", screen);
 
             // Solving it starts the next step at once; that one carries a reward.
