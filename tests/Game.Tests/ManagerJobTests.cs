@@ -316,10 +316,22 @@ namespace Game.Tests
                 Tap("LorbeTor(Clone)/btn_Close");
                 Wait(1);
                 Assert.DoesNotContain("LorbeTor(Clone)", Screen());
+
+                // Every language the handler maps has its entry: on a French device, the English text.
+                _host.Command("quit");
+                _host.Command("language French");
+                _host.Command("start");
+                Tap("SideMenu/CharityButton");
+                Wait(1);
+                AssertShows("LorbeTor(Clone)/txt_Question: text \"Watch a short video and we give 1 Coin to a good cause. Will you?\"");
+                Tap("LorbeTor(Clone)/btn_Close");
+                Wait(1);
+                Assert.DoesNotContain("LorbeTor(Clone)", Screen());
             }
             finally
             {
                 Debug.logged -= listener;
+                Application.systemLanguage = SystemLanguage.English;
             }
         }
 
