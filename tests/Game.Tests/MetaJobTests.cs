@@ -289,8 +289,13 @@ namespace Game.Tests
             const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
             Tap("GrasSettingBoss1/Built");
             _host.Command("wait 1");
+            var exceptions = new System.Collections.Generic.List<string>();
+            Action<LogType, string> listener = (type, message) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Debug.logged += listener;
             Tap("Canvas/Notifications/_container/BossTownRewardNotification(Clone)/_button");
             _host.Command("wait 1");
+            Debug.logged -= listener;
+            Assert.Empty(exceptions);
             string screen = _host.Print();
             Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)/_button", screen);
             Assert.Contains(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button", screen);
@@ -307,6 +312,9 @@ namespace Game.Tests
             Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.True(boss.NextSettingUnlocked);
             Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Tap("BossTownRewardsPopup(Clone)/CloseButton");
+            _host.Command("wait 1");
+            Assert.DoesNotContain("BossTownRewardsPopup(Clone)", _host.Print());
             // Nothing left to claim: the notification slides away.
             _host.Command("wait 2");
             Assert.DoesNotContain("BossTownRewardNotification(Clone)", _host.Print());
