@@ -24,6 +24,7 @@ namespace Game.Tests
     {
         private const string Shop = "SideMenu/Screens/ShopScreen(Clone)";
         private const string DailyBonusCards = Shop + "/Tabs/ShopDailyBonusTab(Clone)/Cards";
+        private const string DiamondCards = Shop + "/Tabs/ShopDiamandsTab(Clone)/Cards";
         private const string Coupon = "CouponWindow(Clone)";
         private const string News = "News/UINewsItem(Clone)";
 
@@ -45,23 +46,36 @@ namespace Game.Tests
         {
             Start();
 
+            // The shop opens on its diamonds tab: each diamond package with its name and price.
             Tap("SideMenu/ShopButton");
-            Assert.Contains(Shop + "/Title: text \"Shop\"", Screen());
-            Assert.Contains(Shop + "/VIPPanel/_progressBar/_pointsText: text \"0/100\"", Screen());
-            Tap(Shop + "/DailyBonusTabButton");
             string screen = Screen();
-            Assert.Contains(DailyBonusCards + "/DailyBonusShopElement(Clone)/frontText: text \"shop.dailybonus.card\"", screen);
-            Assert.Contains(DailyBonusCards + "/DailyBonusShopElement(Clone)/priceText: text \"€0.99\"", screen);
-            Assert.Contains(DailyBonusCards + "/DailyBonusShopElement(Clone)[2]/frontText: text \"shop.dailybonus.bigcard\"", screen);
+            Assert.Contains(Shop + "/Title: text \"Shop\"", screen);
+            Assert.Contains(Shop + "/VIPPanel/_progressBar/_pointsText: text \"0/100\"", screen);
+            Assert.Contains(DiamondCards + "/DailyBonusShopElement(Clone)/frontText: text \"shop.diamonds.small\"", screen);
+            Assert.Contains(DiamondCards + "/DailyBonusShopElement(Clone)/priceText: text \"€0.99\"", screen);
+            Assert.Contains(DiamondCards + "/DailyBonusShopElement(Clone)[2]/frontText: text \"shop.starterpack\"", screen);
+            Assert.Contains(DiamondCards + "/DailyBonusShopElement(Clone)[3]/frontText: text \"shop.diamonds.large\"", screen);
+            Assert.Contains(DiamondCards + "/DailyBonusShopElement(Clone)[3]/priceText: text \"€0.99\"", screen);
 
-            Tap(DailyBonusCards + "/DailyBonusShopElement(Clone)/purchaseButton");
+            Tap(DiamondCards + "/DailyBonusShopElement(Clone)/purchaseButton");
             _host.Command("wait 0.5");
 
-            Assert.Contains("Shop Error The purchase of shop.dailybonus.card failed: PaymentDeclined", _log);
+            Assert.Contains("Shop Error The purchase of shop.diamonds.small failed: PaymentDeclined", _log);
             KingdomData data = Main().Resolve<KingdomDataRepository>().Data;
             Assert.Equal(0, data.HardCurrencyStock);
             Assert.Equal(0, data.UserData.VIP.Points);
             Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"0\"", Screen());
+
+            Tap(Shop + "/DailyBonusTabButton");
+            screen = Screen();
+            Assert.Contains(DailyBonusCards + "/DailyBonusShopElement(Clone)/frontText: text \"shop.dailybonus.card\"", screen);
+            Assert.Contains(DailyBonusCards + "/DailyBonusShopElement(Clone)[2]/frontText: text \"shop.dailybonus.bigcard\"", screen);
+
+            // The shop notification offers the starter pack.
+            Tap(Shop + "/CloseButton");
+            Tap("Canvas/ShopNotification/_toggleButton");
+            _host.Command("wait 1");
+            Assert.Contains("PromoNotificationContent(Clone)/_shopElement/frontText: text \"shop.starterpack\"", Screen());
         }
 
         [Fact]
