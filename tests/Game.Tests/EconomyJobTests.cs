@@ -227,7 +227,8 @@ namespace Game.Tests
             Tap("GrasSettingTown1/Built");
             Wait(3);
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
-            AssertShows("Canvas/TownHeader/_moneyText: text \"100\"");
+            // The start money and the welcome step's 50.
+            AssertShows("Canvas/TownHeader/_moneyText: text \"150\"");
 
             // Back goes through what is still open (the back actions), then asks to leave the game.
             for (int i = 0; i < 4 && !Screen().Contains("ExitGamePopupViewModel(Clone)"); i++)
