@@ -260,16 +260,21 @@ namespace Game.Tests
 
         // J19
         [Fact]
-        public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdCoolsDown()
+        public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdsOfADayRunOut()
         {
-            ProducerData producer = BuildFirstProducer();
-            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
-            Wait(2);
+            Tap("FarmTutorial");
+            Wait(1);
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
+            Wait(1);
+            Tap("Canvas/ProducerDetails/Panel/_upgradeWorkerLevelButton");
+            Wait(1);
+            ProducerData producer = Town.Resolve<TownData>().GetProducerDataOfLocation(ProducerType.FarmTutorial);
             double money = producer.ConstantMoneyPerTick;
             Assert.True(money > 0);
 
-            Tap(Find("VideoAdBonusNotification(Clone)/_button"));
+            Tap("Canvas/Notifications/_container/VideoAdBonusNotification(Clone)/_button");
             Wait(2);
+            AssertShows("VideoAdBonusPopup(Clone)/_usesText: text \"3 videos left today\"");
             Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
             Wait(1);
             AssertShows("VideoAdAlertPopup(Clone)/ApplyButton: button interactable");
@@ -280,8 +285,15 @@ namespace Game.Tests
             Assert.True(Base.Resolve<ProductionBonusService>().IsBonusActive);
             Assert.True(Base.Resolve<KingdomDataRepository>().Data.UserData.VideoAdsPermited);
             Assert.Equal(2 * money, producer.ConstantMoneyPerTick, 6);
-            Tap(Find("VideoAdBonusNotification(Clone)/_button"));
-            Wait(2);
+            AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
+
+            // After the pause between ads, the day's other two; then none is left until tomorrow.
+            Wait(30);
+            Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
+            Wait(30);
+            Tap("VideoAdBonusPopup(Clone)/_adButton/Button");
+            Wait(30);
+            AssertShows("VideoAdBonusPopup(Clone)/_usesText: text \"0 videos left today\"");
             AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
 
             Wait(60);
@@ -308,10 +320,22 @@ namespace Game.Tests
                 Tap("LorbeTor(Clone)/btn_Close");
                 Wait(1);
                 Assert.DoesNotContain("LorbeTor(Clone)", Screen());
+
+                // Every language the handler maps has its entry: on a French device, the English text.
+                _host.Command("quit");
+                _host.Command("language French");
+                _host.Command("start");
+                Tap("SideMenu/CharityButton");
+                Wait(1);
+                AssertShows("LorbeTor(Clone)/txt_Question: text \"Watch a short video and we give 1 Coin to a good cause. Will you?\"");
+                Tap("LorbeTor(Clone)/btn_Close");
+                Wait(1);
+                Assert.DoesNotContain("LorbeTor(Clone)", Screen());
             }
             finally
             {
                 Debug.logged -= listener;
+                Application.systemLanguage = SystemLanguage.English;
             }
         }
 

@@ -233,9 +233,11 @@ namespace Game.Tests
             Assert.DoesNotContain("WelcomePopup(Clone)", screen);
             Assert.Contains("SideMenu/ToggleButton: button interactable", screen);
             Assert.Contains("SideMenu/AchievementButton: button interactable", screen);
-            // Its display time over, the tapped notification slides away.
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"100\"", screen);
+            // Its display time over, the tapped notification slides away; the welcome's money has come.
             _host.Command("wait 3");
             Assert.DoesNotContain("TutorialNotification(Clone)", _host.Print());
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"150\"", _host.Print());
             Assert.Contains("SideMenu/WorldMapButton: button interactable", screen);
 
             // Solving it starts the next step at once; that one carries a reward.
@@ -295,8 +297,13 @@ namespace Game.Tests
             const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
             Tap("GrasSettingBoss1/Built");
             _host.Command("wait 1");
+            var exceptions = new System.Collections.Generic.List<string>();
+            Action<LogType, string> listener = (type, message) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Debug.logged += listener;
             Tap("Canvas/Notifications/_container/BossTownRewardNotification(Clone)/_button");
             _host.Command("wait 1");
+            Debug.logged -= listener;
+            Assert.Empty(exceptions);
             string screen = _host.Print();
             Assert.Contains(Entries + "BossTownDefaultRewardEntry(Clone)/_button", screen);
             Assert.Contains(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button", screen);
@@ -313,6 +320,9 @@ namespace Game.Tests
             Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.True(boss.NextSettingUnlocked);
             Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Tap("BossTownRewardsPopup(Clone)/CloseButton");
+            _host.Command("wait 1");
+            Assert.DoesNotContain("BossTownRewardsPopup(Clone)", _host.Print());
             // Nothing left to claim: the notification slides away.
             _host.Command("wait 2");
             Assert.DoesNotContain("BossTownRewardNotification(Clone)", _host.Print());
