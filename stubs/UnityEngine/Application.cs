@@ -154,7 +154,7 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; }
 
-        /// <summary>Seconds of frames run so far (the engine's own clock, not the wall clock).</summary>
+        /// <summary>Seconds of frames run so far, paused ones too (the engine's own clock, not the wall clock).</summary>
         public static float realtimeSinceStartup { get; private set; }
 
         public static int frameCount { get; private set; }
@@ -175,6 +175,12 @@ namespace UnityEngine
             unscaledTime += dt;
             realtimeSinceStartup += dt;
             time += deltaTime;
+        }
+
+        /// <summary>A frame's time while the app is in the background: only the real-time clock runs on.</summary>
+        internal static void PassInBackground(float dt)
+        {
+            realtimeSinceStartup += dt;
         }
 
         internal static void ResetAll()

@@ -36,12 +36,18 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- host API
 
-        /// <summary>One frame: advance Time, pending scene loads, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame, destroy queue.</summary>
+        /// <summary>One frame (while paused only realtimeSinceStartup advances): advance Time, pending scene loads, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame, destroy queue.</summary>
         public static void Frame(float deltaTime)
         {
             if (_inFrame)
             {
                 throw new InvalidOperationException("Engine.Frame called from inside a frame.");
+            }
+            if (IsPaused)
+            {
+                // In the background only the clock runs: no Update, coroutine, tick or scene load.
+                Time.PassInBackground(deltaTime < 0f ? 0f : deltaTime);
+                return;
             }
             _inFrame = true;
             try
@@ -111,10 +117,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>OnApplicationQuit to every active behaviour; sets QuitRequested; saves PlayerPrefs.</summary>
+        /// <summary>OnApplicationQuit to every active behaviour; sets QuitRequested and ends a pause (the frames that follow run); saves PlayerPrefs.</summary>
         public static void Quit()
         {
             QuitRequested = true;
+            IsPaused = false;
             Broadcast(m => m.OnApplicationQuit, null, false);
             PlayerPrefs.Save();
         }
@@ -434,7 +441,8 @@ namespace UnityEngine
             {
                 return;
             }
-            if (!c._awoken)
+            bool awoke = !c._awoken;
+            if (awoke)
             {
                 c._awoken = true;
                 Call(c, Messages(c.GetType()).Awake, null);
@@ -444,6 +452,11 @@ namespace UnityEngine
             {
                 b._enableCalled = true;
                 Call(b, Messages(b.GetType()).OnEnable, null);
+            }
+            // As in Unity, a behaviour that starts hears OnApplicationPause(false) after its Awake and OnEnable.
+            if (awoke && c is MonoBehaviour && !IsPaused && !c._destroyed && c._gameObject.activeInHierarchy)
+            {
+                Call(c, Messages(c.GetType()).OnApplicationPause, new object[] { false });
             }
         }
 

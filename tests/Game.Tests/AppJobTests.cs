@@ -354,16 +354,16 @@ namespace Game.Tests
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
         }
 
-        // J51: coming back from pause counts a game start; diamonds spent are tracked by id.
+        // J51: each start and each return from pause counts a game start; diamonds spent are tracked by id.
         [Fact]
         public void GameStartsAreCountedAndDiamondsSpentAreTracked()
         {
             StartGame();
             KingdomData kingdom = Main().Resolve<KingdomDataRepository>().Data;
-            int starts = kingdom.UserData.GameStarts.Count;
+            Assert.Equal(1, kingdom.UserData.GameStarts.Count);
             _host.Command("pause");
             _host.Command("resume");
-            Assert.Equal(starts + 1, kingdom.UserData.GameStarts.Count);
+            Assert.Equal(2, kingdom.UserData.GameStarts.Count);
 
             Main().Resolve<HardCurrencyService>().AddHardCurrency(150);
             Tap("Canvas/MaximizeEfficiencyButton");
@@ -373,6 +373,10 @@ namespace Game.Tests
             Assert.Equal(100, diamondsSpent.GetStat<int>("unlock_multi_build").Value);
             Assert.Equal(100, diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value);
             Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", _host.Print());
+
+            _host.Command("quit");
+            _host.Command("start");
+            Assert.Equal(3, Main().Resolve<KingdomDataRepository>().Data.UserData.GameStarts.Count);
         }
 
         // J51 rule: without enough diamonds nothing is spent or tracked.

@@ -207,7 +207,9 @@ namespace Game.Tests
             Wait(2);
 
             Assert.Equal("paused", _host.Command("pause"));
+            double money = town.GetCurrency(SoftCurrency.Money);
             Wait(30);
+            Assert.Equal(money, town.GetCurrency(SoftCurrency.Money));
             Assert.Equal("resumed", _host.Command("resume"));
             Wait(2);
 
@@ -220,7 +222,7 @@ namespace Game.Tests
             Wait(2);
             AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + Math.Floor(2 * earned) + "\"");
             Assert.DoesNotContain("VideoAdAlertPopup(Clone)", Screen());
-            double money = town.GetCurrency(SoftCurrency.Money);
+            money = town.GetCurrency(SoftCurrency.Money);
             Tap("OfflineTimePopupViewModel(Clone)/_collectButton");
             Wait(2);
 
