@@ -59,7 +59,7 @@ namespace Host
 
         public StandInServer Server { get; private set; }
 
-        /// <summary>Server, settings, assets and scenes; then scene 0 runs until the first town or region is shown (at most maxSeconds of game time).</summary>
+        /// <summary>Server, settings, assets and scenes; then scene 0 runs until the first town or region or a status view of the boot is shown (at most maxSeconds of game time).</summary>
         public void Start(float maxSeconds = 60f)
         {
             if (Server != null)
@@ -89,7 +89,7 @@ namespace Host
             Frames(2f, null, true);
         }
 
-        /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region shows.</summary>
+        /// <summary>The game's start as the player opens the app: prefabs, scenes, scene 0, then frames until a town or region or a status view of the boot shows.</summary>
         private void Open(float maxSeconds)
         {
             // A new process: no module of the game's SDK is registered yet.
@@ -98,8 +98,14 @@ namespace Host
             SceneFiles.RegisterPrefabs(Path.Combine(_assetsFolder, "Prefabs"));
             SceneFiles.RegisterScenes(Path.Combine(_assetsFolder, "Scenes"));
             SceneManager.LoadScene(0);
-            Frames(maxSeconds, () => IsLoaded("TownView") || IsLoaded("RegionView"), true);
+            Frames(maxSeconds, () => IsLoaded("TownView") || IsLoaded("RegionView") || ShowsStatus<StatusView>(), true);
             Frames(1f, null);
+        }
+
+        /// <summary>True while the boot shows a status view of the type other than the loading one (upgrade, try again, no connection): a start may end there.</summary>
+        public bool ShowsStatus<T>() where T : StatusView
+        {
+            return IsLoaded("Boot") && UnityEngine.Object.FindObjectsOfType<T>().Any(v => !(v is LoadingConfigView));
         }
 
         /// <summary>The names of the loaded scenes.</summary>
@@ -142,6 +148,10 @@ namespace Host
                     if (target == null)
                     {
                         return "no object at " + argument;
+                    }
+                    if (!UiHost.Shown(target))
+                    {
+                        return "nothing to tap at " + argument;
                     }
                     if (target.GetComponentInParent<IPointerClickHandler>() == null)
                     {

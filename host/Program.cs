@@ -1,6 +1,7 @@
 // Host (Unity's part): the command line: mono Host.exe [--data DIR] [--commands FILE] [--server PORT] | --serve PORT.
 using System;
 using System.IO;
+using UnityEngine;
 
 namespace Host
 {
@@ -50,7 +51,8 @@ namespace Host
                 Console.WriteLine("host: data folder " + Path.GetFullPath(data) + (serverPort > 0 ? ", server stand-in on port " + serverPort : ", own server stand-in"));
                 host.Start();
                 Console.WriteLine("host: scenes " + host.Scenes());
-                if (host.Scenes() == "Boot")
+                // A new server of its own knows no account: a stored one failing to sign in tries again.
+                if (serverPort == 0 && host.ShowsStatus<TryAgainView>() && PlayerPrefs.HasKey(ElleLin.Backend.BackendUserService.USER_ID_PLAYERPREF_KEY))
                 {
                     Console.WriteLine("host: no town yet; a data folder of an earlier run holds an account that only that run's server knew: use a new --data folder, or --serve/--server");
                 }

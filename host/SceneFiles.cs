@@ -20,7 +20,7 @@ namespace Host
     /// ZenjectBinding for the object's components of those types ("bindInterfaces": as themselves and their interfaces); a Context with no "_monoInstallers"
     /// value runs the installers on its own object. A serialized field of an engine or UI component type
     /// (Text, Image, Button, AnimatedButton ...: any component the container does not inject) or GameObject that is left empty gets a child named after the field
-    /// with that component: blank art, empty text. A UnityEvent's listeners set in the inspector are
+    /// with that component: blank art, empty text (an empty Animator field is an Animator on the component's own object). A UnityEvent's listeners set in the inspector are
     /// {"m_PersistentCalls": [{"target": {"$ref": ...}, "methodName": "Name"}]}.
     /// </summary>
     public static class SceneFiles
@@ -175,6 +175,12 @@ namespace Host
                     }
                     if (!Fillable(f.FieldType) || !ReferenceEquals(f.GetValue(component), null) && !(f.GetValue(component) as UnityEngine.Object == null))
                     {
+                        continue;
+                    }
+                    if (f.FieldType == typeof(Animator))
+                    {
+                        // The view's own Animator: what it shows and hides is the component's object.
+                        f.SetValue(component, component.GetComponent<Animator>() ?? component.gameObject.AddComponent<Animator>());
                         continue;
                     }
                     var child = new GameObject(f.Name);

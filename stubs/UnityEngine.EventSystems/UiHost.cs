@@ -34,7 +34,7 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public static bool Click(GameObject go)
         {
-            if (go == null || !shown(go))
+            if (go == null || !Shown(go))
             {
                 return false;
             }
@@ -113,9 +113,10 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// Active, and under no disabled Canvas: a disabled Canvas draws nothing under it.
+        /// Active, and under no disabled Canvas and no Animator that hid its object: neither draws
+        /// anything under it.
         /// </summary>
-        private static bool shown(GameObject go)
+        public static bool Shown(GameObject go)
         {
             if (!go.activeInHierarchy)
             {
@@ -123,13 +124,19 @@ namespace UnityEngine.EventSystems
             }
             for (Transform t = go.transform; t != null; t = t.parent)
             {
-                Canvas canvas = t.GetComponent<Canvas>();
-                if (canvas != null && !canvas.enabled)
+                if (hides(t.gameObject))
                 {
                     return false;
                 }
             }
             return true;
+        }
+
+        private static bool hides(GameObject go)
+        {
+            Canvas canvas = go.GetComponent<Canvas>();
+            Animator animator = go.GetComponent<Animator>();
+            return canvas != null && !canvas.enabled || animator != null && animator.Hidden;
         }
 
         private static void describe(GameObject go, string path, StringBuilder text)
@@ -138,8 +145,7 @@ namespace UnityEngine.EventSystems
             {
                 return;
             }
-            Canvas canvas = go.GetComponent<Canvas>();
-            if (canvas != null && !canvas.enabled)
+            if (hides(go))
             {
                 return;
             }

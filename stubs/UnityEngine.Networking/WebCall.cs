@@ -19,6 +19,7 @@ namespace UnityEngine.Networking
     /// <summary>
     /// One request. Run sends it on the calling thread; Start sends it on a background thread.
     /// Redirects are followed here (through the host map again), so none can leave the machine.
+    /// While Application.internetReachability is NotReachable every request fails with a network error.
     /// </summary>
     internal sealed class WebCall
     {
@@ -61,6 +62,9 @@ namespace UnityEngine.Networking
             Uri uri;
             if (!Uri.TryCreate(Url, UriKind.Absolute, out uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
                 return Fail("Malformed URL");
+            // A device without network reaches no server.
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+                return Fail("Cannot resolve destination host");
 
             string method = Method;
             byte[] body = Body;

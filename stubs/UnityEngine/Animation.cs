@@ -53,6 +53,12 @@ namespace UnityEngine
             return _triggers.Contains(name);
         }
 
+        /// True once Show was set false: the hide animation leaves the object out of sight (stand-in only, for the host's screen).
+        public bool Hidden
+        {
+            get { bool v; return _bools.TryGetValue("Show", out v) && !v; }
+        }
+
         public void SetBool(string name, bool value) { _bools[name] = value; }
         public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
         public void SetFloat(string name, float value) { _floats[name] = value; }

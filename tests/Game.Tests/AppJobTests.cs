@@ -394,7 +394,8 @@ namespace Game.Tests
         }
 
         // J52: without a connection the no-connection view shows, and goes when it comes back; a
-        // game clock that ran ahead of the device clock (the clock set back) shows the warning.
+        // game clock that ran ahead of the device clock (the clock set back) shows the warning; a
+        // start without a connection stays in the boot on the cached config (J01).
         [Fact]
         public void NoConnectionViewFollowsTheNetworkAndAClockSetBackShowsTheWarning()
         {
@@ -413,6 +414,13 @@ namespace Game.Tests
             _host.Command("start");
 
             Assert.Contains("StatusCanvas/CheatDetector/Warning/Text: text \"Clock set back\"", _host.Print());
+
+            // Started offline: the cached config, then the no-connection view of the boot.
+            _host.Command("network off");
+            _host.Command("quit");
+            Assert.Equal("started; scenes Boot", _host.Command("start"));
+            Assert.True(UnityEngine.Object.FindObjectOfType<ConfigLoader>().IsConfigLoaded);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("Canvas/NoConnectionView").activeInHierarchy);
         }
 
         /// <summary>Opens the app and closes the news window the start shows.</summary>
@@ -483,6 +491,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             _host.Quit();
             _host.Stop();
             foreach (string folder in new[] { _dataPath, _assetsPath })

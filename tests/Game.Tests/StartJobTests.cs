@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using ElleLin;
 using Host;
 using Newtonsoft.Json.Linq;
@@ -103,12 +102,8 @@ namespace Game.Tests
             _host.Start();
             _host.Command("quit");
             _host.Server.Stop();
-            Engine.Reset();
 
-            // The start as "start" does it, for 3 s of the boot instead of 60.
-            typeof(GameHost).GetMethod("Open", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_host, new object[] { 3f });
-
-            Assert.Equal("Boot", _host.Scenes());
+            Assert.Equal("started; scenes Boot", _host.Command("start"));
             Assert.True(UnityEngine.Object.FindObjectOfType<ConfigLoader>().IsConfigLoaded);
             Assert.True(UnityEngine.EventSystems.UiHost.Find("Canvas/TryAgainView").activeInHierarchy);
             _host.Server.Start();
@@ -139,7 +134,7 @@ namespace Game.Tests
             Assert.NotNull(kingdom.TradeNetwork.GetRoad("GrasSettingTown1", "GrasSettingTown2"));
             Assert.Equal("GrasSettingTown1", SceneContainer("TownView").Resolve<TownData>().LocationID);
 
-            foreach (string path in new[] { "Canvas/Notifications/_container/TutorialNotification(Clone)/_button", "WelcomePopup(Clone)/_backgroundButton", "BuildChurchPopup(Clone)/_backgroundButton", "PromoPopup(Clone)/closeButton", "SideMenu/WorldMapButton" })
+            foreach (string path in new[] { "Canvas/Notifications/_container/TutorialNotification(Clone)/_button", "WelcomePopup(Clone)/_backgroundButton", "RatingPopup(Clone)/_laterButton", "BuildChurchPopup(Clone)/_backgroundButton", "PromoPopup(Clone)/closeButton", "SideMenu/WorldMapButton" })
             {
                 Assert.Equal("tapped " + path, _host.Command("tap " + path));
                 _host.Frames(1f, null);
