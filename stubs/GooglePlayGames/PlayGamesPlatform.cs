@@ -10,7 +10,7 @@ namespace GooglePlayGames
 {
     /// <summary>
     /// Signs in a local player; progress goes into Social.ReportedProgress and increments into
-    /// IncrementedSteps while signed in; saved games are files (see LocalSavedGameClient).
+    /// IncrementedSteps (and the progress) while signed in; saved games are files (see LocalSavedGameClient).
     /// </summary>
     public class PlayGamesPlatform : ISocialPlatform
     {
@@ -79,6 +79,11 @@ namespace GooglePlayGames
                 int before;
                 IncrementedSteps.TryGetValue(achievementID, out before);
                 IncrementedSteps[achievementID] = before + steps;
+                // The game's achievements count 100 steps: the platform's progress in percent.
+                double progress;
+                Social.ReportedProgress.TryGetValue(achievementID, out progress);
+                Social.ReportedProgress[achievementID] = Math.Min(100, progress + steps);
+                Debug.Log("PlayGames: " + achievementID + " incremented by " + steps + " steps");
             }
             if (callback != null)
                 callback(reported);

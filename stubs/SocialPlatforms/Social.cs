@@ -1,4 +1,4 @@
-// Social stand-in (UnityEngine.SocialPlatforms, UnityEngine.Social): a local platform whose sign-in always succeeds; reported progress kept in memory.
+// Social stand-in (UnityEngine.SocialPlatforms, UnityEngine.Social): a local platform whose sign-in always succeeds; its achievements (achievements.txt) and their progress kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,7 +84,9 @@ namespace UnityEngine.SocialPlatforms
 
     /// <summary>
     /// The platform Social uses until another is made active: sign-in succeeds with a local player,
-    /// progress goes into Social.ReportedProgress (only while signed in), the achievements UI is only logged.
+    /// progress goes into Social.ReportedProgress (only while signed in, and logged), the achievements
+    /// load as the platform knows them (Social.KnownAchievements at their progress), the achievements
+    /// UI is only logged.
     /// </summary>
     public class LocalSocialPlatform : ISocialPlatform
     {
@@ -105,7 +107,10 @@ namespace UnityEngine.SocialPlatforms
         {
             bool reported = _user.authenticated && !string.IsNullOrEmpty(achievementID);
             if (reported)
+            {
                 Social.ReportedProgress[achievementID] = progress;
+                Debug.Log("Social: progress of " + achievementID + " reported: " + progress + " %");
+            }
             if (callback != null)
                 callback(reported);
         }
@@ -125,7 +130,12 @@ namespace UnityEngine.SocialPlatforms
                 callback(new IAchievement[0]);
                 return;
             }
-            callback(Social.ReportedProgress.Select(p => (IAchievement)new LocalAchievement { id = p.Key, percentCompleted = p.Value }).ToArray());
+            callback(Social.KnownAchievements.Select(id =>
+            {
+                double progress;
+                Social.ReportedProgress.TryGetValue(id, out progress);
+                return (IAchievement)new LocalAchievement { id = id, percentCompleted = progress };
+            }).ToArray());
         }
 
         public void ShowAchievementsUI()
@@ -145,9 +155,24 @@ namespace UnityEngine
     public static class Social
     {
         static ISocialPlatform _active;
+        static string[] _known;
 
-        /// <summary>Progress reported per achievement id, for tests to read (and clear).</summary>
+        /// <summary>The platform's progress per achievement id (none: 0 %), for tests to read (and clear).</summary>
         public static readonly Dictionary<string, double> ReportedProgress = new Dictionary<string, double>();
+
+        /// <summary>The ids of the platform's achievements: the game's, one a line in stubs/SocialPlatforms/achievements.txt.</summary>
+        public static string[] KnownAchievements
+        {
+            get
+            {
+                if (_known == null)
+                {
+                    using (var reader = new System.IO.StreamReader(typeof(Social).Assembly.GetManifestResourceStream("SocialPlatforms.achievements.txt")))
+                        _known = reader.ReadToEnd().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                }
+                return _known;
+            }
+        }
 
         /// <summary>The active platform; setting null goes back to a fresh local one.</summary>
         public static ISocialPlatform Active

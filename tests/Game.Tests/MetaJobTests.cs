@@ -428,13 +428,9 @@ namespace Game.Tests
         [Fact]
         public void PlatformAchievementsGetTheProgressOnceSignedInShowTheirScreenAndSignOut()
         {
-            // The platform knows the game's achievements, at 0 % (the first tier of "build towns" here).
+            // The platform knows the game's achievements, none reached yet.
             Social.ReportedProgress.Clear();
             GooglePlayGames.PlayGamesPlatform.IncrementedSteps.Clear();
-            foreach (string tier in new[] { "1", "2", "3" })
-            {
-                Social.ReportedProgress["YOUR_ACHIEVEMENT_ID_BUILDTOWNS_" + tier] = 0;
-            }
             _host.Start();
             Tap("SideMenu/AchievementButton");
             SocialUser user = Main().Resolve<SocialUser>();
