@@ -25,14 +25,14 @@ namespace ServerStandIn
         }
 
         private readonly Accounts _accounts;
-        private readonly StandInServer _server;
         private readonly List<ChatInfo> _registry = new List<ChatInfo>();
         private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
 
         public Chat(Accounts accounts, StandInServer server)
         {
             _accounts = accounts;
-            _server = server;
+            // The chat rooms of this server register themselves, as a chat server does on its start.
+            _registry.Add(new ChatInfo { locales = new[] { "default" }, uri = "http://127.0.0.1", workload = 0f, port = server.Port });
         }
 
         public bool HandleRegistry(Exchange x)
@@ -45,9 +45,10 @@ namespace ServerStandIn
                     return true;
                 case "GET /chatInfo":
                     if (_accounts.Authenticate(x) == null) return true;
-                    // The chat rooms are on this server itself.
-                    var self = new ChatInfo { locales = new[] { "default" }, uri = "http://127.0.0.1", workload = _sessions.Count / 100f, port = _server.Port };
-                    x.Json(new { success = true, chatInfo = self });
+                    // The registered chat server with the least workload.
+                    var least = _registry.OrderBy(c => c.workload).FirstOrDefault();
+                    if (least == null) x.Fail("No chat server registered", 404);
+                    else x.Json(new { success = true, chatInfo = least });
                     return true;
                 case "POST /chatInfo":
                 case "DELETE /chatInfo":
@@ -66,9 +67,10 @@ namespace ServerStandIn
                         x.Fail("uri is required", 400);
                         return true;
                     }
-                    int removed = _registry.RemoveAll(c => c.uri == info.uri && c.port == info.port);
                     if (x.Method == "DELETE")
                     {
+                        // Each registration is an entry of its own: the ones equal to the info sent go.
+                        int removed = _registry.RemoveAll(c => c.uri == info.uri && c.port == info.port && c.workload == info.workload && (c.locales ?? new string[0]).SequenceEqual(info.locales ?? new string[0]));
                         x.Json(new { success = true, deleted = removed });
                         return true;
                     }

@@ -65,8 +65,8 @@ namespace ServerStandIn
         public void Start()
         {
             if (_listener != null) return;
-            if (_accounts == null) MakeServices();
             if (Port == 0) Port = FreePort();
+            if (_accounts == null) MakeServices();
             _listener = new HttpListener();
             _listener.Prefixes.Add(BaseUrl + "/");
             _listener.Start();

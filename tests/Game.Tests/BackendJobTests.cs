@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using BackendService;
 using Host;
@@ -99,6 +100,11 @@ namespace Game.Tests
             Tap("Canvas/MatchManagement/SaveMatchInfo", "MatchManagement", "success:True challenger:" + userId);
             Tap("Canvas/MatchManagement/GetMatchInfos", "MatchManagement", "success:True matches:1");
 
+            // Three registrations, two for de_de; the chat goes to the least busy server, this one.
+            Assert.StartsWith("tapped", _host.Command("tap Canvas/Chat/Populate"));
+            RunUntil(() => Regex.Matches(_host.Print(), "True locale:").Count == 3);
+            Tap("Canvas/Chat/GetLocales", "Chat", "success:True\\n locale:de_de");
+            Assert.Equal(2, Regex.Matches(_host.Print(), "n locale:de_de").Count);
             Tap("Canvas/Chat/Connect", "Chat", "1 user im chat");
             _host.Command("type Canvas/Chat/Message hello kingdom");
             Tap("Canvas/Chat/Send", "Chat", ": hello kingdom");
