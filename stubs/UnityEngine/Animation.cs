@@ -1,5 +1,7 @@
-// Engine stand-in (UnityEngine): Animator keeping its parameters and the states played; AnimationClip, RuntimeAnimatorController, StateMachineBehaviour.
+// Engine stand-in (UnityEngine): Animator keeping its parameters and the states played, sending their animation events; AnimationClip, RuntimeAnimatorController, StateMachineBehaviour.
+using System;
 using System.Collections.Generic;
+using PlatformStandIn;
 
 namespace UnityEngine
 {
@@ -30,9 +32,24 @@ namespace UnityEngine
         }
     }
 
-    /// Plays nothing: parameters are kept (a trigger stays set), Play records the state.
+    /// Plays nothing: parameters are kept (a trigger stays set), Play records the state. A state
+    /// that starts (Play, or SetTrigger with its trigger's name) sends the animation events the
+    /// inspector names for it: after the clip's length of game time, while the Animator is still
+    /// active, its method is called on the object's behaviours.
     public sealed class Animator : Behaviour
     {
+        /// An animation event of a state's clip (stand-in only: what the controller and clip hold in Unity).
+        [Serializable]
+        public class StateEvent
+        {
+            public string state;
+            public float length;
+            public string function;
+        }
+
+        [SerializeField] private StateEvent[] _events = new StateEvent[0];
+        private int _plays;
+
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
         private readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
@@ -65,11 +82,40 @@ namespace UnityEngine
         public float GetFloat(string name) { float v; return _floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { _ints[name] = value; }
         public int GetInteger(string name) { int v; return _ints.TryGetValue(name, out v) ? v : 0; }
-        public void SetTrigger(string name) { _triggers.Add(name); }
+        public void SetTrigger(string name) { _triggers.Add(name); Begin(name); }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
             _played.Add(stateName);
+            Begin(stateName);
+        }
+
+        private void Begin(string state)
+        {
+            int play = ++_plays;
+            foreach (StateEvent e in _events)
+            {
+                if (e.state != state)
+                {
+                    continue;
+                }
+                float due = Time.time + e.length;
+                string function = e.function;
+                // A state started again, or an Animator turned off, sends no event of the earlier start.
+                FrameRunner.EveryFrame(() =>
+                {
+                    if (this == null || play != _plays || !isActiveAndEnabled)
+                    {
+                        return false;
+                    }
+                    if (Time.time < due)
+                    {
+                        return true;
+                    }
+                    Engine.SendAnimationEvent(gameObject, function);
+                    return false;
+                }, () => { });
+            }
         }
     }
 }

@@ -786,6 +786,25 @@ namespace UnityEngine
             return Call(mb, mi, mi.GetParameters().Length == 0 ? null : new[] { value });
         }
 
+        /// <summary>An animation event: the method called on each behaviour of the object that has it; with none, Unity's error.</summary>
+        internal static void SendAnimationEvent(GameObject go, string methodName)
+        {
+            bool received = false;
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo mi = FindNamed(mb.GetType(), methodName, null);
+                if (mi != null)
+                {
+                    received = true;
+                    Call(mb, mi, mi.GetParameters().Length == 0 ? null : new object[] { null });
+                }
+            }
+            if (!received)
+            {
+                Debug.LogError("AnimationEvent '" + methodName + "' on animation has no receiver!");
+            }
+        }
+
         private static MonoBehaviour[] SortedBehaviours()
         {
             if (_behavioursUnsorted)

@@ -95,12 +95,15 @@ namespace Game.Tests
             Tap(Details + "_upgradeWorkerLevelButton");
             TownData town = Town();
 
-            Wait(22);
+            // The first tick; its text shows until its animation ends, then goes back to the pool.
+            _host.Frames(30f, () => Screen().Contains("TickOutputViewModel(Clone)"));
 
             Assert.Equal(80.5, town.GetCurrency(SoftCurrency.Money), 3);
             Assert.Equal(5.25, town.GetCurrency(SoftCurrency.Glory), 3);
             AssertShows("Canvas/TownHeader/_moneyText: text \"80.5\"");
             AssertShows("FarmTutorial/_tickDisplayCanvas/TickOutputViewModel(Clone)/_moneyText: text \"10.5\"");
+            Wait(1.2f);
+            Assert.DoesNotContain("TickOutputViewModel(Clone)", Screen());
         }
 
         [Fact]
