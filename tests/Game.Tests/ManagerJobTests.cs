@@ -452,8 +452,8 @@ namespace Game.Tests
             double earned = town.OfflineTimeEarnings.Money;
             double money = town.GetCurrency(SoftCurrency.Money);
             Tap("OfflineTimePopupViewModel(Clone)/_closeButton");
-            Wait(2);
             Assert.Equal(money + earned, town.GetCurrency(SoftCurrency.Money), 6);
+            Wait(2);
             Assert.DoesNotContain("OfflineTimePopupViewModel(Clone)", Screen());
         }
 
