@@ -255,6 +255,9 @@ namespace Game.Tests
             Wait(3);
             TownData second = Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2");
             Kingdom().TownBuildCurrencyAmount += 10 - Kingdom().TownBuildCurrencyAmount;
+            // Only the token of the town's state shows: the unbuilt town is not entered.
+            Assert.DoesNotContain("GrasSettingTown2/Built", Screen());
+            Assert.StartsWith("nothing to tap", _host.Command("tap GrasSettingTown2/Built"));
 
             Tap("GrasSettingTown2/Reachable");
             Wait(1);
