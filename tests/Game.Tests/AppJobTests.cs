@@ -355,16 +355,16 @@ namespace Game.Tests
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
         }
 
-        // J51: coming back from pause counts a game start; diamonds spent are tracked by id.
+        // J51: each start and each return from pause counts a game start; diamonds spent are tracked by id.
         [Fact]
         public void GameStartsAreCountedAndDiamondsSpentAreTracked()
         {
             StartGame();
             KingdomData kingdom = Main().Resolve<KingdomDataRepository>().Data;
-            int starts = kingdom.UserData.GameStarts.Count;
+            Assert.Equal(1, kingdom.UserData.GameStarts.Count);
             _host.Command("pause");
             _host.Command("resume");
-            Assert.Equal(starts + 1, kingdom.UserData.GameStarts.Count);
+            Assert.Equal(2, kingdom.UserData.GameStarts.Count);
 
             // The first daily bonus day gives 5 diamonds; they buy the second day early.
             var errors = new List<string>();
@@ -383,6 +383,10 @@ namespace Game.Tests
             Assert.Equal(5, diamondsSpent.GetStat<int>(Tracking.STAT_TOTAL).Value);
             Assert.DoesNotContain(errors, e => e.StartsWith("No TrackingID"));
             Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"0\"", _host.Print());
+
+            _host.Command("quit");
+            _host.Command("start");
+            Assert.Equal(3, Main().Resolve<KingdomDataRepository>().Data.UserData.GameStarts.Count);
         }
 
         // J51 rule: without enough diamonds nothing is spent or tracked.
@@ -400,7 +404,8 @@ namespace Game.Tests
         }
 
         // J52: without a connection the no-connection view shows, and goes when it comes back; the
-        // game's clock goes on across each restart within one run, so no clock-set-back warning shows.
+        // game's clock goes on across each restart within one run, so no clock-set-back warning
+        // shows; a start without a connection stays in the boot on the cached config (J01).
         [Fact]
         public void NoConnectionViewFollowsTheNetworkAndARestartAfterAWaitShowsNoClockWarning()
         {
@@ -421,6 +426,13 @@ namespace Game.Tests
                 _host.Command("start");
                 Assert.DoesNotContain("CheatDetector", _host.Print());
             }
+
+            // Started offline: the cached config, then the no-connection view of the boot.
+            _host.Command("network off");
+            _host.Command("quit");
+            Assert.Equal("started; scenes Boot", _host.Command("start"));
+            Assert.True(UnityEngine.Object.FindObjectOfType<ConfigLoader>().IsConfigLoaded);
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("Canvas/NoConnectionView").activeInHierarchy);
         }
 
         /// <summary>Opens the app and closes the news window the start shows.</summary>
@@ -491,6 +503,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             _host.Quit();
             _host.Stop();
             foreach (string folder in new[] { _dataPath, _assetsPath })
