@@ -169,7 +169,8 @@ namespace Host
                 }
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (!f.IsPublic && !Attribute.IsDefined(f, typeof(SerializeField))) || Attribute.IsDefined(f, typeof(NonSerializedAttribute)))
+                    // A field hidden from the inspector is set by no scene: Unity leaves it None.
+                    if (f.IsInitOnly || (!f.IsPublic && !Attribute.IsDefined(f, typeof(SerializeField))) || Attribute.IsDefined(f, typeof(NonSerializedAttribute)) || Attribute.IsDefined(f, typeof(HideInInspector)))
                     {
                         continue;
                     }
