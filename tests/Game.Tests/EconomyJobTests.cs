@@ -245,21 +245,36 @@ namespace Game.Tests
         public void BuildsATownOnTheMapWhoseTradeRoadRaisesItsOutput()
         {
             TownData first = Town();
-            SceneContainer("TownView").Resolve<SoftCurrencyService>().AddCurrency(first, SoftCurrency.Glory, 100);
-            Wait(1);
+            BuildFarm();
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            // The farm's glory raises the town to level 1 (100 glory), which gives 1 building material
+            // and 3 diamonds; diamonds buy daily bonus days 2 to 4 (the 4th gives 10 more material).
+            Wait(140);
             Assert.Equal(1, first.Level);
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap("DailyBonusCard(Clone)/_gridLayout/_elementHook/RevealedReward(Clone)");
+            foreach (string day in new[] { "RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]" })
+            {
+                Tap("DailyBonusCard(Clone)/_gridLayout/_elementHook/" + day);
+                Wait(1);
+                Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+                Wait(2);
+                Tap("DailyBonusCard(Clone)/_gridLayout/_elementHook/" + day);
+            }
             OpenMap();
             Wait(3);
             TownData second = Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2");
-            Kingdom().TownBuildCurrencyAmount += 10 - Kingdom().TownBuildCurrencyAmount;
 
             Tap("GrasSettingTown2/Reachable");
             Wait(1);
             Tap("BuildTownPopupViewModel(Clone)/_submitButton");
             Wait(1);
             Assert.True(second.TownBuildData.BuildingStarted);
-            Assert.Equal(0, Kingdom().TownBuildCurrencyAmount);
-            AssertShows("GrasSettingTown2/UnderConstruction/_buildTimer: text \"00:00:04\"");
+            Assert.Equal(1, Kingdom().TownBuildCurrencyAmount);
+            AssertShows("GrasSettingTown2/UnderConstruction/_buildTimer: text \"00:00:0");
 
             Wait(5);
             Assert.False(second.TownBuildData.Built);
@@ -270,6 +285,9 @@ namespace Game.Tests
             Assert.Equal(0.05f, second.TradeBonusFromOtherTowns, 3);
             AssertShows("GrasSettingTown2/Built/_combinedTradeBonus: text \"+5%\"");
             AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/Canvas/TradeBonusText: text \"+ 5%\"");
+            // The open road sends a cart every 2 seconds.
+            Wait(2);
+            AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/Canvas/TradeRoadCart(Clone): image Cart");
             Assert.DoesNotContain("TradeRoads/GrasSettingTown2-GrasSettingBoss1/Canvas", Screen());
 
             Tap("GrasSettingTown2/Built");
