@@ -186,6 +186,18 @@ namespace Game.Tests
             Assert.True(Town().GetCurrency(SoftCurrency.Money) >= 48);
             Tap(Details + "_upgradeOutputLevelButton");
             Assert.Equal(4, Farm().OutputLevel);
+
+            // A tap on a building outside the open offer closes it (the trigger button's image is read).
+            Tap(Details + "_upgradeOutputLevelButton");
+            AssertShows(content + ": button");
+            var log = new System.Collections.Generic.List<LogType>();
+            Action<LogType, string> listener = (type, message) => log.Add(type);
+            Debug.logged += listener;
+            Tap("MillTutorial");
+            Wait(1);
+            Debug.logged -= listener;
+            Assert.DoesNotContain(LogType.Exception, log);
+            Assert.DoesNotContain(content, Screen());
         }
 
         [Fact]
