@@ -142,6 +142,16 @@ namespace Game.Tests
             Assert.True(town.OfflineTimeEarnings.Money > 0, "earnings " + town.OfflineTimeEarnings.Money);
             Assert.True(town.OfflineTimeEarnings.Glory > 0);
             Assert.Equal(money, town.GetCurrency(SoftCurrency.Money));
+
+            // Entering the town offers its earnings.
+            double earnings = town.OfflineTimeEarnings.Money;
+            Tap("GrasSettingTown1/Built");
+            Wait(3);
+            AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + earnings + "\"");
+            Tap("OfflineTimePopupViewModel(Clone)/_collectButton");
+            Wait(1);
+            Assert.True(Town().GetCurrency(SoftCurrency.Money) >= money + earnings);
+            Assert.True(Town().OfflineTimeEarnings.IsEmpty);
         }
 
         [Fact]
