@@ -93,19 +93,26 @@ namespace Game.Tests
             Assert.DoesNotContain(Panel + "/claimButton", screen);
             Assert.False(Badge("SideMenu/AchievementButton/Notification"));
 
-            // Money earned in a town counts towards "earn money" (100 for its first level).
-            TownData town = Scene("TownView").Resolve<TownData>();
-            Main().Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Money, 150);
+            // Taps on the producer panel's tap button count towards "busy hands" (5 for its first
+            // level); the checker reads the count on a tap's message, before that tap is counted.
+            Tap("FarmTutorial");
+            _host.Command("wait 1");
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
+            _host.Command("wait 1");
+            for (int i = 0; i < 6; i++)
+            {
+                Tap("Canvas/ProducerDetails/Panel/_tapButton");
+            }
             _host.Command("wait 1");
             Assert.True(Badge("SideMenu/AchievementButton/Notification"));
-            Assert.Contains(Panel + "[2]/claimButton: button interactable", _host.Print());
-            Tap(Panel + "[2]/claimButton");
+            Assert.Contains(Panel + "[3]/nameText: text \"Busy hands\"", _host.Print());
+            Tap(Panel + "[3]/claimButton");
             Assert.Contains("_hardCurrencyText: text \"10\"", _host.Print());
 
             _host.Command("quit");
             _host.Command("start");
             Achievements achievements = Main().Resolve<Achievements>();
-            Assert.Equal(100, achievements.ProgressOf(Achievements.ACHIEVEMENT_EARNED_MONEY));
+            Assert.Equal(5, achievements.ProgressOf(Achievements.ACHIEVEMENT_TAPS_ON_TAP_BUTTON));
             Assert.False(achievements.HasClaimableAchievements);
             Assert.Equal(2, achievements.AmountCompleted);
         }
