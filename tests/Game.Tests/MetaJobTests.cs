@@ -32,6 +32,9 @@ namespace Game.Tests
         public void DailyBonusCardClaimsOneRewardADayAndTheNextEarlyForDiamonds()
         {
             _host.Start();
+            // The badges of the daily bonus button and the menu button show the claimable day.
+            Assert.True(Badge("SideMenu/DailyLoginButton/Notification"));
+            Assert.True(Badge("SideMenu/ToggleButton/Notification"));
 
             Tap("SideMenu/DailyLoginButton");
             Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
@@ -41,6 +44,8 @@ namespace Game.Tests
             string screen = _host.Print();
             Assert.Contains("_hardCurrencyText: text \"5\"", screen);
             Assert.Contains(Card + "RevealedReward(Clone): button not interactable", screen);
+            _host.Command("wait 1");
+            Assert.False(Badge("SideMenu/DailyLoginButton/Notification"));
 
             // The second day is due tomorrow: its tap offers it for diamonds.
             Tap(Card + "RevealedReward(Clone)[2]");
