@@ -100,12 +100,14 @@ namespace Game.Tests
             Assert.DoesNotContain("RatingPopup", _host.Print());
         }
 
-        // J44: the restart button reloads the game through the Restart scene; the town is kept.
+        // J44: the restart button reloads the game through the Restart scene; the town is kept, and
+        // the coupon module lives on (a valid code still grants its diamonds).
         [Fact]
         public void RestartButtonReloadsTheGameAndKeepsTheState()
         {
             StartGame();
-            Town().Resolve<SoftCurrencyService>().AddCurrency(Town().Resolve<TownData>(), SoftCurrency.Money, 23);
+            Tap("FarmTutorial");
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
             OpenSettings();
             SceneContext oldMain = MainContext();
 
@@ -114,7 +116,12 @@ namespace Game.Tests
 
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
             Assert.True(oldMain == null);
-            Assert.Contains("Canvas/TownHeader/_moneyText: text \"123\"", _host.Print());
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"70\"", _host.Print());
+            Tap("SideMenu/CouponButton");
+            _host.Command("type CouponWindow(Clone)/InputField KING-DOM0-GOLD");
+            Tap("CouponWindow(Clone)/SendButton");
+            _host.Command("wait 2");
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", _host.Print());
         }
 
         // J45: with cheats on in the settings, keys and side-menu buttons change the currencies.
