@@ -156,24 +156,29 @@ namespace Game.Tests
             Assert.DoesNotContain("CheatPanel", screen);
         }
 
-        // J46: sound off in the settings is kept after the app is closed and opened again.
+        // J46: sound and music off in the settings stop the music and are kept after the app is
+        // closed and opened again.
         [Fact]
         public void SoundSettingIsKeptAfterARestart()
         {
             StartGame();
+            Assert.True(Music().isPlaying);
             OpenSettings();
             Assert.Contains(Settings + "/Sound/SoundOff: button", _host.Print());
 
             Tap(Settings + "/Sound/SoundOff");
+            Tap(Settings + "/Music/MusicOff");
             Assert.Contains(Settings + "/Sound/SoundOn: button", _host.Print());
             Assert.False(Main().Resolve<KingdomDataRepository>().Data.UserData.SoundSettings.Sound);
+            Assert.False(Music().isPlaying);
             _host.Command("quit");
             _host.Command("start");
             OpenSettings();
 
             string screen = _host.Print();
             Assert.Contains(Settings + "/Sound/SoundOn: button", screen);
-            Assert.Contains(Settings + "/Music/MusicOff: button", screen);
+            Assert.Contains(Settings + "/Music/MusicOn: button", screen);
+            Assert.False(Music().isPlaying);
         }
 
         // J47: Escape with nothing open asks to exit; Escape on that question quits.
@@ -467,6 +472,12 @@ namespace Game.Tests
                 Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
                 File.Copy(file, target, true);
             }
+        }
+
+        /// <summary>The music's source, which the sound service plays and stops.</summary>
+        private static AudioSource Music()
+        {
+            return UnityEngine.EventSystems.UiHost.Find("SoundService/Music").GetComponent<AudioSource>();
         }
 
         private static SceneContext MainContext()
