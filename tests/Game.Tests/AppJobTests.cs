@@ -196,12 +196,20 @@ namespace Game.Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // J47 rules: the newest back action goes first (the open side menu closes, no exit
-        // question); cancel closes the exit question and the default back action is restored.
+        // J47 rules: the newest back action goes first (an open side-menu screen or the open side
+        // menu closes, no exit question); cancel closes the exit question and the default back
+        // action is restored.
         [Fact]
         public void EscapeClosesTheSideMenuFirstAndCancelKeepsTheGame()
         {
             StartGame();
+            Tap("SideMenu/BluePrintButton");
+            Assert.Contains("SideMenu/Screens/ViewBluePrintsScreen(Clone)", _host.Print());
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+            Assert.DoesNotContain("ViewBluePrintsScreen", _host.Print());
+            Assert.DoesNotContain("ExitGamePopupViewModel", _host.Print());
+
             _host.Command("tap SideMenu/ToggleButton");
             Assert.True(Main().Resolve<KingdomDataRepository>().Data.SideMenuOpen);
             _host.Command("key Escape");
