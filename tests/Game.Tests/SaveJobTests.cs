@@ -39,15 +39,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseSendsTheGameToTheServer()
+        public void TheStartAndAPauseSendTheGameToTheServer()
         {
             Open("device");
-            Town().Resolve<SoftCurrencyService>().AddCurrency(Town().Resolve<TownData>(), SoftCurrency.Money, 23);
+            RunUntil(() => MoneyOnServer() == 100, "no save on the start");
+            _host.Command("tap FarmTutorial");
+            _host.Command("wait 1");
+            _host.Command("tap Canvas/BuildProducer/Panel/_buildButton");
 
             _host.Command("pause");
             _host.Command("resume");
 
-            RunUntil(() => MoneyOnServer() == 123);
+            RunUntil(() => MoneyOnServer() == 70);
         }
 
         [Fact]
