@@ -77,13 +77,13 @@ namespace Game.Tests
             Open("device");
             ConfigService config = Main().Resolve<ConfigService>();
             var messages = Main().Resolve<CalraNex.MessagingService>();
-            int saves = IncrementOnServer();
+            // The start saves the game (SaveOnLoad); a save restarts the interval.
+            int saves = NextSave(0);
+            _host.Command("wait 1");
 
-            // Right after the start the timer stands at the minimum: a listed step saves at once.
+            // Within the minimum time a listed step and a reward are dropped, and an unlisted step
+            // never saves.
             messages.Broadcast(TutorialEvents.TutorialStepFinished.ToString(), new TutorialData(config.TutorialIdsAfterWhichToSave[0]));
-            saves = NextSave(saves);
-
-            // Within the minimum time a reward is dropped, and an unlisted step never saves.
             Main().Resolve<RewardService>().ClaimReward(new RewardConfig());
             messages.Broadcast(TutorialEvents.TutorialStepFinished.ToString(), new TutorialData("NotAListedStep"));
             _host.Command("wait 2");
@@ -94,6 +94,9 @@ namespace Game.Tests
             _host.Command("wait 1");
             Assert.Equal(saves, IncrementOnServer());
             Main().Resolve<RewardService>().ClaimReward(new RewardConfig());
+            saves = NextSave(saves);
+            _host.Command("wait " + config.MinTimeBetweenSaves);
+            messages.Broadcast(TutorialEvents.TutorialStepFinished.ToString(), new TutorialData(config.TutorialIdsAfterWhichToSave[0]));
             saves = NextSave(saves);
 
             // The timer saves on its own once the maximum time has passed.
