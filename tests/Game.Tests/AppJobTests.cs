@@ -101,12 +101,14 @@ namespace Game.Tests
             Assert.DoesNotContain("RatingPopup", _host.Print());
         }
 
-        // J44: the restart button reloads the game through the Restart scene; the town is kept.
+        // J44: the restart button reloads the game through the Restart scene; the town is kept, and
+        // the coupon module lives on (a valid code still grants its diamonds).
         [Fact]
         public void RestartButtonReloadsTheGameAndKeepsTheState()
         {
             StartGame();
-            Town().Resolve<SoftCurrencyService>().AddCurrency(Town().Resolve<TownData>(), SoftCurrency.Money, 23);
+            Tap("FarmTutorial");
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
             OpenSettings();
             SceneContext oldMain = MainContext();
 
@@ -115,7 +117,12 @@ namespace Game.Tests
 
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
             Assert.True(oldMain == null);
-            Assert.Contains("Canvas/TownHeader/_moneyText: text \"123\"", _host.Print());
+            Assert.Contains("Canvas/TownHeader/_moneyText: text \"70\"", _host.Print());
+            Tap("SideMenu/CouponButton");
+            _host.Command("type CouponWindow(Clone)/InputField KING-DOM0-GOLD");
+            Tap("CouponWindow(Clone)/SendButton");
+            _host.Command("wait 2");
+            Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", _host.Print());
         }
 
         // J45: with cheats on in the settings, keys and side-menu buttons change the currencies.
@@ -150,24 +157,29 @@ namespace Game.Tests
             Assert.DoesNotContain("CheatPanel", screen);
         }
 
-        // J46: sound off in the settings is kept after the app is closed and opened again.
+        // J46: sound and music off in the settings stop the music and are kept after the app is
+        // closed and opened again.
         [Fact]
         public void SoundSettingIsKeptAfterARestart()
         {
             StartGame();
+            Assert.True(Music().isPlaying);
             OpenSettings();
             Assert.Contains(Settings + "/Sound/SoundOff: button", _host.Print());
 
             Tap(Settings + "/Sound/SoundOff");
+            Tap(Settings + "/Music/MusicOff");
             Assert.Contains(Settings + "/Sound/SoundOn: button", _host.Print());
             Assert.False(Main().Resolve<KingdomDataRepository>().Data.UserData.SoundSettings.Sound);
+            Assert.False(Music().isPlaying);
             _host.Command("quit");
             _host.Command("start");
             OpenSettings();
 
             string screen = _host.Print();
             Assert.Contains(Settings + "/Sound/SoundOn: button", screen);
-            Assert.Contains(Settings + "/Music/MusicOff: button", screen);
+            Assert.Contains(Settings + "/Music/MusicOn: button", screen);
+            Assert.False(Music().isPlaying);
         }
 
         // J47: Escape with nothing open asks to exit; Escape on that question quits.
@@ -185,12 +197,20 @@ namespace Game.Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // J47 rules: the newest back action goes first (the open side menu closes, no exit
-        // question); cancel closes the exit question and the default back action is restored.
+        // J47 rules: the newest back action goes first (an open side-menu screen or the open side
+        // menu closes, no exit question); cancel closes the exit question and the default back
+        // action is restored.
         [Fact]
         public void EscapeClosesTheSideMenuFirstAndCancelKeepsTheGame()
         {
             StartGame();
+            Tap("SideMenu/BluePrintButton");
+            Assert.Contains("SideMenu/Screens/ViewBluePrintsScreen(Clone)", _host.Print());
+            _host.Command("key Escape");
+            _host.Command("wait 1");
+            Assert.DoesNotContain("ViewBluePrintsScreen", _host.Print());
+            Assert.DoesNotContain("ExitGamePopupViewModel", _host.Print());
+
             _host.Command("tap SideMenu/ToggleButton");
             Assert.True(Main().Resolve<KingdomDataRepository>().Data.SideMenuOpen);
             _host.Command("key Escape");
@@ -484,6 +504,12 @@ namespace Game.Tests
                 Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
                 File.Copy(file, target, true);
             }
+        }
+
+        /// <summary>The music's source, which the sound service plays and stops.</summary>
+        private static AudioSource Music()
+        {
+            return UnityEngine.EventSystems.UiHost.Find("SoundService/Music").GetComponent<AudioSource>();
         }
 
         private static SceneContext MainContext()

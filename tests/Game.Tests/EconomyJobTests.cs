@@ -146,6 +146,16 @@ namespace Game.Tests
             Assert.True(town.OfflineTimeEarnings.Money > 0, "earnings " + town.OfflineTimeEarnings.Money);
             Assert.True(town.OfflineTimeEarnings.Glory > 0);
             Assert.Equal(money, town.GetCurrency(SoftCurrency.Money));
+
+            // Entering the town offers its earnings.
+            double earnings = town.OfflineTimeEarnings.Money;
+            Tap("GrasSettingTown1/Built");
+            Wait(3);
+            AssertShows("OfflineTimePopupViewModel(Clone)/_moneyAmountText: text \"" + earnings + "\"");
+            Tap("OfflineTimePopupViewModel(Clone)/_collectButton");
+            Wait(1);
+            Assert.True(Town().GetCurrency(SoftCurrency.Money) >= money + earnings);
+            Assert.True(Town().OfflineTimeEarnings.IsEmpty);
         }
 
         [Fact]
@@ -190,6 +200,18 @@ namespace Game.Tests
             Assert.True(Town().GetCurrency(SoftCurrency.Money) >= 48);
             Tap(Details + "_upgradeOutputLevelButton");
             Assert.Equal(4, Farm().OutputLevel);
+
+            // A tap on a building outside the open offer closes it (the trigger button's image is read).
+            Tap(Details + "_upgradeOutputLevelButton");
+            AssertShows(content + ": button");
+            var log = new System.Collections.Generic.List<LogType>();
+            Action<LogType, string> listener = (type, message) => log.Add(type);
+            Debug.logged += listener;
+            Tap("MillTutorial");
+            Wait(1);
+            Debug.logged -= listener;
+            Assert.DoesNotContain(LogType.Exception, log);
+            Assert.DoesNotContain(content, Screen());
         }
 
         [Fact]
@@ -250,13 +272,28 @@ namespace Game.Tests
         public void BuildsATownOnTheMapWhoseTradeRoadRaisesItsOutput()
         {
             TownData first = Town();
-            SceneContainer("TownView").Resolve<SoftCurrencyService>().AddCurrency(first, SoftCurrency.Glory, 100);
-            Wait(1);
+            BuildFarm();
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            // The farm's glory raises the town to level 1 (100 glory), which gives 1 building material
+            // and 3 diamonds; diamonds buy daily bonus days 2 to 4 (the 4th gives 10 more material).
+            Wait(140);
             Assert.Equal(1, first.Level);
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap("DailyBonusCard(Clone)/_gridLayout/_elementHook/RevealedReward(Clone)");
+            foreach (string day in new[] { "RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]" })
+            {
+                Tap("DailyBonusCard(Clone)/_gridLayout/_elementHook/" + day);
+                Wait(1);
+                Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+                Wait(2);
+                Tap("DailyBonusCard(Clone)/_gridLayout/_elementHook/" + day);
+            }
             OpenMap();
             Wait(3);
             TownData second = Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2");
-            Kingdom().TownBuildCurrencyAmount += 10 - Kingdom().TownBuildCurrencyAmount;
             // Only the token of the town's state shows: the unbuilt town is not entered.
             Assert.DoesNotContain("GrasSettingTown2/Built", Screen());
             Assert.StartsWith("nothing to tap", _host.Command("tap GrasSettingTown2/Built"));
@@ -266,8 +303,8 @@ namespace Game.Tests
             Tap("BuildTownPopupViewModel(Clone)/_submitButton");
             Wait(1);
             Assert.True(second.TownBuildData.BuildingStarted);
-            Assert.Equal(0, Kingdom().TownBuildCurrencyAmount);
-            AssertShows("GrasSettingTown2/UnderConstruction/_buildTimer: text \"00:00:04\"");
+            Assert.Equal(1, Kingdom().TownBuildCurrencyAmount);
+            AssertShows("GrasSettingTown2/UnderConstruction/_buildTimer: text \"00:00:0");
 
             Wait(5);
             Assert.False(second.TownBuildData.Built);
@@ -278,6 +315,9 @@ namespace Game.Tests
             Assert.Equal(0.05f, second.TradeBonusFromOtherTowns, 3);
             AssertShows("GrasSettingTown2/Built/_combinedTradeBonus: text \"+5%\"");
             AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/Canvas/TradeBonusText: text \"+ 5%\"");
+            // The open road sends a cart every 2 seconds.
+            Wait(2);
+            AssertShows("TradeRoads/GrasSettingTown1-GrasSettingTown2/Canvas/TradeRoadCart(Clone): image Cart");
             Assert.DoesNotContain("TradeRoads/GrasSettingTown2-GrasSettingBoss1/Canvas", Screen());
 
             Tap("GrasSettingTown2/Built");

@@ -32,6 +32,9 @@ namespace Game.Tests
         public void DailyBonusCardClaimsOneRewardADayAndTheNextEarlyForDiamonds()
         {
             _host.Start();
+            // The badges of the daily bonus button and the menu button show the claimable day.
+            Assert.True(Badge("SideMenu/DailyLoginButton/Notification"));
+            Assert.True(Badge("SideMenu/ToggleButton/Notification"));
 
             Tap("SideMenu/DailyLoginButton");
             Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
@@ -41,6 +44,8 @@ namespace Game.Tests
             string screen = _host.Print();
             Assert.Contains("_hardCurrencyText: text \"5\"", screen);
             Assert.Contains(Card + "RevealedReward(Clone): button not interactable", screen);
+            _host.Command("wait 1");
+            Assert.False(Badge("SideMenu/DailyLoginButton/Notification"));
 
             // The second day is due tomorrow: its tap offers it for diamonds.
             Tap(Card + "RevealedReward(Clone)[2]");
@@ -93,19 +98,26 @@ namespace Game.Tests
             Assert.DoesNotContain(Panel + "/claimButton", screen);
             Assert.False(Badge("SideMenu/AchievementButton/Notification"));
 
-            // Money earned in a town counts towards "earn money" (100 for its first level).
-            TownData town = Scene("TownView").Resolve<TownData>();
-            Main().Resolve<SoftCurrencyService>().AddCurrency(town, SoftCurrency.Money, 150);
+            // Taps on the producer panel's tap button count towards "busy hands" (5 for its first
+            // level); the checker reads the count on a tap's message, before that tap is counted.
+            Tap("FarmTutorial");
+            _host.Command("wait 1");
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
+            _host.Command("wait 1");
+            for (int i = 0; i < 6; i++)
+            {
+                Tap("Canvas/ProducerDetails/Panel/_tapButton");
+            }
             _host.Command("wait 1");
             Assert.True(Badge("SideMenu/AchievementButton/Notification"));
-            Assert.Contains(Panel + "[2]/claimButton: button interactable", _host.Print());
-            Tap(Panel + "[2]/claimButton");
+            Assert.Contains(Panel + "[3]/nameText: text \"Busy hands\"", _host.Print());
+            Tap(Panel + "[3]/claimButton");
             Assert.Contains("_hardCurrencyText: text \"10\"", _host.Print());
 
             _host.Command("quit");
             _host.Command("start");
             Achievements achievements = Main().Resolve<Achievements>();
-            Assert.Equal(100, achievements.ProgressOf(Achievements.ACHIEVEMENT_EARNED_MONEY));
+            Assert.Equal(5, achievements.ProgressOf(Achievements.ACHIEVEMENT_TAPS_ON_TAP_BUTTON));
             Assert.False(achievements.HasClaimableAchievements);
             Assert.Equal(2, achievements.AmountCompleted);
         }
