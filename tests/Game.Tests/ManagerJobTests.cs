@@ -298,7 +298,8 @@ namespace Game.Tests
             AssertShows("VideoAdBonusPopup(Clone)/_usesText: text \"0 videos left today\"");
             AssertShows("VideoAdBonusPopup(Clone)/_adButton/Button: button not interactable");
 
-            Wait(60);
+            // Three ads of 60 s each: the bonus ends 180 s after the first; then the output falls back.
+            Wait(100);
             Assert.False(Base.Resolve<ProductionBonusService>().IsBonusActive);
             Assert.Equal(money, producer.ConstantMoneyPerTick, 6);
         }
