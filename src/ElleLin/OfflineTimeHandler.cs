@@ -27,12 +27,16 @@ namespace ElleLin
             calculateOfflineResources();
         }
 
+        bool paused;
+
         void OnApplicationPause(bool pause)
         {
-            if(!pause)
+            // Only a resume after a pause: the start's OnApplicationPause(false) follows OnEnable.
+            if(!pause && paused)
             {
                 calculateOfflineResources();
             }
+            paused = pause;
         }
 
         /// <summary>

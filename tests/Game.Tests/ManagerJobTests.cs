@@ -486,6 +486,23 @@ namespace Game.Tests
             Assert.DoesNotContain("OfflineTimePopupViewModel(Clone)", Screen());
         }
 
+        // J17: a start pays the time away once, though OnEnable and the start's OnApplicationPause(false) both come.
+        [Fact]
+        public void AStartPaysTheTimeAwayOnce()
+        {
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
+            Wait(2);
+            _host.Command("quit");
+            var away = System.Diagnostics.Stopwatch.StartNew();
+            System.Threading.Thread.Sleep(20000);
+            _host.Command("start");
+
+            double seconds = Town.Resolve<TownData>().OfflineTimeEarnings.Seconds;
+            Assert.InRange(seconds, 10, away.Elapsed.TotalSeconds);
+            AssertShows("OfflineTimePopupViewModel(Clone)/_collectButton: button interactable");
+        }
+
         [Fact]
         public void AClosedActionEventComesBackAnAdDoublesItsDurationAndItEndsAfterIt()
         {
