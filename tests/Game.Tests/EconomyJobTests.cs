@@ -379,15 +379,14 @@ namespace Game.Tests
         public void ATownLevelsUpAndItsBonusIsBoughtWithDiamondsOrForfeitedAfterOneWarning()
         {
             TownData town = Town();
-            SoftCurrencyService currencies = SceneContainer("TownView").Resolve<SoftCurrencyService>();
-            currencies.AddCurrency(town, SoftCurrency.Glory, 99);
-            Wait(1);
-            Assert.Equal(0, town.Level);
-            currencies.AddCurrency(town, SoftCurrency.Glory, 1);
-            Wait(1);
-            Assert.Equal(1, town.Level);
+            BuildFarm();
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            Tap(Details + "_upgradeWorkerLevelButton");
+            // The farm's glory (100 for level 1) gives the level, its 200 money and 3 diamonds.
+            WaitForLevel(town, 1, 150);
             AssertShows("Canvas/TownHeader/_levelNumberText: text \"1\"");
-            Assert.Equal(300, town.GetCurrency(SoftCurrency.Money));
+            AssertShows("Canvas/TownHeader/_moneyText: text \"480\"");
 
             Tap(LevelUpNotification);
             Wait(1);
@@ -399,21 +398,26 @@ namespace Game.Tests
             Tap("LevelUpPopupViewModel(Clone)/_closeButton");
             Wait(1);
             Assert.DoesNotContain("LevelUpPopupViewModel(Clone)", Screen());
-            Assert.Equal(300, town.GetCurrency(SoftCurrency.Money));
+            AssertShows("Canvas/TownHeader/_moneyText: text \"480\"");
 
-            currencies.AddCurrency(town, SoftCurrency.Glory, 200);
-            Wait(1);
-            Assert.Equal(2, town.Level);
-            Assert.Equal(800, town.GetCurrency(SoftCurrency.Money));
-            double diamonds = Kingdom().HardCurrencyStock;
+            // The level's money goes to upgrades, which bring level 2 (110 glory more) sooner.
+            Tap(Details + "_upgradeWorkerLevelButton");
+            for (int i = 0; i < 5; i++)
+            {
+                Tap(Details + "_upgradeOutputLevelButton");
+            }
+            AssertShows("Canvas/TownHeader/_moneyText: text \"220\"");
+            WaitForLevel(town, 2, 90);
+            AssertShows("Canvas/TownHeader/_moneyText: text \"944\"");
+            Assert.Equal(6, Kingdom().HardCurrencyStock);
             Tap(LevelUpNotification);
             Wait(1);
             AssertShows("LevelUpPopupViewModel(Clone)/_moneyAmountText: text \"+500\"");
             Tap("LevelUpPopupViewModel(Clone)/_diamondCostsButton");
             Wait(1);
 
-            Assert.Equal(1300, town.GetCurrency(SoftCurrency.Money));
-            Assert.Equal(diamonds - 1, Kingdom().HardCurrencyStock);
+            Assert.Equal(1444, town.GetCurrency(SoftCurrency.Money));
+            Assert.Equal(5, Kingdom().HardCurrencyStock);
             Assert.Equal(2, town.LevelUpBonusData.LevelOfLastBonus);
             Wait(2);
             Assert.DoesNotContain("LevelUpNotification", Screen());
@@ -432,6 +436,12 @@ namespace Game.Tests
             Tap("PromoPopup(Clone)/closeButton");
             Wait(1);
             Tap("SideMenu/WorldMapButton");
+        }
+
+        private void WaitForLevel(TownData town, int level, float seconds)
+        {
+            _host.Frames(seconds, () => town.Level == level);
+            Assert.Equal(level, town.Level);
         }
 
         private void BuildFarm()
