@@ -174,17 +174,7 @@ namespace Game.Tests
             DiContainer main = Main();
             // Fragments come with the church step's reward and the daily bonus days 4 to 6.
             SolveTutorial();
-            Tap("SideMenu/DailyLoginButton");
-            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
-            Tap(Card + "RevealedReward(Clone)");
-            foreach (string day in new[] { "RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]", "HiddenReward(Clone)[2]", "RevealedReward(Clone)[4]" })
-            {
-                Tap(Card + day);
-                _host.Command("wait 1");
-                Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
-                _host.Command("wait 2");
-                Tap(Card + day);
-            }
+            ClaimDailyBonusDays("RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]", "HiddenReward(Clone)[2]", "RevealedReward(Clone)[4]");
             Assert.Equal(4, main.Resolve<BluePrintService>().All.Single().FoundParts.Count());
             Assert.Contains("_hardCurrencyText: text \"60\"", _host.Print());
             main.Resolve<HardCurrencyService>().AddHardCurrency(940);
@@ -275,15 +265,24 @@ namespace Game.Tests
         {
             _host.Start();
             SolveTutorial();
-            // Building the second town and the boss town (the economy jobs' path) is left out here.
+            RegionData region = Main().Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion);
+            // Building material: 1 from the first town's level 1 (its farm's glory), 10 from daily
+            // bonus day 4; the second town costs 10, the boss town beside it 1.
+            BuildWithWorkers("FarmTutorial");
+            WaitForLevel(region.GetTownDataOfLocation("GrasSettingTown1"), 1, 150);
+            ClaimDailyBonusDays("RevealedReward(Clone)[2]", "HiddenReward(Clone)", "RevealedReward(Clone)[3]");
+            Tap("SideMenu/WorldMapButton");
+            _host.Command("wait 3");
             foreach (string location in new[] { "GrasSettingTown2", "GrasSettingBoss1" })
             {
-                TownBuildData build = Main().Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation(location).TownBuildData;
-                build.BuildingStarted = true;
-                build.Built = true;
+                Tap(location + "/Reachable");
+                _host.Command("wait 1");
+                Tap("BuildTownPopupViewModel(Clone)/_submitButton");
+                _host.Command("wait 6");
+                Tap(location + "/UnderConstruction/_finishBuildingButton");
+                _host.Command("wait 1");
             }
-            Tap("SideMenu/WorldMapButton");
-            _host.Command("wait 1");
+            Assert.Contains("GrasSettingBoss1/Built/_enterTownButton: button interactable", _host.Print());
             Assert.Contains("BossTown/Timer/_text: text \"00:01:00\"", _host.Print());
 
             // Extra time for diamonds goes to the next session while none runs.
@@ -293,26 +292,25 @@ namespace Game.Tests
             Tap("AddBossTownTimePopup(Clone)/CostsButton");
             _host.Command("wait 1");
             Assert.Equal(180, TimerSeconds());
-            Assert.Equal(10, Main().Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
 
-            // The boss town's first level starts its session: the timer runs down.
-            DiContainer main = Main();
-            TownData town = main.Resolve<KingdomDataRepository>().Data.GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingBoss1");
-            BossTownData boss = main.Resolve<BossTownDataRepository>().Data.GetBossTownData(BossTownType.GrasSettingBoss);
-            LevelTo(town, 1);
-            Assert.True(boss.Active);
-            _host.Command("wait 10");
-            Assert.InRange(TimerSeconds(), 168, 170);
-
-            // In the boss town its notification opens the rewards popup: level rewards, once each
-            // per session; the unlock level opens the next region.
-            const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
+            // The boss town's first level, from its mine's glory, starts its session.
+            TownData town = region.GetTownDataOfLocation("GrasSettingBoss1");
+            BossTownData boss = Main().Resolve<BossTownDataRepository>().Data.GetBossTownData(BossTownType.GrasSettingBoss);
             Tap("GrasSettingBoss1/Built");
-            _host.Command("wait 1");
+            _host.Command("wait 3");
+            Assert.Contains("_hardCurrencyText: text \"13\"", _host.Print());
+            BuildWithWorkers("Mine");
+            WaitForLevel(town, 1, 150);
+            Assert.True(boss.Active);
+
+            // Its notification opens the rewards popup: level rewards, once each per session; the
+            // unlock level opens the next region.
+            const string Entries = "BossTownRewardsPopup(Clone)/Entries/Content/";
+            const string Notification = "Canvas/Notifications/_container/BossTownRewardNotification(Clone)/_button";
             var exceptions = new System.Collections.Generic.List<string>();
             Action<LogType, string> listener = (type, message) => { if (type == LogType.Exception) exceptions.Add(message); };
             Debug.logged += listener;
-            Tap("Canvas/Notifications/_container/BossTownRewardNotification(Clone)/_button");
+            Tap(Notification);
             _host.Command("wait 1");
             Debug.logged -= listener;
             Assert.Empty(exceptions);
@@ -323,28 +321,45 @@ namespace Game.Tests
             Tap(Entries + "BossTownDefaultRewardEntry(Clone)/_button");
             Tap(Entries + "BossTownDefaultRewardEntry(Clone)/_button");
             Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
-            Assert.Contains("_hardCurrencyText: text \"20\"", _host.Print());
+            // 13, the level's 3 and its reward's 10.
+            Assert.Contains("_hardCurrencyText: text \"26\"", _host.Print());
             Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.False(boss.NextSettingUnlocked, "unlocked below its level");
-            LevelTo(town, 2);
+            Tap("BossTownRewardsPopup(Clone)/CloseButton");
             _host.Command("wait 1");
+            Assert.DoesNotContain("BossTownRewardsPopup(Clone)", _host.Print());
+
+            // The level's money goes to the mine's upgrades: level 2 comes within the session.
+            Tap("Mine");
+            _host.Command("wait 1");
+            Tap("Canvas/ProducerDetails/Panel/_upgradeWorkerLevelButton");
+            for (int i = 0; i < 5; i++)
+            {
+                Tap("Canvas/ProducerDetails/Panel/_upgradeOutputLevelButton");
+            }
+            WaitForLevel(town, 2, 120);
+            Tap(Notification);
+            _host.Command("wait 1");
+            // The level-2 reward is extra hours (36 s), given to this running session.
+            DateTime end = boss.TimeOfReset;
             Tap(Entries + "BossTownDefaultRewardEntry(Clone)[2]/_button");
+            Assert.Equal(36, (boss.TimeOfReset - end).TotalSeconds, 3);
             Tap(Entries + "BossTownUnlockRegionRewardEntry(Clone)/_button");
             Assert.True(boss.NextSettingUnlocked);
-            Assert.Equal(20, main.Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
+            Assert.Contains("_hardCurrencyText: text \"29\"", _host.Print());
             Tap("BossTownRewardsPopup(Clone)/CloseButton");
             _host.Command("wait 1");
             Assert.DoesNotContain("BossTownRewardsPopup(Clone)", _host.Print());
             // Nothing left to claim: the notification slides away.
             _host.Command("wait 2");
             Assert.DoesNotContain("BossTownRewardNotification(Clone)", _host.Print());
-            // The level-2 reward is extra hours (36 s), given to this running session.
+            // The map's timer: the session's 180 s and the 36 s, less the minute since level 1.
             Tap("SideMenu/WorldMapButton");
             _host.Command("wait 1");
-            Assert.InRange(TimerSeconds(), 197, 199);
+            Assert.InRange(TimerSeconds(), 155, 157);
 
             // When the timer ends, the kingdom view resets the town; the unlock and best level stay.
-            _host.Command("wait 210");
+            _host.Command("wait 170");
             Assert.False(boss.Active, "still active after its time");
             Assert.Equal(0, boss.CurrentBossTownLevel);
             Assert.Equal(2, boss.HighestLevelReached);
@@ -502,11 +517,41 @@ namespace Game.Tests
             _host.Command("wait 1");
         }
 
-        /// <summary>What a level-up of the town does (TownLevelService): the new level, then the message.</summary>
-        private static void LevelTo(TownData town, int level)
+        /// <summary>Builds the producer and raises its worker level three times.</summary>
+        private void BuildWithWorkers(string building)
         {
-            town.Level = level;
-            Main().Resolve<MessagingService>().Broadcast(TownEvents.TownLevelChanged.ToString(), town);
+            Tap(building);
+            _host.Command("wait 1");
+            Tap("Canvas/BuildProducer/Panel/_buildButton");
+            _host.Command("wait 1");
+            for (int i = 0; i < 3; i++)
+            {
+                Tap("Canvas/ProducerDetails/Panel/_upgradeWorkerLevelButton");
+            }
+        }
+
+        /// <summary>Waits until the town reaches the level, then a second, in which the level's notifications come.</summary>
+        private void WaitForLevel(TownData town, int level, float seconds)
+        {
+            _host.Frames(seconds, () => town.Level == level);
+            Assert.Equal(level, town.Level);
+            _host.Command("wait 1");
+        }
+
+        /// <summary>Claims today's reward of the daily bonus card and buys the given days early.</summary>
+        private void ClaimDailyBonusDays(params string[] days)
+        {
+            Tap("SideMenu/DailyLoginButton");
+            Tap("SideMenu/Screens/ViewDailyBonusCardsScreen(Clone)/_hook/CardElement(Clone)");
+            Tap(Card + "RevealedReward(Clone)");
+            foreach (string day in days)
+            {
+                Tap(Card + day);
+                _host.Command("wait 1");
+                Tap("BuyDailyBonusRewardPopup(Clone)/CostsButton");
+                _host.Command("wait 2");
+                Tap(Card + day);
+            }
         }
 
         private static bool Badge(string path)
