@@ -394,6 +394,10 @@ namespace Game.Tests
             Tap("LevelUpPopupViewModel(Clone)/_closeButton");
             Wait(1);
             AssertShows("OneTimeChancePopup(Clone)/Message/_text: text \"Close again and this level-up bonus is gone for good.\"");
+            // A tap on the warning dismisses it; the second close forfeits the bonus.
+            Tap("OneTimeChancePopup(Clone)");
+            Wait(1);
+            Assert.DoesNotContain("OneTimeChancePopup(Clone)", Screen());
             AssertShows("LevelUpPopupViewModel(Clone)/_closeButton: button interactable");
             Tap("LevelUpPopupViewModel(Clone)/_closeButton");
             Wait(1);
