@@ -486,20 +486,23 @@ namespace Game.Tests
             Assert.DoesNotContain("OfflineTimePopupViewModel(Clone)", Screen());
         }
 
-        // J17: a start pays the time away once, though OnEnable and the start's OnApplicationPause(false) both come.
+        // J17: a start pays the time since the last save that reached the server once, though
+        // OnEnable and the start's OnApplicationPause(false) both come.
         [Fact]
-        public void AStartPaysTheTimeAwayOnce()
+        public void AStartPaysTheTimeSinceTheLastSaveOnce()
         {
             ProducerData producer = BuildFirstProducer();
             Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
-            Wait(2);
+            _host.Command("pause");
+            _host.Command("resume");
+            Wait(30);
+            // The closing save does not reach the server: the start loads the paused one.
+            _host.Command("network off");
             _host.Command("quit");
-            var away = System.Diagnostics.Stopwatch.StartNew();
-            System.Threading.Thread.Sleep(20000);
+            _host.Command("network on");
             _host.Command("start");
 
-            double seconds = Town.Resolve<TownData>().OfflineTimeEarnings.Seconds;
-            Assert.InRange(seconds, 10, away.Elapsed.TotalSeconds);
+            Assert.InRange(Town.Resolve<TownData>().OfflineTimeEarnings.Seconds, 30, 45);
             AssertShows("OfflineTimePopupViewModel(Clone)/_collectButton: button interactable");
         }
 
