@@ -255,6 +255,7 @@ namespace Game.Tests
             Assert.True(events.IsEventActive);
             Assert.Equal(1, Base.Resolve<KingdomDataRepository>().Data.ActionEventsPlayed);
             Assert.DoesNotContain("ActionEventPopupView(Clone)", Screen());
+            Assert.DoesNotContain("ActionEventNotification(Clone)", Screen());
             producer.TapFactor = 1f;
             output.CalculateCurrencyOutput(producer);
             Assert.True(producer.TempMoneyPerTick > tapped, producer.TempMoneyPerTick + " " + tapped);
