@@ -41,9 +41,8 @@ namespace Alvario.Cache
         {
             var www = UnityWebRequestTexture.GetTexture(url, true);
             yield return www.Send();
-            // Only network errors are checked, so an HTTP error response still goes on to texture
-            // decoding.
-            if (www.isNetworkError)
+            // Network and HTTP errors are logged, and nothing is decoded or cached.
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
             }
