@@ -62,6 +62,7 @@ namespace Alvario.Modules.SaveLoad
             { needsToClearAfterLoad = true; }
 
             values.Clear();
+            isDirty = true;
         }
 
         public void UseEncryption(IAdvancedEncryptionModule cryptor)
@@ -185,10 +186,10 @@ namespace Alvario.Modules.SaveLoad
                 foreach (KeyValuePair<string, object> pair in values)
                 {
                     builder.AppendLine(pair.Key);
-                    builder.AppendLine(pair.Value.GetType().ToString());
+                    builder.AppendLine(pair.Value == null ? typeof(string).ToString() : pair.Value.GetType().ToString());
                     // Line breaks are removed from values so every record stays exactly four
                     // lines; a string that holds a newline comes back joined.
-                    builder.AppendLine(pair.Value.ToString().Replace("\n", string.Empty).Replace("\r", string.Empty));
+                    builder.AppendLine(Convert.ToString(pair.Value).Replace("\n", string.Empty).Replace("\r", string.Empty));
                     builder.AppendLine();
                 }
 
@@ -339,31 +340,39 @@ namespace Alvario.Modules.SaveLoad
 
                     if (t == null) Debug.LogError("Unable to find type for '" + key + "'!");
 
-                    switch (Type.GetTypeCode(t))
+                    try
                     {
-                        case TypeCode.Boolean:
-                            Add(key, Boolean.Parse(lines[i + 2]));
-                            break;
-                        case TypeCode.Char:
-                            Add(key, Char.Parse(lines[i + 2]));
-                            break;
-                        case TypeCode.Int16:
-                        case TypeCode.Int32:
-                        case TypeCode.Int64:
-                            Add(key, Int32.Parse(lines[i + 2]));
-                            break;
-                        case TypeCode.Single:
-                            Add(key, Single.Parse(lines[i + 2]));
-                            break;
-                        case TypeCode.Double:
-                            Add(key, Double.Parse(lines[i + 2]));
-                            break;
-                        case TypeCode.String:
-                            Add(key, lines[i + 2]);
-                            break;
-                        default:
-                            Debug.Log("Unexpected TypeCode " + Type.GetTypeCode(t) + " for key = " + key);
-                            break;
+                        switch (Type.GetTypeCode(t))
+                        {
+                            case TypeCode.Boolean:
+                                Add(key, Boolean.Parse(lines[i + 2]));
+                                break;
+                            case TypeCode.Char:
+                                Add(key, Char.Parse(lines[i + 2]));
+                                break;
+                            case TypeCode.Int16:
+                            case TypeCode.Int32:
+                            case TypeCode.Int64:
+                                Add(key, Int32.Parse(lines[i + 2]));
+                                break;
+                            case TypeCode.Single:
+                                Add(key, Single.Parse(lines[i + 2]));
+                                break;
+                            case TypeCode.Double:
+                                Add(key, Double.Parse(lines[i + 2]));
+                                break;
+                            case TypeCode.String:
+                                Add(key, lines[i + 2]);
+                                break;
+                            default:
+                                Debug.Log("Unexpected TypeCode " + Type.GetTypeCode(t) + " for key = " + key);
+                                break;
+                        }
+                    }
+                    catch
+                    {
+                        isLoading = false;
+                        throw;
                     }
                 }
 
