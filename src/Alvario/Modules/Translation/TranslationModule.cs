@@ -72,6 +72,7 @@ namespace Alvario.Modules.Translation
             if (allData.content.ContainsKey(languageCode))
             {
                 currentLanguage = allData.content[languageCode];
+                this.languageCode = languageCode;
             }
         }
 
@@ -86,7 +87,7 @@ namespace Alvario.Modules.Translation
         public string GetTranslation(string key)
         {
             key = key.Trim();
-            if (currentLanguage.TryGetValue(key, out string str))
+            if (currentLanguage != null && currentLanguage.TryGetValue(key, out string str))
             {
                 return str;
             }
@@ -145,7 +146,7 @@ namespace Alvario.Modules.Translation
             else
             {
                 var timeCheck = JsonConvert.DeserializeObject<TimeCheck>(metaData.text);
-                DateTime.TryParse(allData.last_modified.date, out savedModificationTime);
+                DateTime.TryParse(allData.last_modified != null ? allData.last_modified.date : null, out savedModificationTime);
                 var lastModTime = default(DateTime);
                 DateTime.TryParse(timeCheck.last_modified.date, out lastModTime);
 
@@ -183,6 +184,7 @@ namespace Alvario.Modules.Translation
 
             if (translationData.error != null)
             {
+                loadingData = false;
                 yield break;
             }
             else
@@ -208,6 +210,11 @@ namespace Alvario.Modules.Translation
             WWW translationData = new WWW(string.Format("{0}/api/project/get/{1}/{2}/{3}", url, apiKey, version, languageCode));
 
             yield return translationData;
+            if (translationData.error != null)
+            {
+                loadingData = false;
+                yield break;
+            }
             // The old entry is removed first because Dictionary.Add throws on a duplicate key.
             allData.content.Remove(languageCode);
             SingularLanguageUpdate singularLanguageUpdate = JsonConvert.DeserializeObject<SingularLanguageUpdate>(translationData.text);
