@@ -6,7 +6,6 @@ using System.Collections.Generic;
 /// The JsonArray attribute makes the service's version list deserialize directly into this list.
 /// </summary>
 [Serializable]
-[JsonObject(MemberSerialization.OptIn)]
 [JsonArray]
 public class AlvarioVersionInfo : List<AlvarioMetaInfo>
 {
