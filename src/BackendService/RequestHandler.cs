@@ -23,8 +23,8 @@ namespace BackendService
         public ISerializer serializer;
 
         /// <summary>
-        /// Created lazily in Start, so a 401 received before Start has run reaches
-        /// AuthenticationLoop with this still null.
+        /// Created lazily in Start, or by AuthenticationLoop when a 401 arrives before Start
+        /// has run and a serializer is present.
         /// </summary>
         private AuthService _authService;
 
@@ -199,6 +199,16 @@ namespace BackendService
                             userId = _backendUser.UserId,
                             pin = _backendUser.CurrentPin
                         };
+
+                        if (_authService == null && serializer != null)
+                        {
+                            _authService = new AuthService(this, serializer);
+                        }
+                        if (_authService == null)
+                        {
+                            errorCallback(response);
+                            return;
+                        }
 
                         // Login failures go to the caller's original errorCallback and are not
                         // retried.
