@@ -43,23 +43,36 @@ namespace BackendService
         }
 
         /// <summary>
-        /// JSON built by hand: values are not escaped, so a quote in any field breaks the output.
+        /// JSON built by hand: string values are escaped, so a quote in any field stays inside its value.
         /// pin is written as a string, for example "pin":"53211", and an empty pin gives "".
         /// pictureURL and token are always written, as "" when null. Every optional field ends with
         /// a comma, and token always comes last, which keeps the object valid.
         /// </summary>
         public string CreateDataJson()
         {
-            string userAsJSON = "{\"userId\":\"" + userId + "\",\"pin\":\"" + pin + "\",\"socialContext\":\"" + socialContext + "\",\"data\":{\"socialProfileId\":\"" + socialProfileId + "\",\"name\":\"" + userName + "\"," +
-            (firstName != null ? "\"firstName\":\"" + firstName + "\"," : string.Empty) +
-            (lastName != null ? "\"lastName\":\"" + lastName + "\"," : string.Empty) +
-            (email != null ? "\"email\":\"" + email + "\"," : string.Empty) +
-            (profileLink != null ? "\"profileLink\":\"" + profileLink + "\"," : string.Empty) +
-            "\"pictureURL\":\"" + pictureURL + "\"," +
-            (gender != null ? "\"gender\":\"" + gender + "\"," : string.Empty) +
-            (locale != null ? "\"locale\":\"" + locale + "\"," : string.Empty) +
-            "\"token\":\"" + token + "\"}}";
+            string userAsJSON = "{\"userId\":\"" + Esc(userId) + "\",\"pin\":\"" + pin + "\",\"socialContext\":\"" + Esc(socialContext) + "\",\"data\":{\"socialProfileId\":\"" + Esc(socialProfileId) + "\",\"name\":\"" + Esc(userName) + "\"," +
+            (firstName != null ? "\"firstName\":\"" + Esc(firstName) + "\"," : string.Empty) +
+            (lastName != null ? "\"lastName\":\"" + Esc(lastName) + "\"," : string.Empty) +
+            (email != null ? "\"email\":\"" + Esc(email) + "\"," : string.Empty) +
+            (profileLink != null ? "\"profileLink\":\"" + Esc(profileLink) + "\"," : string.Empty) +
+            "\"pictureURL\":\"" + Esc(pictureURL) + "\"," +
+            (gender != null ? "\"gender\":\"" + Esc(gender) + "\"," : string.Empty) +
+            (locale != null ? "\"locale\":\"" + Esc(locale) + "\"," : string.Empty) +
+            "\"token\":\"" + Esc(token) + "\"}}";
             return userAsJSON;
+        }
+
+        private static string Esc(string s)
+        {
+            if (s == null) return string.Empty;
+            var sb = new System.Text.StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else sb.Append(c);
+            }
+            return sb.ToString();
         }
 
 
