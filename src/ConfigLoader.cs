@@ -197,8 +197,8 @@ public class ConfigLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// On a request failure this only logs. The callback and OnError never fire, so loading ends
-    /// without OnLoadFinished.
+    /// On a request failure this logs and finishes loading with the cached config; the callback
+    /// never fires.
     /// </summary>
     private void getMetaInfo(Version version, Action<AlvarioMetaInfo> metaInfo)
     {
@@ -222,6 +222,7 @@ public class ConfigLoader : MonoBehaviour
         }, error =>
         {
             Debug.LogError("Version Error");
+            this.OnError?.Invoke();
         });
     }
 

@@ -96,6 +96,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFirstStartWithTheServerDownShowsTheTryAgainView()
+        {
+            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _host = new GameHost(_dataPath, null, null, port);
+
+            _host.Start(10f);
+
+            Assert.Equal("Boot", _host.Scenes());
+            Assert.True(UnityEngine.EventSystems.UiHost.Find("Canvas/TryAgainView").activeInHierarchy);
+        }
+
+        [Fact]
         public void WithTheServerDownTheNextStartLoadsTheCachedConfigAndTriesAgainUntilTheServerIsBack()
         {
             _host = new GameHost(_dataPath);
