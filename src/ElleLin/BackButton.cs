@@ -38,6 +38,7 @@ namespace ElleLin
                 view.OnShow -= setResumed;
                 view.OnHide -= setPaused;
             }
+            _backActionService?.RemoveBackAction(onBack);
         }
 
         private void setPaused(View v)
