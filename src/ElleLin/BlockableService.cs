@@ -55,14 +55,14 @@ namespace ElleLin
         private void notifiyIBlockable(string blockableID, bool isBlocked)
         {
             // An ID with no registered view just keeps its state.
-            var blockable = _blockData.Blockables.FirstOrDefault(b => b.GetBlockableID() == blockableID);
+            var blockables = _blockData.Blockables
+                .Where(b => !(b is UnityEngine.Object unityObject && unityObject == null) && b.GetBlockableID() == blockableID)
+                .ToList();
 
-            if (blockable == null)
+            foreach (var blockable in blockables)
             {
-                return;
+                blockable.ToggleBlocked(isBlocked);
             }
-
-            blockable.ToggleBlocked(isBlocked);
         }
         /// <summary>
         /// The view is registered before SetBlockable, so it receives its initial state.
