@@ -139,8 +139,8 @@ namespace ElleLin
 			}
 
 			// The camera coroutine only starts when effects apply and the tutorial is new;
-			// otherwise this handle is null when stopped.
-			if (!_targetCameraSettingsSet)
+			// otherwise this handle is null and nothing is done.
+			if (!_targetCameraSettingsSet && _moveCameraRoutine != null)
 			{
 				_asyncProcessor.StopCoroutine(_moveCameraRoutine);
 				doZoom();
