@@ -108,6 +108,7 @@ namespace ElleLin
 			// time reaches zero or less.
 			while (_time > 0f)
 			{
+				setTime((float)_time);
 				updateDiamondCostsButton();
 				_time -= 1f;
 				yield return new WaitForSeconds(1f);
