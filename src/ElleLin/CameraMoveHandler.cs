@@ -271,6 +271,11 @@ namespace ElleLin
             _movingToTarget = true;
             TargetPosition = pos;
             _intendedTargetPos = pos;
+
+            if(_currentTween == null || !_currentTween.IsActive())
+            {
+                _movingToTarget = false;
+            }
         }
 
         public float DefaultTweenSpeed

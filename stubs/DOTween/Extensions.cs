@@ -87,6 +87,12 @@ namespace DG.Tweening
             t.killed = true;
         }
 
+        /// <summary>False once the tween is killed or complete.</summary>
+        public static bool IsActive(this Tween t)
+        {
+            return !t.killed;
+        }
+
         public static T Pause<T>(this T t) where T : Tween
         {
             t.isPlaying = false;
