@@ -78,7 +78,7 @@ namespace ElleLin
             _cameraZoomEnabled = _settings.CameraZoomEnabled;
             _inertinaEnabled = _settings.InertinaEnabled;
 
-            _dragPlane = new Plane(_settings.PositionVector, _settings.DirectionVector1, _settings.DirectionVector2);
+            _dragPlane = new Plane(_settings.PositionVector, _settings.PositionVector + _settings.DirectionVector1, _settings.PositionVector + _settings.DirectionVector2);
         }
 
         public float ZoomDelta
