@@ -92,7 +92,12 @@ namespace ElleLin
         /// </summary>
         public void AddLevelToCurrentTown()
         {
-            // Unlike the other town actions, this one has no check for a missing current town.
+            // Like the other town actions, this one does nothing when no town is loaded.
+            if (_loadedScenesData.CurrentTown == null)
+            {
+                return;
+            }
+
             double currentGlory = _loadedScenesData.CurrentTown.GetCurrency(SoftCurrency.Glory);
             double gloryRequiredForNextLevel = _configService.TownLayoutGloryToLevel(_loadedScenesData.CurrentTown,
                 _loadedScenesData.CurrentTown.Level) - currentGlory;
