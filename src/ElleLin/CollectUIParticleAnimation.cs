@@ -97,10 +97,10 @@ namespace ElleLin
                 DOTween.To(() => _particlePositions[counter], value => setParticlePosition(counter, value), _loaclSpaceEndPosition, _collectEffectMovementTweenDuration).SetEase(Ease.Linear).SetDelay(counter * _delayPerParticle).OnComplete(() => OnTweenComplete(counter));
                 var endValue = _particleSizes[counter] * _finalSizePercantage;
                 DOTween.To(() => _particleSizes[counter], value => setParticleSize(counter, value), endValue, _collectEffectMovementTweenDuration).SetEase(Ease.Linear).SetDelay(counter * _delayPerParticle); //parallel tweening of exisitng tweens;
-                // Each particle's life is extended by its move time plus its stagger delay so it
-                // lives until its tween ends.
-                _particles[counter].startLifetime += _collectEffectMovementTweenDuration + counter * _delayPerParticle;
-                _particles[counter].remainingLifetime += _collectEffectMovementTweenDuration + counter * _delayPerParticle;
+                // Each particle's life is extended by its move time plus the longest stagger delay so
+                // all particles live until the last tween ends.
+                _particles[counter].startLifetime += _collectEffectMovementTweenDuration + (alives - 1) * _delayPerParticle;
+                _particles[counter].remainingLifetime += _collectEffectMovementTweenDuration + (alives - 1) * _delayPerParticle;
             }
             _particleSystem.SetParticles(_particles, alives);
         }
@@ -115,13 +115,20 @@ namespace ElleLin
             }
         }
 
+        /// <summary>
+        /// A particle that has arrived keeps the size 0 that OnTweenComplete gave it.
+        /// </summary>
         private void setParticleSize(int counter, float value)
         {
-            _particleSizes[counter] = value;
+            if (_particlePositions[counter] != _loaclSpaceEndPosition)
+            {
+                _particleSizes[counter] = value;
+            }
         }
 
         /// <summary>
-        /// Ends one particle by zeroing its lifetimes; skipped if the system is already destroyed.
+        /// Hides one particle; the last one to finish ends all particles by zeroing their lifetimes;
+        /// skipped if the system is already destroyed.
         /// </summary>
         private void OnTweenComplete(int counter)
         {
@@ -130,8 +137,16 @@ namespace ElleLin
                 return;
             }
             int numParticlesAlive = _particleSystem.GetParticles(_particles);
-            _particles[counter].remainingLifetime = 0;
-            _particles[counter].startLifetime = 0;
+            _particleSizes[counter] = 0;
+            if (counter != numParticlesAlive - 1)
+            {
+                return;
+            }
+            for (int i = 0; i < numParticlesAlive; i++)
+            {
+                _particles[i].remainingLifetime = 0;
+                _particles[i].startLifetime = 0;
+            }
             _particleSystem.SetParticles(_particles, numParticlesAlive);
         }
 
