@@ -39,6 +39,10 @@ namespace ElleLin
         protected virtual void OnDestroy()
         {
             _dailyBonusDataRepository.Data.PropertyChanged -= onDailyBonusDataChange;
+            foreach (var element in _elements)
+            {
+                element.CardData.PropertyChanged -= onDailyBonusCardDataChange;
+            }
         }
 
         private void onDailyBonusDataChange(object obj, PropertyChangedEventArgs args)
@@ -131,8 +135,8 @@ namespace ElleLin
 
         private void createElement(DailyBonusCardData cardData, int index)
         {
-            // Subscribed here and removed in removeElement; elements still present at OnDestroy
-            // keep this handler on their card data.
+            // Subscribed here and removed in removeElement, or in OnDestroy for elements still
+            // present then.
             cardData.PropertyChanged += onDailyBonusCardDataChange;
             var element = _prefabFactory.Create<DailyBonusMenuCardElement, DailyBonusCardData>(_cardElementPrefab, cardData);
             element.Index = cardData.Expired ? 1000 : index;
