@@ -124,7 +124,7 @@ namespace ElleLin
 			var hidden = _entry.DailyBonusCardData.IndecesOfHiddenRewards.Contains(_entry.Index);
 			// Hidden slots show the reward small; revealed ones play the reveal effect.
 			_rewardAnimator.SetBool("Small", hidden);
-			_revealParticleSystemContainer.gameObject.SetActive(hidden);
+			_revealParticleSystemContainer.gameObject.SetActive(!hidden);
 
 			if (!hidden)
 			{
