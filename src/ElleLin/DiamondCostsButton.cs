@@ -148,11 +148,11 @@ namespace ElleLin
                 // Costs are floored to whole diamonds, so 12.9 becomes 12. An unchanged value
                 // skips the UI refresh, and a cost of zero or less disables the button.
                 double roundedValue = Math.Floor(value);
+                Button.interactable = roundedValue > 0;
                 if (_costs == roundedValue)
                     return;
 
                 _costs = roundedValue;
-                Button.interactable = _costs > 0;
 
                 adjustDiamondCostColor();
                 adjustDiamondCostsText();
