@@ -43,7 +43,7 @@ namespace ElleLin
 
         public bool UsesLeft
         {
-            get { return GetManagerUseData().Uses < _vipService.GetUses(UsageType.Maximize); }
+            get { return GetManagerUseData().Uses < _vipService.GetUses(UsageType.Distribute); }
         }
 
 
