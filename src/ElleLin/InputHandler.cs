@@ -76,9 +76,7 @@ namespace ElleLin {
         public Vector2 SelectionPointerDownPosition {
             get { return _selectionPointerDownPosition; }
             set {
-                if (_selectionPointerDownPosition == value) {
-                    return;
-                }
+                // Every press notifies, also one at the same position as the last.
                 _selectionPointerDownPosition = value;
                 notifyObservers(ObservableOptions.SelectionPointerDownPosition);
             }
@@ -87,9 +85,7 @@ namespace ElleLin {
         protected Vector2 SelectionPointerUpPosition {
             get { return _selectionPointerUpPosition; }
             set {
-                if (_selectionPointerUpPosition == value) {
-                    return;
-                }
+                // Every release notifies, also one at the same position as the last.
                 _selectionPointerUpPosition = value;
                 notifyObservers(ObservableOptions.SelectionPointerUpPosition);
             }
