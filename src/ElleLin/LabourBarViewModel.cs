@@ -264,11 +264,11 @@ namespace ElleLin
             // Speed-based with end value 1 and speed 1, so one loop covers the full bar in one
             // second at time scale 1. The real pace comes from timeScale = labour per second /
             // labour per tick. With 5 per second and 20 per tick that is 0.25, a fill every four
-            // seconds. OnComplete resyncs to the data each time a loop restarts.
+            // seconds. OnStepComplete resyncs to the data each time a loop restarts.
             _barFillTween = DOTween.To(()=>BarFillAmount,(value) => { BarFillAmount = value; }, 1, 1)
                 .SetSpeedBased(true)
                 .SetEase(Ease.Linear)
-                .OnComplete(calculateBarFillAmount)
+                .OnStepComplete(calculateBarFillAmount)
                 .SetLoops(-1, LoopType.Restart);
             _barFillTween.timeScale = calculateSpeed();
         }

@@ -67,6 +67,13 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>Called at the end of each loop, the last one included.</summary>
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onStepComplete = action;
+            return t;
+        }
+
         /// <summary>Turns the target towards the point lookAhead (a fraction of the path) further on.</summary>
         public static PathTweener SetLookAt(this PathTweener t, float lookAhead, Vector3? forwardDirection = null, Vector3? up = null)
         {

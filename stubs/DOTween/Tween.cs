@@ -7,8 +7,8 @@ namespace DG.Tweening
     /// <summary>
     /// Advanced every frame by the DOTween driver. The start value is taken when the tween starts
     /// (after its delay); a speed-based tween then turns its duration (a speed) into the time its
-    /// distance takes. Completing fires OnComplete and kills the tween; a tween that loops forever
-    /// never completes, so it fires OnComplete at the end of each loop instead. A tween whose engine
+    /// distance takes. The end of each loop fires OnStepComplete; completing fires OnComplete and
+    /// kills the tween, so a tween that loops forever never fires OnComplete. A tween whose engine
     /// target is destroyed, or whose setter throws, is killed.
     /// </summary>
     public abstract class Tween
@@ -22,6 +22,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.Unset;
         internal bool speedBased;
         internal TweenCallback onComplete;
+        internal TweenCallback onStepComplete;
         internal object target;
         internal bool isPlaying = true;
         internal bool killed;
@@ -74,7 +75,7 @@ namespace DG.Tweening
             goTo(fullPosition + step, true);
         }
 
-        /// <summary>Jumps to the end, firing OnComplete unless the tween loops forever.</summary>
+        /// <summary>Jumps to the end, firing OnComplete; a tween that loops forever is left as it is.</summary>
         internal void Complete()
         {
             if (!killed && !_complete && loops > 0)
@@ -140,7 +141,8 @@ namespace DG.Tweening
                 isPlaying = false;
                 if (safely(() => Apply(1)))
                 {
-                    fire();
+                    fire(onStepComplete);
+                    fire(onComplete);
                 }
                 killed = true;
                 return;
@@ -148,9 +150,9 @@ namespace DG.Tweening
             bool loopEnded = loopsDone > _completedLoops;
             _completedLoops = loopsDone;
             _position = position;
-            if (safely(() => Apply(duration <= 0 ? 1 : position / duration)) && loopEnded && !finite)
+            if (safely(() => Apply(duration <= 0 ? 1 : position / duration)) && loopEnded)
             {
-                fire();
+                fire(onStepComplete);
             }
         }
 
@@ -169,20 +171,20 @@ namespace DG.Tweening
             }
         }
 
-        private void fire()
+        private void fire(TweenCallback callback)
         {
-            if (onComplete == null || _firing)
+            if (callback == null || _firing)
             {
                 return;
             }
             _firing = true;
             try
             {
-                onComplete();
+                callback();
             }
             catch (Exception e)
             {
-                Debug.LogError("DOTween: OnComplete threw " + e);
+                Debug.LogError("DOTween: a callback threw " + e);
             }
             finally
             {
