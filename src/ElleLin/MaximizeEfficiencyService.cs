@@ -131,10 +131,9 @@ namespace ElleLin
                 possibleUpgradeFound = false;
                 foreach (var precursor in precursorsToProcess)
                 {
-                    // The flag reflects only the last precursor checked, so whether another round
-                    // runs depends on that one.
+                    // Another round runs if any precursor was upgraded in this one.
                     if (CheckPrecursorsMayMatchInputAfterUpgrade(precursor, ref simulationResult))
-                        possibleUpgradeFound = simulateProducerUpgrade(precursor, ref simulationResult);
+                        possibleUpgradeFound |= simulateProducerUpgrade(precursor, ref simulationResult);
                 }
             } while (possibleUpgradeFound);
 
