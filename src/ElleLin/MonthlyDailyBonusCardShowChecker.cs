@@ -23,6 +23,7 @@ namespace ElleLin
 		[SerializeField] private float _showPopupAgainAfterHours = 23;
 
 		private DailyBonusCard _currentCardPopup;
+		private DailyBonusCardData _subscribedCard;
 		private bool _regionLoaded;
 		/// <summary>
 		/// Stays true when there is no unlock condition or it is already fulfilled.
@@ -43,6 +44,7 @@ namespace ElleLin
 		protected virtual void Start()
 		{
 			_dailyBonusDataRepository.Data.PropertyChanged += onDailyBonusDataChange;
+			subscribeCard();
 			// No current town counts as loaded, so the popup can show without waiting for a load
 			// event.
 			_regionLoaded = _kingdomDataRepository.Data.LoadedScenesData.CurrentTown == null;
@@ -55,6 +57,11 @@ namespace ElleLin
 		protected virtual void OnDestroy()
 		{
 			_dailyBonusDataRepository.Data.PropertyChanged -= onDailyBonusDataChange;
+			if (_subscribedCard != null)
+			{
+				_subscribedCard.PropertyChanged -= onDailyBonusCardDataChange;
+				_subscribedCard = null;
+			}
 			_messagingService.RemoveListener(GeneralEvents.KingdomLoaded.ToString(), onRegionLoaded);
 			_messagingService.RemoveListener(GeneralEvents.KingdomUnLoaded.ToString(), onRegionUnloaded);
 
@@ -99,7 +106,29 @@ namespace ElleLin
 			if (args.PropertyName == DailyBonusData.ObservableOptions.MonthlyCardTriggerDate ||
 				args.PropertyName == DailyBonusData.ObservableOptions.MonthlyDailyBonusCard)
 			{
+				subscribeCard();
 				checkPopupShow();
+			}
+		}
+
+		private void subscribeCard()
+		{
+			var card = _dailyBonusDataRepository.Data.MonthlyDailyBonusCard;
+			if (card == _subscribedCard)
+			{
+				return;
+			}
+
+			if (_subscribedCard != null)
+			{
+				_subscribedCard.PropertyChanged -= onDailyBonusCardDataChange;
+			}
+
+			_subscribedCard = card;
+
+			if (_subscribedCard != null)
+			{
+				_subscribedCard.PropertyChanged += onDailyBonusCardDataChange;
 			}
 		}
 
