@@ -140,6 +140,8 @@ namespace ElleLin
         private void OnEnable() {
             // Runs on every enable, so a re-enabled NPC snaps to a start waypoint again and starts
             // a new walk.
+            _queuedPaths.Clear();
+            transform.DOKill();
             StartCoroutine(waitForInit());
         }
 
@@ -195,7 +197,7 @@ namespace ElleLin
             }
 
             //but before let us take the first path from the Waypoint
-            _lastPath = _queuedPaths.Dequeue();
+            _lastPath = _queuedPaths.Count > 0 ? _queuedPaths.Dequeue() : null;
 
             // A null path ends walking: no tween or coroutine is started, so only the next enable
             // restarts the NPC.

@@ -47,6 +47,21 @@ namespace DG.Tweening
             return tween;
         }
 
+        /// <summary>Kills the live tweens of a target; returns how many.</summary>
+        internal static int Kill(object target, bool complete)
+        {
+            int count = 0;
+            foreach (Tween tween in _tweens.ToArray())
+            {
+                if (!tween.killed && tween.target == target)
+                {
+                    tween.Kill(complete);
+                    count++;
+                }
+            }
+            return count;
+        }
+
         /// <summary>Advances every live tween; tweens made during the step start on the next one.</summary>
         internal static void Update(float deltaTime)
         {

@@ -26,6 +26,12 @@ namespace DG.Tweening
             return DOTween.Add(new PathTweener(target, path, duration, pathType));
         }
 
+        /// <summary>Kills every tween whose target is this component; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         private static Tweener onTarget(Tweener tween, Transform target)
         {
             tween.target = target;
