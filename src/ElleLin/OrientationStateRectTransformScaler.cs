@@ -30,7 +30,7 @@ namespace ElleLin
             _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _landscapeScale.x);
             _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _landscapeScale.y);
             _rectTransform.localPosition = Vector2.zero;
-            _rectTransform.localScale = Vector2.one;
+            _rectTransform.localScale = Vector3.one;
         }
 
         protected override void onPortait()
@@ -38,7 +38,7 @@ namespace ElleLin
             _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _portraitScale.x);
             _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _portraitScale.y);
             _rectTransform.localPosition = Vector2.zero;
-            _rectTransform.localScale = Vector2.one;
+            _rectTransform.localScale = Vector3.one;
         }
     }
 }
