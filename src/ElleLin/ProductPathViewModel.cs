@@ -124,10 +124,9 @@ namespace ElleLin
             if(!_startCalled) return;
 
             _productionPathData.removeObserver(ProductionPathData.ObservableOptions.PathEnabled, checkStatus);
-            // The TotalEfficiency observer is added in checkStatus only while the path is enabled,
-            // so it is removed under the same condition.
-            if(_productionPathData.PathEnabled)
-                _productionPathData.removeObserver(ProductionPathData.ObservableOptions.TotalEfficiency, adjustLineColor);
+            // The TotalEfficiency observer may have been added in checkStatus while the path was
+            // enabled earlier, so it is always removed.
+            _productionPathData.removeObserver(ProductionPathData.ObservableOptions.TotalEfficiency, adjustLineColor);
             _productionPathData.removeObserver(ProductionPathData.ObservableOptions.IsPermanentlyVisible, adjustLineColor);
 
             foreach(PathProductViewModel activeProduct in _activeProducts)
@@ -135,7 +134,14 @@ namespace ElleLin
                 if(activeProduct.MovementTween != null) activeProduct.MovementTween.Kill(false);
                 // The icon's image was instantiated separately and is not destroyed along with
                 // this GameObject.
+                if(activeProduct.RawImage != null) Destroy(activeProduct.RawImage.gameObject);
                 Destroy(activeProduct.GameObject);
+            }
+
+            foreach(PathProductViewModel inactiveProduct in _inactiveProducts)
+            {
+                if(inactiveProduct.RawImage != null) Destroy(inactiveProduct.RawImage.gameObject);
+                Destroy(inactiveProduct.GameObject);
             }
 
             _cameraHandler.OnCameraZoomChange -= adjustLineColor;
