@@ -42,7 +42,7 @@ namespace ElleLin
                 {
                     // GetPathsOf lists every path carrying the product in the whole chain, so the
                     // end-producer check keeps only those ending here.
-                    foreach(ProductionPathData path in producerData.DataParent.ProductionChain.GetPathsOf(inputProduct))
+                    foreach(ProductionPathData path in producerData.DataParent.ProductionChain.GetPathsOf(inputProduct) ?? new List<ProductionPathData>())
                     {
                         if(path.endProducer == producerData)
                         {
@@ -125,6 +125,7 @@ namespace ElleLin
 
             foreach(ProductionPathData path in paths)
             {
+                if (path == null) continue;
                 path.IsPermanentlyVisible = true;
             }
         }
@@ -182,7 +183,7 @@ namespace ElleLin
 
             foreach (ProductType inputProduct in template.InputProducts)
             {
-                var pathsOfInputproduct = endProducer.DataParent.ProductionChain.GetPathsOf(inputProduct);
+                var pathsOfInputproduct = endProducer.DataParent.ProductionChain.GetPathsOf(inputProduct) ?? new List<ProductionPathData>();
 
                 foreach(ProductionPathData pathOfInputproduct in pathsOfInputproduct)
                 {
