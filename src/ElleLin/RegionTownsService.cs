@@ -212,14 +212,18 @@ namespace ElleLin
         IEnumerator CheckTownFinishedBuilding(TownData data)
         {
             // Checks about three times a second. The finished event fires once, after the loop
-            // ends, and Built is left for FinishBuildingTown to set.
+            // ends because the timer ran out, and Built is left for FinishBuildingTown to set.
+            bool finishedByTimer = false;
             while (!data.TownBuildData.ReadyToFinishBuild)
             {
                 var timeLeftInSeconds = data.TownBuildData.TimeTownBuildingIsFinished - TimeSyncService.Instance.Now;
-                data.TownBuildData.ReadyToFinishBuild = (timeLeftInSeconds.TotalSeconds <= 0);
+                finishedByTimer = data.TownBuildData.ReadyToFinishBuild = (timeLeftInSeconds.TotalSeconds <= 0);
                 yield return new WaitForSeconds(.33f);
             }
-            _messager.Broadcast(TownEvents.TownFinishedBuilding.ToString(), data);
+            if (finishedByTimer)
+            {
+                _messager.Broadcast(TownEvents.TownFinishedBuilding.ToString(), data);
+            }
         }
 
         public void FinishBuildingTown(TownData data)
