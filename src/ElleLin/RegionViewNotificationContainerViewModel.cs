@@ -28,9 +28,9 @@ namespace ElleLin
 
 		private bool isCorrectRegion(NotificationData data)
 		{
-			// Data that is not a region notification passes. The subclass check excludes
+			// Data that is not a region notification passes. The type check includes
 			// RegionNotificationData itself.
-			if (!data.GetType().IsSubclassOf(typeof(RegionNotificationData)))
+			if (!(data is RegionNotificationData))
 				return true;
 
 			RegionNotificationData regionData = (RegionNotificationData) data;
