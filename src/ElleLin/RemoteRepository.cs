@@ -59,9 +59,8 @@ namespace ElleLin
                 backupData = StringSerializationAPI.Deserialize<T>(bckData);
             }
 
-            // A value equal to default(T) counts as missing, so a saved 0 or false for a value
-            // type falls back to the backup.
-            if (saveddata == null || saveddata.Equals(default(T)))
+            // An empty string or a null result counts as missing and falls back to the backup.
+            if (string.IsNullOrEmpty(locData) || saveddata == null)
             {
                 Debug.LogError("Couldn't get " + settingName + " from local data, trying bckup...");
                 if (backupData == null || backupData.Equals(default(T)))
@@ -115,8 +114,8 @@ public static class StringSerializationAPI
         FullSerializer.fsData data = null;
         try
         {
-            // Malformed JSON is logged and read as default(T), which Get treats as missing and
-            // then tries the backup.
+            // Malformed JSON is logged and read as default(T); Get treats a null result as missing
+            // and then tries the backup.
             data = FullSerializer.fsJsonParser.Parse(serializedState);
         }
         catch (System.Exception)
