@@ -39,7 +39,7 @@ namespace ElleLin
             // Cleared only when the loading coroutine finishes.
             _loadingSceneData.ChangingScene = true;
             initSceneLoading(operations);
-            _processor.StartCoroutine(operateSceneChange());
+            _processor.StartCoroutine(operateSceneChange(operations));
         }
         public void ChangeScenes(IEnumerable<string> sceneNames)
         {
@@ -49,7 +49,7 @@ namespace ElleLin
         {
             _loadingSceneData.AdditionalSceneLoading = true;
             initSceneLoading(operations);
-            _processor.StartCoroutine(operateAdditionalLoading());
+            _processor.StartCoroutine(operateAdditionalLoading(operations));
         }
         public void LoadScenes(IEnumerable<string> sceneNames)
         {
@@ -67,8 +67,8 @@ namespace ElleLin
 
         private void initSceneLoading(List<SceneLoadingOperation> operations)
         {
-            // Operations accumulate in the shared list until the running coroutine clears it at
-            // its end.
+            // Operations accumulate in the shared list until the coroutine running their batch
+            // removes them at its end.
             _loadingSceneData.SceneLoadingOperations.AddRange(operations);
             _messager.Broadcast(GeneralEvents.SceneLoadingStarted.ToString(), _loadingSceneData.SceneLoadingOperations);
         }
@@ -90,33 +90,33 @@ namespace ElleLin
             _processor.StartCoroutine(operateUnloadScenes(sceneNames));
         }
 
-        private IEnumerator operateSceneChange()
+        private IEnumerator operateSceneChange(List<SceneLoadingOperation> operations)
         {
             // Unloading finishes before loading starts. Base scenes are not in LoadedScenes, so
             // they stay loaded.
             yield return operateUnloadAllScenes();
-            yield return operateSceneLoading();
+            yield return operateSceneLoading(operations);
         }
-        private IEnumerator operateSceneLoading()
+        private IEnumerator operateSceneLoading(List<SceneLoadingOperation> operations)
         {
-            yield return executeSceneLoadingOperations();
+            yield return executeSceneLoadingOperations(operations);
             _loadingSceneData.HandledLoadingOperations.Clear();
-            _loadingSceneData.SceneLoadingOperations.Clear();
+            _loadingSceneData.SceneLoadingOperations.RemoveAll(operations.Contains);
             _loadingSceneData.ChangingScene = false;
         }
-        private IEnumerator operateAdditionalLoading()
+        private IEnumerator operateAdditionalLoading(List<SceneLoadingOperation> operations)
         {
-            yield return executeSceneLoadingOperations();
+            yield return executeSceneLoadingOperations(operations);
             // The whole batch is pushed as one entry, so one back action unloads all of it.
-            _loadedScenesData.NavigationStack.Push(_loadingSceneData.SceneLoadingOperations.Select(operation => operation.SceneName).ToList());
+            _loadedScenesData.NavigationStack.Push(operations.Select(operation => operation.SceneName).ToList());
             _backActionService.AddBackAction(navigateBack);
             _loadingSceneData.HandledLoadingOperations.Clear();
-            _loadingSceneData.SceneLoadingOperations.Clear();
+            _loadingSceneData.SceneLoadingOperations.RemoveAll(operations.Contains);
             _loadingSceneData.AdditionalSceneLoading = false;
         }
-        private IEnumerator executeSceneLoadingOperations()
+        private IEnumerator executeSceneLoadingOperations(List<SceneLoadingOperation> operations)
         {
-            foreach (SceneLoadingOperation operation in _loadingSceneData.SceneLoadingOperations)
+            foreach (SceneLoadingOperation operation in operations)
             {
                 // Each load is awaited before the next, so scenes load additively in list order.
                 AsyncOperation loadingOperation = _loader.LoadSceneAsync(operation.SceneName, LoadSceneMode.Additive, operation.ContextAction);
