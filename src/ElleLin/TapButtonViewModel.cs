@@ -51,8 +51,8 @@ namespace ElleLin
             removeDataObserver();
             _targetRotationSpeed            = 0.0f;
             _targetNormalizedPosition       = 0.0f;
-            // Unlike the position tween, this one does not kill the earlier rotation tween. A
-            // running one can still write to RotationSpeed.
+            // Like the position tween, this one kills the earlier rotation tween first, so only
+            // one tween writes to RotationSpeed.
             initGearRotationSpeedTween();
             initSmallGearsPositionTween();
             if (_townData.ObjectSelectionData.SelectedObject == null || _townData.ObjectSelectionData.SelectedObject is ProducerViewModel == false)
@@ -94,11 +94,19 @@ namespace ElleLin
             initSmallGearsPositionTween();
             // Sets the rotation straight away, without a tween: TapFactor times
             // _gearRotationFactor, so 0.5 gives 1 with the default factor of 2.
+            if (_rotationTween != null)
+            {
+                _rotationTween.Kill();
+            }
             setGearRotation(_selectedProducer.TapFactor * _gearRotationFactor);
         }
 
         private void initGearRotationSpeedTween()
         {
+            if (_rotationTween != null)
+            {
+                _rotationTween.Kill();
+            }
             _rotationTween = DOTween.To(()=>_buttonAnimator.GetFloat("RotationSpeed"),
                                         setGearRotation,
                                         _targetRotationSpeed,
