@@ -33,8 +33,8 @@ namespace ElleLin
         }
         /// <summary>
         /// Keyed by index into Input.touches, not by fingerId. Entries stay after a finger lifts
-        /// and are overwritten only when a touch at that index begins on a frame where the count
-        /// changed.
+        /// and are overwritten when a touch at that index begins on a frame where the count
+        /// changed, or when the count changes to two.
         /// </summary>
         private Dictionary<int, Vector2> _touchStartPositions = new Dictionary<int, Vector2>();
         private int _formerTouchCount;
@@ -157,7 +157,9 @@ namespace ElleLin
                     break;
                 case 2:
                     _checkingTwoFingersPinch = true;
-                    // Indexes 0 and 1 must already have start entries, or the indexer throws.
+                    // Start entries for indexes 0 and 1 are reset to the current positions.
+                    _touchStartPositions[0] = Input.GetTouch(0).position;
+                    _touchStartPositions[1] = Input.GetTouch(1).position;
                     _twoFingersStartDistance = Vector2.Distance(_touchStartPositions[0], _touchStartPositions[1]);
                     break;
             }
