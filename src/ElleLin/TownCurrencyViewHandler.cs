@@ -36,6 +36,7 @@ namespace ElleLin
             initView();
             initObserver();
             initUIActions();
+            StartCoroutine(initUIPositions());
         }
 
         private void initView()
@@ -64,8 +65,8 @@ namespace ElleLin
         }
 
         /// <summary>
-        /// Waits to the end of the frame so the icon positions are read after layout. Nothing here
-        /// starts this coroutine, while OnDestroy still removes these keys.
+        /// Waits to the end of the frame so the icon positions are read after layout. This coroutine
+        /// is started from Start, and OnDestroy removes these keys.
         /// </summary>
         private IEnumerator initUIPositions()
         {
