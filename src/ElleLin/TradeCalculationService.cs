@@ -20,7 +20,7 @@ namespace ElleLin
         /// </summary>
         public void CalculateTradeBonus(TownData data)
         {
-            List<TradeRoadData> inputRoads = data.DataParent.ParentData.TradeNetwork.GetInputRoads(data.LocationID);
+            List<TradeRoadData> inputRoads = data.DataParent.ParentData.TradeNetwork.GetInputRoads(data.LocationID) ?? new List<TradeRoadData>();
             float totalBonus = 0;
             foreach (TradeRoadData inputRoad in inputRoads)
             {
