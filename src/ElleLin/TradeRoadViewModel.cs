@@ -165,6 +165,7 @@ namespace ElleLin
             {
                 _lineRenderer.gameObject.SetActive(false);
                 _dottedLineRenderer.gameObject.SetActive(true);
+                StartBuildVisualisationCoroutine();
             }
         }
 
