@@ -192,8 +192,12 @@ namespace ElleLin
 
             if (byAd)
             {
-                // updateView clears this component's coroutines, but it does not stop a timer
-                // already started on _processor.
+                // updateView clears this component's coroutines; a timer already started on
+                // _processor is stopped here before the new one starts.
+                if (_timerCoroutine != null)
+                {
+                    _processor.StopCoroutine(_timerCoroutine);
+                }
                 _timerCoroutine = _processor.StartCoroutine(updateTimer());
             }
             // Diamond purchase is only possible while uses remain.
