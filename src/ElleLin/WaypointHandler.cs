@@ -45,7 +45,7 @@ namespace ElleLin {
         /// </summary>
         public Waypoint GetClosestWaypoint(Vector3 position) {
             return Waypoints
-                .OrderBy(waypoint => (position - waypoint.transform.position).sqrMagnitude)
+                .OrderBy(waypoint => waypoint == null ? float.MaxValue : (position - waypoint.transform.position).sqrMagnitude)
                 .Where(waypoint => waypoint != null && waypoint.Paths != null && waypoint.Paths.Count > 0)
                 .FirstOrDefault();
         }
@@ -65,6 +65,7 @@ namespace ElleLin {
         }
         
         public void ValidateAllPaths() {
+            Waypoints.RemoveAll(w => w == null);
             foreach (var waypoint in Waypoints) {
                 // Walks backwards because Path.Validate may remove the path from this same
                 // waypoint's list.
