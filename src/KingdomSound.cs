@@ -75,9 +75,8 @@ public class KingdomSound : MonoBehaviour
     }
 
     /// <summary>
-    /// Random.value can reach 1, so the index can equal clips.Length; for example, 1 * 3 gives
-    /// index 3.
+    /// The integer Random.Range excludes its upper bound, so the index stays below clips.Length.
     /// </summary>
-    AudioClip randomAudioClip { get { return clips[(int)(UnityEngine.Random.value*clips.Length)]; } }
+    AudioClip randomAudioClip { get { return clips[UnityEngine.Random.Range(0, clips.Length)]; } }
 
 }
