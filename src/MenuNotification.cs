@@ -38,7 +38,11 @@ public class MenuNotification<T> : MonoBehaviour
 
 	protected void update(T t) => update();
 
-	protected void update() => isDirty = true;
+	protected void update()
+	{
+		isDirty = true;
+		if (animator == null && !gameObject.activeSelf && ShouldShowNotification) gameObject.SetActive(true);
+	}
 
 	private void Update()
 	{
