@@ -31,8 +31,7 @@ public class OnlineAchievementsSignInOutButton : MonoBehaviour
 
     #region MonoBehaviour Functions
     /// <summary>
-    /// SocialService is optional, but it is read at once below, so a null service fails here before
-    /// Click can check it.
+    /// SocialService is optional; a null service keeps the button, and Click checks it before use.
     /// </summary>
     [Inject]
     private void Construct(SocialUser socialUser, [InjectOptional]SocialService socialService = null)
@@ -40,7 +39,7 @@ public class OnlineAchievementsSignInOutButton : MonoBehaviour
         _socialService = socialService;
         onlineAchievements = FindObjectOfType<OnlineAchievements>();
 
-        if (!_socialService.ShouldShowSignInOutButton)
+        if (_socialService != null && !_socialService.ShouldShowSignInOutButton)
         {
             // Destroys the parent object, so the button is expected to sit under its own
             // container.
