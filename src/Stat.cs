@@ -12,6 +12,6 @@ public class Stat
 [Serializable]
 public class Stat<T> : Stat
 {
-    [SerializeField]
+    [field: SerializeField]
     public T Value { get; set; }
 }
