@@ -12,7 +12,7 @@ namespace Teldator.Config
         /// <summary>
         /// Starts with one default blueprint, and an empty JSON list replaces it with none.
         /// </summary>
-        [JsonProperty]
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         [SerializeField]
         private List<BluePrintConfig> bluePrintConfigs = new List<BluePrintConfig>()
         {
