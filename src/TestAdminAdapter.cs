@@ -37,10 +37,12 @@ public class TestAdminAdapter : MonoBehaviour
 
     public void AdminLogin()
     {
+        // AdminService stores the admin's token as the user token, so the player's is put back.
+        string playerToken = JWTUtil.GetUserToken();
         System.Action<LoginResponse> cb = (LoginResponse response) =>
         {
             statusTxt.text = "success:" + response.success + " " + response.token;
-            JWTUtil.SaveUserToken(response.token);
+            JWTUtil.SaveUserToken(playerToken);
             adminToken = response.token;
         };
 
@@ -60,10 +62,12 @@ public class TestAdminAdapter : MonoBehaviour
 
     public void AdminLoginDefault()
     {
+        // AdminService stores the admin's token as the user token, so the player's is put back.
+        string playerToken = JWTUtil.GetUserToken();
         System.Action<LoginResponse> cb = (LoginResponse response) =>
         {
             statusTxt.text = "success:" + response.success + " " + response.token;
-            JWTUtil.SaveUserToken(response.token);
+            JWTUtil.SaveUserToken(playerToken);
             adminToken = response.token;
         };
 

@@ -68,6 +68,9 @@ namespace Game.Tests
             Tap("Canvas/Admin/AdminLoginDefault", "Admin", "Wrong admin name or pin");
             Tap("Canvas/Admin/CreateDefaultAccount", "Admin", "Creating Default Admin was success:True");
             Tap("Canvas/Admin/AdminLoginDefault", "Admin", "success:True ");
+            // The admin's sign-in keeps the player's token; an admin call swaps the admin's in.
+            Assert.Equal(playerToken, JWTUtil.GetUserToken());
+            JWTUtil.SaveUserToken(UiHostFind("Canvas/Admin/Status").GetComponent<UnityEngine.UI.InputField>().text.Split(' ')[1]);
             UpdateSaveGameResponse patched = null;
             GameObject backend = UiHostFind("Backend");
             new AdminService(backend.GetComponent<RequestHandler>(), backend.GetComponent<ISerializer>()).UpdateValues("LocalData",
