@@ -26,6 +26,12 @@ namespace DG.Tweening
             return DOTween.Add(new PathTweener(target, path, duration, pathType));
         }
 
+        /// <summary>Kills every tween whose target is this component; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         private static Tweener onTarget(Tweener tween, Transform target)
         {
             tween.target = target;
@@ -67,6 +73,13 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>Called at the end of each loop, the last one included.</summary>
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onStepComplete = action;
+            return t;
+        }
+
         /// <summary>Turns the target towards the point lookAhead (a fraction of the path) further on.</summary>
         public static PathTweener SetLookAt(this PathTweener t, float lookAhead, Vector3? forwardDirection = null, Vector3? up = null)
         {
@@ -85,6 +98,12 @@ namespace DG.Tweening
                 t.Complete();
             }
             t.killed = true;
+        }
+
+        /// <summary>False once the tween is killed or complete.</summary>
+        public static bool IsActive(this Tween t)
+        {
+            return !t.killed;
         }
 
         public static T Pause<T>(this T t) where T : Tween
