@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
 
-        // J43: the rating popup comes when its condition is fulfilled; five stars open the store.
+        // The rating popup comes when its condition is fulfilled; five stars open the store.
         [Fact]
         public void RatingPopupShowsWhenItsConditionHoldsAndAGoodRatingOpensTheStore()
         {
@@ -65,7 +65,7 @@ namespace Game.Tests
             Assert.Equal(5, rating.Rating);
         }
 
-        // J43 rules: submit needs a star; the bad rating boundary (3 of 5) goes to the feedback
+        // Submit needs a star; the bad rating boundary (3 of 5) goes to the feedback
         // page; once rated, a further condition does not ask again.
         [Fact]
         public void RatingNeedsAStarAndTheBadBoundaryOpensFeedback()
@@ -83,7 +83,7 @@ namespace Game.Tests
             Assert.Equal(3, Main().Resolve<RatingDataRepository>().Data.Rating);
         }
 
-        // J43 rule: "later" closes the popup and rates nothing; the handled condition does not
+        // "later" closes the popup and rates nothing; the handled condition does not
         // ask again after a restart.
         [Fact]
         public void RatingLaterClosesAndDoesNotAskAgain()
@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.DoesNotContain("RatingPopup", _host.Print());
         }
 
-        // J44: the restart button reloads the game through the Restart scene; the town is kept, and
+        // The restart button reloads the game through the Restart scene; the town is kept, and
         // the coupon module lives on (a valid code still grants its diamonds).
         [Fact]
         public void RestartButtonReloadsTheGameAndKeepsTheState()
@@ -125,7 +125,7 @@ namespace Game.Tests
             Assert.Contains("Canvas/TownHeader/_hardCurrencyText: text \"50\"", _host.Print());
         }
 
-        // J45: with cheats on in the settings, keys and side-menu buttons change the currencies.
+        // With cheats on in the settings, keys and side-menu buttons change the currencies.
         [Fact]
         public void CheatsOnChangeCurrenciesByKeyAndSideMenuButton()
         {
@@ -141,7 +141,7 @@ namespace Game.Tests
             Assert.Contains("Canvas/TownHeader/_moneyText: text \"0\"", _host.Print());
         }
 
-        // J45 rule: with cheats off (the shipped setting) keys do nothing and the panel stays hidden.
+        // With cheats off (the shipped setting) keys do nothing and the panel stays hidden.
         [Fact]
         public void CheatsOffDoNothing()
         {
@@ -157,7 +157,7 @@ namespace Game.Tests
             Assert.DoesNotContain("CheatPanel", screen);
         }
 
-        // J46: sound and music off in the settings stop the music and are kept after the app is
+        // Sound and music off in the settings stop the music and are kept after the app is
         // closed and opened again.
         [Fact]
         public void SoundSettingIsKeptAfterARestart()
@@ -182,7 +182,7 @@ namespace Game.Tests
             Assert.False(Music().isPlaying);
         }
 
-        // J47: Escape with nothing open asks to exit; Escape on that question quits.
+        // Escape with nothing open asks to exit; Escape on that question quits.
         [Fact]
         public void EscapeAsksToExitAndEscapeAgainQuits()
         {
@@ -197,7 +197,7 @@ namespace Game.Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // J47 rules: the newest back action goes first (an open side-menu screen or the open side
+        // The newest back action goes first (an open side-menu screen or the open side
         // menu closes, no exit question); cancel closes the exit question and the default back
         // action is restored.
         [Fact]
@@ -229,7 +229,7 @@ namespace Game.Tests
             Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
         }
 
-        // J47: a scene loaded on top (as a GeneralSceneLoaderButton loads it additionally) is
+        // A scene loaded on top (as a GeneralSceneLoaderButton loads it additionally) is
         // unloaded by Escape before the exit question comes.
         [Fact]
         public void EscapeGoesBackAnAdditionallyLoadedSceneBeforeAskingToExit()
@@ -249,7 +249,7 @@ namespace Game.Tests
             Assert.Contains("ExitGamePopupViewModel(Clone)/_submitButton", _host.Print());
         }
 
-        // J48: two fingers spread zoom the town camera in, together zoom it out again; the zoom
+        // Two fingers spread zoom the town camera in, together zoom it out again; the zoom
         // is kept in the town's camera data.
         [Fact]
         public void PinchZoomsTheTownCameraAndTheZoomIsSaved()
@@ -268,7 +268,7 @@ namespace Game.Tests
 
         }
 
-        // J48 rule: a drag pans the town within its move area (300 by 300 about the centre); further
+        // A drag pans the town within its move area (300 by 300 about the centre); further
         // drags stop at its border.
         [Fact]
         public void DragPansTheTownCameraUpToTheMoveAreasBorder()
@@ -287,7 +287,7 @@ namespace Game.Tests
             Assert.Equal(0f, town.CameraSaveData.Position.x, 1);
         }
 
-        // J48: once the first tutorial step is done, a tapped producer is focused: the camera
+        // Once the first tutorial step is done, a tapped producer is focused: the camera
         // moves to it (the building plus its focus offset); before that a tap only selects.
         [Fact]
         public void TappedProducerIsFocusedOnceTheFirstTutorialStepIsDone()
@@ -310,7 +310,7 @@ namespace Game.Tests
             Assert.Equal(3f, lookAt.position.x, 1);
         }
 
-        // J49: a tapped producer shows its details panel; a tap on the ground hides it.
+        // A tapped producer shows its details panel; a tap on the ground hides it.
         [Fact]
         public void TappedProducerShowsItsPanelAndATapElsewhereHidesIt()
         {
@@ -327,7 +327,7 @@ namespace Game.Tests
             Assert.Null(Town().Resolve<TownData>().ObjectSelectionData.SelectedObjectSelectableID);
         }
 
-        // J49: the tapped worker building shows its panel with the assigned and total workers;
+        // The tapped worker building shows its panel with the assigned and total workers;
         // a tap on the ground hides it.
         [Fact]
         public void TappedWorkerBuildingShowsItsWorkersPanel()
@@ -346,7 +346,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Canvas/WorkerBuildingDetails/Panel", _host.Print());
         }
 
-        // J50: the kingdom level button shows the advisor's description; Escape closes it.
+        // The kingdom level button shows the advisor's description; Escape closes it.
         [Fact]
         public void KingdomLevelButtonShowsItsInfoPopup()
         {
@@ -360,7 +360,7 @@ namespace Game.Tests
             Assert.DoesNotContain("KingdomLevelDescription", _host.Print());
         }
 
-        // J50: before the first tutorial step the map button is covered by its lock; a tap on the
+        // Before the first tutorial step the map button is covered by its lock; a tap on the
         // lock shows the locked-map popup.
         [Fact]
         public void LockedMapButtonShowsTheLockedPopup()
@@ -375,7 +375,7 @@ namespace Game.Tests
             Assert.Equal("Main, TownView, GrasSettingTownLayout", _host.Scenes());
         }
 
-        // J51: each start and each return from pause counts a game start; diamonds spent are tracked by id.
+        // Each start and each return from pause counts a game start; diamonds spent are tracked by id.
         [Fact]
         public void GameStartsAreCountedAndDiamondsSpentAreTracked()
         {
@@ -409,7 +409,7 @@ namespace Game.Tests
             Assert.Equal(3, Main().Resolve<KingdomDataRepository>().Data.UserData.GameStarts.Count);
         }
 
-        // J51 rule: without enough diamonds nothing is spent or tracked.
+        // Without enough diamonds nothing is spent or tracked.
         [Fact]
         public void TooFewDiamondsTrackNothing()
         {
@@ -423,9 +423,9 @@ namespace Game.Tests
             Assert.Equal(99d, Main().Resolve<KingdomDataRepository>().Data.HardCurrencyStock);
         }
 
-        // J52: without a connection the no-connection view shows, and goes when it comes back; the
+        // Without a connection the no-connection view shows, and goes when it comes back; the
         // game's clock goes on across each restart within one run, so no clock-set-back warning
-        // shows; a start without a connection stays in the boot on the cached config (J01).
+        // shows; a start without a connection stays in the boot on the cached config.
         [Fact]
         public void NoConnectionViewFollowsTheNetworkAndARestartAfterAWaitShowsNoClockWarning()
         {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The backend library's jobs (J39 to J42) as a developer runs them: the backend test scene and
+    /// The backend library's jobs as a developer runs them: the backend test scene and
     /// the config tool scene opened in the host, their buttons tapped, their status fields read.
     /// </summary>
     public class BackendJobTests : IDisposable

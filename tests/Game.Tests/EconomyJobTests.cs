@@ -10,7 +10,7 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// The economy (jobs J03 to J10): navigation, building towns and producers, production, taps,
+    /// The economy: navigation, building towns and producers, production, taps,
     /// trade and town levels, each through the host's scenes and the real installers as the player
     /// uses them: start, tap, wait, read the screen and the game's data.
     /// </summary>

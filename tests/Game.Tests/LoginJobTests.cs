@@ -14,8 +14,8 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// Logging in with user id and PIN on the account screen (J37) and through the Google Play
-    /// account (J38), as a player does on a second device: the side menu, the account screen, the
+    /// Logging in with user id and PIN on the account screen and through the Google Play
+    /// account, as a player does on a second device: the side menu, the account screen, the
     /// popups, the restart.
     /// </summary>
     public class LoginJobTests : IDisposable

@@ -10,7 +10,7 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// The managers, power-ups, offline earnings, action events and video ads (jobs J11 to J20), each
+    /// The managers, power-ups, offline earnings, action events and video ads, each
     /// through the host's scenes and the real installers as the player uses them: start, tap, wait,
     /// read the screen and the game's data.
     /// </summary>
@@ -26,7 +26,6 @@ namespace Game.Tests
             _host.Start();
         }
 
-        // J11
         [Fact]
         public void HiredWorkerManagerDistributesTheWorkersAndAnExtraUseCostsDiamonds()
         {
@@ -66,7 +65,6 @@ namespace Game.Tests
             Assert.Equal(2, Town.Resolve<DistributeWorkersService>().GetManagerUseData().Uses);
         }
 
-        // J12
         [Fact]
         public void MaximizeEfficiencyUnlockedWithDiamondsRaisesTheOutputLevelsWithinTheTownsMoney()
         {
@@ -95,7 +93,6 @@ namespace Game.Tests
             Assert.Equal(1, Town.Resolve<MaximizeEfficiencyService>().GetManagerUseData().Uses);
         }
 
-        // J13
         [Fact]
         public void WorkerManagerBonusRaisesTheOutputUntilItEndsAndShowsAlreadyInUseMeanwhile()
         {
@@ -126,7 +123,6 @@ namespace Game.Tests
             Assert.Equal(labour, producer.ConstantLabourPerSecond, 6);
         }
 
-        // J14
         [Fact]
         public void RetrainWorkersWithNoItemLeftCostsDiamondsAndTakesBackTheTownsWorkers()
         {
@@ -149,7 +145,6 @@ namespace Game.Tests
             Assert.DoesNotContain("RetrieveAllWorkersOfTownPopupViewModel(Clone)", Screen());
         }
 
-        // J15
         [Fact]
         public void TimeWarpGivesTheTownTheMoneyOfTheWarpedTimeShownInTheAfterWarpPopup()
         {
@@ -178,7 +173,6 @@ namespace Game.Tests
             Assert.False(Base.Resolve<InventoryService>().IsItemCurrentlyUsed());
         }
 
-        // J16
         [Fact]
         public void EventfulDaysBringTheNextActionEventWithinSeconds()
         {
@@ -197,7 +191,6 @@ namespace Game.Tests
             Assert.True(events.HasEvent);
         }
 
-        // J17
         [Fact]
         public void OfflineEarningsAfterAPauseAreShownAndDoubledByAnAd()
         {
@@ -231,7 +224,6 @@ namespace Game.Tests
             Assert.False(Screen().Contains("OfflineTimePopupViewModel(Clone)"), Screen());
         }
 
-        // J18
         [Fact]
         public void ActionEventAppearsOnAProducerItsNotificationOpensThePopupAndStartingItRaisesTheOutput()
         {
@@ -261,7 +253,6 @@ namespace Game.Tests
             Assert.True(producer.TempMoneyPerTick > tapped, producer.TempMoneyPerTick + " " + tapped);
         }
 
-        // J19
         [Fact]
         public void VideoAdProductionBonusFromTheNotificationRaisesTheOutputAndTheAdsOfADayRunOut()
         {
@@ -305,7 +296,6 @@ namespace Game.Tests
             Assert.Equal(money, producer.ConstantMoneyPerTick, 6);
         }
 
-        // J20
         [Fact]
         public void CharityAdButtonShowsItsTextAndPlaysAnAd()
         {
@@ -487,7 +477,7 @@ namespace Game.Tests
             Assert.DoesNotContain("OfflineTimePopupViewModel(Clone)", Screen());
         }
 
-        // J17: a start pays the time since the last save that reached the server once, though
+        // A start pays the time since the last save that reached the server once, though
         // OnEnable and the start's OnApplicationPause(false) both come.
         [Fact]
         public void AStartPaysTheTimeSinceTheLastSaveOnce()

@@ -22,7 +22,7 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// Saves (J34 to J36) through the host's scenes and the real installers: to the server stand-in
+    /// Saves through the host's scenes and the real installers: to the server stand-in
     /// on pause, quit and the silent-save triggers; the save-failed popup; the device-mismatch popup
     /// at start; the local save with its backup and the Alvario save module with its checksum.
     /// </summary>

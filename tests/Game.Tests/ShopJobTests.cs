@@ -40,7 +40,6 @@ namespace Game.Tests
             Debug.logged += onLog;
         }
 
-        // J28
         [Fact]
         public void ShopShowsItsTabsAndPackagesAndADeclinedPurchaseCreditsNothing()
         {
@@ -134,7 +133,6 @@ namespace Game.Tests
             Assert.DoesNotContain(Shop, Screen());
         }
 
-        // J29
         [Fact]
         public void AValidCouponGrantsItsDiamondsAndTheNextStartStillHasThem()
         {
@@ -195,7 +193,6 @@ namespace Game.Tests
             Assert.InRange(premium.BonusDuration.TotalDays, 6.9, 7.0);
         }
 
-        // J30
         [Fact]
         public void SupportImprintTermsPrivacyAndDeveloperPagesOpenInTheWebView()
         {
@@ -234,7 +231,6 @@ namespace Game.Tests
             Assert.DoesNotContain("WebView/ToolBar/CloseButton", Screen());
         }
 
-        // J31
         [Fact]
         public void NewsShowsTheServersItemsAndDontShowAgainHidesThemForTheDay()
         {
@@ -280,7 +276,6 @@ namespace Game.Tests
             Assert.Contains("Alvario.Modules.NewsModule.News - No news items", _log);
         }
 
-        // J32
         [Fact]
         public void ThePromoPopupForAnotherGameShowsOnceItsConditionIsMetAndOpensTheStore()
         {
@@ -344,7 +339,6 @@ namespace Game.Tests
             Assert.Null(UnityEngine.Object.FindObjectOfType<UniWebView>());
         }
 
-        // J33
         [Fact]
         public void TextsFollowTheDeviceLanguage()
         {

@@ -14,7 +14,7 @@ using Zenject;
 namespace Game.Tests
 {
     /// <summary>
-    /// The config and the start of a session (jobs J01 and J02) through the host's scenes: the config
+    /// The config and the start of a session through the host's scenes: the config
     /// from the server stand-in and its encrypted cache, the upgrade and try-again views, the kingdom
     /// built on the first start and the view restored on the next.
     /// </summary>
