@@ -219,7 +219,7 @@ namespace Alvario.Modules.Translation
             allData.content.Remove(languageCode);
             SingularLanguageUpdate singularLanguageUpdate = JsonConvert.DeserializeObject<SingularLanguageUpdate>(translationData.text);
             allData.content.Add(languageCode, singularLanguageUpdate.content);
-            translationDataString = JsonConvert.SerializeObject((object) allData);
+            translationDataString = JsonConvert.SerializeObject(allData);
             LoadCurrentLanguage();
             loadingData = false;
         }
@@ -276,7 +276,7 @@ namespace Alvario.Modules.Translation
                 yield return new WaitForSeconds(1f);
             }
 
-            translationDataString = JsonConvert.SerializeObject((object) allData);
+            translationDataString = JsonConvert.SerializeObject(allData);
             File.WriteAllText(Application.persistentDataPath + "/translationData.txt", translationDataString);
         }
     }
