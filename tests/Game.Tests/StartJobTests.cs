@@ -98,11 +98,10 @@ namespace Game.Tests
         [Fact]
         public void AFirstStartWithTheServerDownShowsTheTryAgainView()
         {
-            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            _host = new GameHost(_dataPath, null, null, port);
+            _server = GameHost.NewServer(0, _assets);
+            _server.Start();
+            _server.Stop();
+            _host = new GameHost(_dataPath, null, null, _server.Port);
 
             _host.Start(10f);
 
