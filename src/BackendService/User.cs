@@ -50,29 +50,25 @@ namespace BackendService
         /// </summary>
         public string CreateDataJson()
         {
-            string userAsJSON = "{\"userId\":\"" + Esc(userId) + "\",\"pin\":\"" + pin + "\",\"socialContext\":\"" + Esc(socialContext) + "\",\"data\":{\"socialProfileId\":\"" + Esc(socialProfileId) + "\",\"name\":\"" + Esc(userName) + "\"," +
-            (firstName != null ? "\"firstName\":\"" + Esc(firstName) + "\"," : string.Empty) +
-            (lastName != null ? "\"lastName\":\"" + Esc(lastName) + "\"," : string.Empty) +
-            (email != null ? "\"email\":\"" + Esc(email) + "\"," : string.Empty) +
-            (profileLink != null ? "\"profileLink\":\"" + Esc(profileLink) + "\"," : string.Empty) +
-            "\"pictureURL\":\"" + Esc(pictureURL) + "\"," +
-            (gender != null ? "\"gender\":\"" + Esc(gender) + "\"," : string.Empty) +
-            (locale != null ? "\"locale\":\"" + Esc(locale) + "\"," : string.Empty) +
-            "\"token\":\"" + Esc(token) + "\"}}";
+            string userAsJSON = "{\"userId\":\"" + escape(userId) + "\",\"pin\":\"" + pin + "\",\"socialContext\":\"" + escape(socialContext) + "\",\"data\":{\"socialProfileId\":\"" + escape(socialProfileId) + "\",\"name\":\"" + escape(userName) + "\"," +
+            (firstName != null ? "\"firstName\":\"" + escape(firstName) + "\"," : string.Empty) +
+            (lastName != null ? "\"lastName\":\"" + escape(lastName) + "\"," : string.Empty) +
+            (email != null ? "\"email\":\"" + escape(email) + "\"," : string.Empty) +
+            (profileLink != null ? "\"profileLink\":\"" + escape(profileLink) + "\"," : string.Empty) +
+            "\"pictureURL\":\"" + escape(pictureURL) + "\"," +
+            (gender != null ? "\"gender\":\"" + escape(gender) + "\"," : string.Empty) +
+            (locale != null ? "\"locale\":\"" + escape(locale) + "\"," : string.Empty) +
+            "\"token\":\"" + escape(token) + "\"}}";
             return userAsJSON;
         }
 
-        private static string Esc(string s)
+        /// <summary>
+        /// The value as Newtonsoft writes a JSON string, without its quotes; null gives "".
+        /// </summary>
+        private static string escape(string value)
         {
-            if (s == null) return string.Empty;
-            var sb = new System.Text.StringBuilder(s.Length);
-            foreach (char c in s)
-            {
-                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
-                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else sb.Append(c);
-            }
-            return sb.ToString();
+            string quoted = Newtonsoft.Json.JsonConvert.ToString(value ?? string.Empty);
+            return quoted.Substring(1, quoted.Length - 2);
         }
 
 
