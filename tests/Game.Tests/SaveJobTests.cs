@@ -166,7 +166,8 @@ namespace Game.Tests
         {
             Open("device");
             ModuleManager.UnregisterModule<IChecksumCheckerModule>();
-            ModuleManager.RegisterModule<IChecksumCheckerModule>(new ChecksumCheckerModule());
+            var checker = new ChecksumCheckerModule();
+            ModuleManager.RegisterModule<IChecksumCheckerModule>(checker);
             var module = new SaveLoadAndBackup("progress.sav", "progress.bak");
             module.Load();
             module.Set("Gold", 10);
@@ -174,10 +175,13 @@ namespace Game.Tests
             var reloaded = new SaveLoadAndBackup("progress.sav", "progress.bak");
             reloaded.Load();
             Assert.Equal(10, reloaded.Get<int>("Gold"));
+            string file = System.IO.Path.Combine(_root, "device", "progress.sav");
+            checker.AddHashForFile("save", file, "MD5");
+            Assert.True(checker.CheckFile(file, file));
 
             // Edited by hand: the checksum kept at the last save no longer matches.
-            string file = System.IO.Path.Combine(_root, "device", "progress.sav");
             File.WriteAllText(file, File.ReadAllText(file).Replace("10", "99999"));
+            Assert.False(checker.CheckFile(file, file));
             var cheated = new SaveLoadAndBackup("progress.sav", "progress.bak");
             cheated.Load();
 

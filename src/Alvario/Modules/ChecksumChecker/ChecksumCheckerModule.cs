@@ -115,12 +115,12 @@ namespace Alvario.Modules.ChecksumChecker
       return entry.Checksum.Equals( CreateHashFromString(contentToHash, entry.Algorithm) );
     }
 
-    public bool CheckFile(string fileUrl, string contentToHash)
+    public bool CheckFile(string fileUrl, string fileToCheck)
     {
       var entry = checksums.GetByUrl(fileUrl);
       if(entry == null){ throw new ChecksumCheckerException("Unable to find a entry for url = " + fileUrl);}
       
-      return entry.Checksum.Equals( CreateHashFromString(contentToHash, entry.Algorithm) );
+      return entry.Checksum.Equals( CreateHashFromFile(fileToCheck, entry.Algorithm) );
     }
     #endregion
     
