@@ -31,7 +31,7 @@ namespace Alvario.Modules.Coupons
         /// <summary>
         /// The url.
         /// </summary>
-        private const string url = "http://cf.coupon-host.example/coupon-system/src/compare.php?";
+        private const string url = "https://cf.coupon-host.example/coupon-system/src/compare.php?";
 
         /// <summary>
         /// The coupon salt.
