@@ -55,9 +55,8 @@ namespace ElleLin
 
         private void calculateAreaVectors()
         {
-            // The y component is the center's height, not 0, so the forward vector tilts whenever
-            // Center.y is nonzero.
-            Vector3 directionVector = new Vector3(_settings.DirectionVector.x, _settings.Center.y, _settings.DirectionVector.z);
+            // The y component is 0, so the forward vector stays horizontal at any center height.
+            Vector3 directionVector = new Vector3(_settings.DirectionVector.x, 0, _settings.DirectionVector.z);
 
             _normalizedAreaForwardVector = directionVector.normalized;
             _areaForwardVector = _normalizedAreaForwardVector * (_settings.Size.y / 2);
@@ -167,28 +166,28 @@ namespace ElleLin
             float absProjectionXMagnited = Mathf.Abs(projection.x);
             float absProjectionYmagnited = Mathf.Abs(projection.y);
 
-            // The axis with the larger absolute projection decides which border is nearest. Ties
-            // go to the forward-axis branch.
-            if (absProjectionXMagnited > absProjectionYmagnited)
+            // The axis whose border lies nearer, measured against its own half-extent, decides
+            // which border is nearest. Ties go to the forward-axis branch.
+            if (absProjectionXMagnited - _areaRightVector.magnitude > absProjectionYmagnited - _areaForwardVector.magnitude)
             {
                 if (projection.x < 0)
-                {
-                    return _normalizedAreaForwardVector;
-                }
-                else
-                {
-                    return -_normalizedAreaForwardVector;
-                }
-            }
-            else
-            {
-                if (projection.y < 0)
                 {
                     return _normalizedAreaRightVector;
                 }
                 else
                 {
                     return -_normalizedAreaRightVector;
+                }
+            }
+            else
+            {
+                if (projection.y < 0)
+                {
+                    return _normalizedAreaForwardVector;
+                }
+                else
+                {
+                    return -_normalizedAreaForwardVector;
                 }
             }
         }

@@ -285,6 +285,10 @@ namespace Game.Tests
             _host.Command("wait 2");
             Assert.Equal(150f, town.CameraSaveData.Position.z, 1);
             Assert.Equal(0f, town.CameraSaveData.Position.x, 1);
+            // Near the right border, the border's inner normal points left.
+            ICameraMoveArea area = UnityEngine.Object.FindObjectsOfType<SceneContext>()
+                .Single(c => c.gameObject.scene.name == "GrasSettingTownLayout").Container.Resolve<ICameraMoveArea>();
+            Assert.Equal(Vector3.left, area.GetInnerNormalOfNextBorderPosition(new Vector3(140, 0, 0)));
         }
 
         // Once the first tutorial step is done, a tapped producer is focused: the camera
