@@ -23,9 +23,9 @@ namespace ElleLin
 
         /// <summary>
         /// Splits the offline span into seconds inside and outside the production bonus window;
-        /// bonus seconds are also multiplied by the offline production factor. Example: 100 s
-        /// offline, bonus ending 30 s after fromDate, 2 per second, factor 0.5 gives 2*70 +
-        /// 2*30*0.5 = 170.
+        /// bonus seconds earn at the bonus value. The town's rate already carries the service's
+        /// current value, so only the rest is applied. Example: 100 s offline, bonus 2 ending 30 s
+        /// after fromDate, 2 per second now without bonus gives 2*70 + 2*30*2 = 260.
         /// </summary>
         private double calculateCurrency(SoftCurrency currency, TownData townData, DateTime fromDate, DateTime toDate)
         {
@@ -37,7 +37,7 @@ namespace ElleLin
             var noBonusSeconds = timeTotalSeconds - fullBonusSeconds;
             var productionPerSecond = townData.GetCurrencyProductionPerSecond(currency);
             var offlineEarnings = productionPerSecond * noBonusSeconds +
-                                  productionPerSecond * fullBonusSeconds * configService.ProductionOfflineTimeProduction;
+                                  productionPerSecond * fullBonusSeconds * productionBonusService.ValueIfBonusActive / productionBonusService.BonusValue;
             return offlineEarnings;
         }
 
@@ -48,8 +48,7 @@ namespace ElleLin
         public void AddEarnings(TownData town, DateTime fromDate, DateTime toDate, bool useOfflineTimeFacor = true)
         {
             var earnedCurrency = calculateCurrency(SoftCurrency.Money, town, fromDate, toDate);
-            // With the flag left on, the offline factor is applied on top of the bonus share
-            // already scaled inside calculateCurrency.
+            // With the flag left on, the offline factor scales the whole span once.
             town.OfflineTimeEarnings.Money += useOfflineTimeFacor ? earnedCurrency * OfflineFactor : earnedCurrency;
             var earnedGlory = calculateCurrency(SoftCurrency.Glory, town, fromDate, toDate);
             town.OfflineTimeEarnings.Glory += useOfflineTimeFacor ? earnedGlory * OfflineFactor : earnedGlory;

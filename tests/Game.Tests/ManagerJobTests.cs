@@ -224,6 +224,26 @@ namespace Game.Tests
             Assert.False(Screen().Contains("OfflineTimePopupViewModel(Clone)"), Screen());
         }
 
+        // Paused while the production bonus runs: the seconds earn at the town's rate with the
+        // bonus, scaled once by the config's offline factor (0.5).
+        [Fact]
+        public void OfflineEarningsWhileTheProductionBonusRunsKeepTheBonusRate()
+        {
+            TownData town = Town.Resolve<TownData>();
+            ProducerData producer = BuildFirstProducer();
+            Town.Resolve<ProducerUpgradeService>().MultipleWorkerUpgradesForProducer(producer, 2);
+            Base.Resolve<ProductionBonusService>().GrantBonus();
+            Wait(2);
+            double rate = town.MoneyProductionPerSecond;
+
+            Assert.Equal("paused", _host.Command("pause"));
+            Wait(30);
+            Assert.Equal("resumed", _host.Command("resume"));
+            Wait(2);
+
+            Assert.InRange(town.OfflineTimeEarnings.Money, rate * 29 * 0.5, rate * 31 * 0.5);
+        }
+
         [Fact]
         public void ActionEventAppearsOnAProducerItsNotificationOpensThePopupAndStartingItRaisesTheOutput()
         {
