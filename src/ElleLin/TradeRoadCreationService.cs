@@ -66,6 +66,12 @@ namespace ElleLin
         /// </summary>
         private void createOutputRoadTo(TownData townData, string endLocation)
         {
+            // A road that the network already holds is not created a second time.
+            if (townData.DataParent.ParentData.TradeNetwork.GetRoad(townData.LocationID, endLocation) != null)
+            {
+                return;
+            }
+
             TownData endTown = townData.DataParent.ParentData.GetTownDataOfLocation(endLocation);
             if (endTown == null)
             {
@@ -92,14 +98,15 @@ namespace ElleLin
                 _tradeCalculator.CalculateTradePower(townData);
             });
 
+            // A road is enabled only when both of its towns are built; this is set before the end
+            // town's bonus below is computed.
+            tradeRoad.Enabled = tradeRoad.StartTown.TownBuildData.Built && tradeRoad.EndTown.TownBuildData.Built;
+
             // Computes this road's bonus, then refreshes all of the start town's output roads,
             // then the end town's total, so the end total includes the new road.
             _tradeCalculator.CalculateTradePower(tradeRoad);
             _tradeCalculator.CalculateTradePower(townData);
             _tradeCalculator.CalculateTradeBonus(endTown);
-            // A road is enabled only when both of its towns are built. The end town's bonus above
-            // was computed before this is set.
-            tradeRoad.Enabled = tradeRoad.StartTown.TownBuildData.Built && tradeRoad.EndTown.TownBuildData.Built;
 
             // Listen to the built event of the end towns
             if (!tradeRoad.Enabled)

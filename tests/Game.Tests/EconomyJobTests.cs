@@ -332,6 +332,26 @@ namespace Game.Tests
             Assert.Equal(10.5 * 1.05, Producer(ProducerType.Farm).TotalMoneyPerTick, 3);
         }
 
+        // A save whose network lacks a road between two built towns gets it at the start's check;
+        // the end town takes its bonus at once, and a second call adds no second road.
+        [Fact]
+        public void ARoadAddedBetweenBuiltTownsGivesItsBonusOnceToTheEndTown()
+        {
+            TownData first = Town();
+            TownData second = Kingdom().GetRegionDataOfType(RegionName.GrasRegion).GetTownDataOfLocation("GrasSettingTown2");
+            first.Level = 1;
+            second.TownBuildData.Built = true;
+            Kingdom().TradeNetwork = new TradeNetworkData();
+            TradeRoadCreationService roads = Base().Resolve<TradeRoadCreationService>();
+
+            roads.CreateRoad(first, "GrasSettingTown2");
+            Assert.Equal(0.05f, second.TradeBonusFromOtherTowns, 3);
+
+            roads.CreateRoad(first, "GrasSettingTown2");
+            Assert.Single(Kingdom().TradeNetwork.GetInputRoads("GrasSettingTown2"));
+            Assert.Equal(0.05f, second.TradeBonusFromOtherTowns, 3);
+        }
+
         [Fact]
         public void ATownThatIsTooFarOrLacksMaterialSaysWhy()
         {
