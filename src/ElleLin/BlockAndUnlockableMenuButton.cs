@@ -78,6 +78,9 @@ namespace ElleLin {
 
         protected virtual void OnDestroy() {
             animatedButton.OnClick -= _buttonAction;
+            _blockableService.RemoveBlockable(this);
+            if (_unlockCondition != null)
+                _unlockCondition.OnConditionFulfilledChange -= onConditionFulfilledChange;
         }
 
         public void ToggleBlocked(bool isBlocked) {
